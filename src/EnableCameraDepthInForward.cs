@@ -10,7 +10,7 @@ public class EnableCameraDepthInForward : MonoBehaviour {
 		enabled = false;
 
 		// optimization: no effect with desktop shaders in low quality
-		if (Main.QualityManager.GetQualityLevel() == QualityManager.eQuality.LOW) {
+		if (Main.QualityManager.GetQualityLevel() == cQualityManager.eQuality.LOW) {
 			return;
 		}
 

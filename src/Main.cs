@@ -22,6 +22,7 @@ public static class Main
 	public static cSDKManager SDKManager;
 	public static cIAPHelper IAPHelper;
 	public static cCouponHelper CouponHelper;
+	public static cDeepLinkManager DeepLinkManager;
 	public static cScreenEventHelper ScreenEventHelper;
 	public static cCloudSaveHelper SaveHelper;
 	public static cShopScreen ShopScreen;

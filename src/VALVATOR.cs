@@ -179,7 +179,7 @@ public static class VALVATOR
 	/// <returns>
 	/// The URL string.
 	/// </returns>
-	public static string getPrivacyPolicyURL(bool forceDefault)
+	public static string getPrivacyPolicyURL(bool forceDefault = false)
 	{
 		// The flag is boxed into an object array, so the Java method must take a boolean
 		// parameter.
@@ -323,7 +323,7 @@ public static class VALVATOR
 	/// <param name="p4">P4.</param>
 	/// <param name="p5">P5.</param>
 	/// <param name="isOnDemand">If set to <c>true</c> is on demand.</param>
-	public static void addEvent(string eid, string gid, string p1, string p2, long? p3, long? p4, string p5, long? res, string data, bool isOnDemand)
+	public static void addEvent(string eid, string gid, string p1 = null, string p2 = null, long? p3 = null, long? p4 = null, string p5 = null, long? res = null, string data = null, bool isOnDemand = false)
 	{
 		// The native side has no nullable longs. The bits mark which of p3, p4 and res carry a
 		// real value. For example, p3=5, p4=null and res=7 give 0x1|0x4 = 5. The native side must
@@ -349,7 +349,7 @@ public static class VALVATOR
 	/// <param name="p4">P4.</param>
 	/// <param name="p5">P5.</param>
 	/// <param name="isOnDemand">If set to <c>true</c> is on demand.</param>
-	public static void addAndSendEvent(string eid, string gid, string p1, string p2, long? p3, long? p4, string p5, long? res, string data, bool isOnDemand)
+	public static void addAndSendEvent(string eid, string gid, string p1 = null, string p2 = null, long? p3 = null, long? p4 = null, string p5 = null, long? res = null, string data = null, bool isOnDemand = false)
 	{
 		// Same bit layout as addEvent: 0x1 for p3, 0x2 for p4, 0x4 for res. Both methods must keep
 		// it in step with the native side.

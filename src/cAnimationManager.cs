@@ -97,7 +97,7 @@ public class cAnimationManager : MonoBehaviour
             i = m_DeathAnimationsBag.GetNext();
             if( ( deathAnimTypes & (int)m_DeathAnimations[i].m_AnimationType ) != 0 )
             {
-                if( m_DeathAnimations[i].m_AnimationSide == Enums.eDeathAnimationSide.NONE 
+                if( m_DeathAnimations[i].m_AnimationSide == Enums.eDeathAnimationSide.EITHER 
                     || ( m_DeathAnimations[i].m_AnimationSide == Enums.eDeathAnimationSide.LEFT && leftCollision ) 
                     || ( m_DeathAnimations[i].m_AnimationSide == Enums.eDeathAnimationSide.RIGHT && !leftCollision ) )
                 {    

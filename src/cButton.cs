@@ -5,13 +5,10 @@ using UnityEngine.Events;
 
 using TMPro;
 
-using Enums = ElneRex.Enums;
 
-using O7;
 using ElneRex;
 
 using ElneRex.ZendeNor;
-using ElneRex.MiniJSON;
 using ElneRex.UI;
 
 public class cButton : MonoBehaviour, IUIBackButtonListener
@@ -330,7 +327,7 @@ public class cButton : MonoBehaviour, IUIBackButtonListener
         {
           // Clears the title FTUE before leaving if the select-new-jetski FTUE is still open, so
           // its prompt does not carry over into the race.
-          if (!Main.SaveDataPlayer.IsFTUETypeComplete(O7.Enums.eFTUETypes.SELECT_NEW_JETSKI))
+          if (!Main.SaveDataPlayer.IsFTUETypeComplete(Enums.eFTUETypes.SELECT_NEW_JETSKI))
           {
             Main.TitleScreen.ClearFTUE();
           }
@@ -1378,7 +1375,7 @@ public class cButton : MonoBehaviour, IUIBackButtonListener
         //Clear FTUE
         for (int ftue = 0; ftue < 13; ++ftue)
         {
-          Main.SaveDataPlayer.SetFTUETypeComplete( (O7.Enums.eFTUETypes)ftue, true);
+          Main.SaveDataPlayer.SetFTUETypeComplete( (Enums.eFTUETypes)ftue, true);
         }    
 
         Main.SaveDataPlayer.SetShownIntroScene();
@@ -1439,7 +1436,7 @@ public class cButton : MonoBehaviour, IUIBackButtonListener
       case eButton.BOSS_BAR:
       {
         // The boss bar popup toggles on every island except BEN, where the button does nothing.
-        if (Main.SaveDataPlayer.TitleIslandSelected != O7.Enums.eIsland.BEN)
+        if (Main.SaveDataPlayer.TitleIslandSelected != Enums.eIsland.BEN)
         {
           if (!Main.UIManager.IsPageActive(cPage.ePage.BOSS_BAR_POP_UP_SCREEN))
           {

@@ -208,7 +208,7 @@ public class cCelebrationScreen : MonoBehaviour, IAwake
         if (wasActive)
         {
             Main.MetagameManager.ReturnChestToPool(m_ChestInstance, true);
-            m_ChestInstance = Main.MetagameManager.GetChestFromPool(chestData.m_Type, useFTUEPool: true);
+            m_ChestInstance = Main.MetagameManager.GetChestFromPool(chestData.m_Type, bChestOpeningScreen: true);
             m_ChestInstance.Reset(parent: m_ChestHolder, isSelected: true, isUI: true);
         }
         
@@ -377,7 +377,7 @@ public class cCelebrationScreen : MonoBehaviour, IAwake
             else
             {
                 // add another starter jetski to incentivise them to level that one up next
-                Enums.eJetski jetskiTypeOfSecondFTUETuneUp = UnityEngine.Random.value < 0.5f ? Enums.eJetski.JETSKI_0 : Enums.eJetski.JETSKI_4;
+                Enums.eJetski jetskiTypeOfSecondFTUETuneUp = UnityEngine.Random.value < 0.5f ? Enums.eJetski.JETSKI_1 : Enums.eJetski.JETSKI_4;
                 m_JetskiCardsDrawn.Add(jetskiTypeOfSecondFTUETuneUp);
                 m_JetskiVariations.Add(jetskiTypeOfSecondFTUETuneUp);
                 cardsForChest--;
@@ -517,7 +517,7 @@ public class cCelebrationScreen : MonoBehaviour, IAwake
         if (wasActive)
         {
             ActivatePopupsBasedOnState();
-            Main.AudioManager.TryPlaySound(cAudioManager.eSound.CHEST_FALL, mForcePlay: true);
+            Main.AudioManager.TryPlaySound(cAudioManager.eSound.CHEST_FALL, allowDuplicates: true);
 
             m_Pointer.m_fEnableTime = 5.0f;
             m_Pointer.transform.gameObject.SetActive(true);
@@ -575,7 +575,7 @@ public class cCelebrationScreen : MonoBehaviour, IAwake
             m_ChestInstance.m_Animator.SetTrigger(ANIM_CHEST_PFX);
             m_State = eState.CHEST_OPENING;
 
-            Main.AudioManager.TryPlaySound(cAudioManager.eSound.CHEST_OPEN, mForcePlay: true);
+            Main.AudioManager.TryPlaySound(cAudioManager.eSound.CHEST_OPEN, allowDuplicates: true);
 
             m_Pointer.transform.gameObject.SetActive(false);
             // Remove the Fish
@@ -661,7 +661,7 @@ public class cCelebrationScreen : MonoBehaviour, IAwake
                     {
                         m_Animation.Play(ANIM_REWARD_IN);
 
-                        Main.AudioManager.TryPlaySound(cAudioManager.eSound.CARD_IN, mForcePlay: true);
+                        Main.AudioManager.TryPlaySound(cAudioManager.eSound.CARD_IN, allowDuplicates: true);
 
                         m_CardIncoming = true;
                         m_ChestInstance.m_Animator.SetTrigger(ANIM_CHEST_SHOW_REWARD);
@@ -676,7 +676,7 @@ public class cCelebrationScreen : MonoBehaviour, IAwake
                     GoToNextReward();
                     m_Animation.Play(ANIM_REWARD_OUT);
 
-                    Main.AudioManager.TryPlaySound(cAudioManager.eSound.CARD_OUT, mForcePlay: true);
+                    Main.AudioManager.TryPlaySound(cAudioManager.eSound.CARD_OUT, allowDuplicates: true);
                     m_CardIncoming = false;
                     // Remove the Fish as the card is removed as well
                     m_ChestInstance.m_FishFlock.FishAway();
@@ -886,7 +886,7 @@ public class cCelebrationScreen : MonoBehaviour, IAwake
             m_NewJetskiHolderAnimator.SetTrigger("Reset");
             m_JetskiInstance.transform.SetParent(m_JetskiPrefabHolderNew);
 
-            Main.AudioManager.TryPlaySound(cAudioManager.eSound.NEW_JETSKI_UNLOCKED, mForcePlay: true);
+            Main.AudioManager.TryPlaySound(cAudioManager.eSound.NEW_JETSKI_UNLOCKED, allowDuplicates: true);
         }
         else
         {

@@ -365,7 +365,7 @@ public class cCharacterSelectScreen : MonoBehaviour
 			}
 		}
 
-		// Each granted character is stored as owned. Characters below KREET share their enum value
+		// Each granted character is stored as owned. Characters below HANK_KUNG_FU share their enum value
 		// with an island, so that island is also owned.
 		for ( int nContent = 0; nContent < contentsToGrant.Count; ++ nContent )
 		{
@@ -377,7 +377,7 @@ public class cCharacterSelectScreen : MonoBehaviour
 
 				// Island permanence
 				// Purchasing a character at this moment also purchases the linked island
-				if( character < Enums.eCharacter.KREET )
+				if( character < Enums.eCharacter.HANK_KUNG_FU )
 				{
 					Main.SaveDataPlayer.SetIslandOwned( true, (Enums.eIsland)character );
 					// This will stop an FTUE from starting once we login in the corresponding island
@@ -502,9 +502,9 @@ public class cCharacterSelectScreen : MonoBehaviour
 		}
 
 		int price = 0;
-		// Only characters below KREET have a gem price, taken from the island buy prices; all
+		// Only characters below HANK_KUNG_FU have a gem price, taken from the island buy prices; all
 		// others show 0.
-		if( (int) GetSelectedCharacter() < (int) Enums.eIsland.KREET )
+		if( (int) GetSelectedCharacter() < (int) Enums.eIsland.COUNT )
 		{
 			price = Main.TweakablesManager.m_IslandBuyPrices[(int) GetSelectedCharacter()];
 		}
@@ -533,7 +533,7 @@ public class cCharacterSelectScreen : MonoBehaviour
 		System.Func<int> getPrice = () =>
 		{
 			int price = 0;
-			if ((int) GetSelectedCharacter() < (int) Enums.eIsland.KREET)
+			if ((int) GetSelectedCharacter() < (int) Enums.eIsland.COUNT)
 			{
 				price = Main.TweakablesManager.m_IslandBuyPrices[(int) GetSelectedCharacter()];
 			}
@@ -554,7 +554,7 @@ public class cCharacterSelectScreen : MonoBehaviour
 
 			// Island permanence
 			// Purchasing a character at this moment also unlocks the linked island
-			if( GetSelectedCharacter() < Enums.eCharacter.KREET )
+			if( GetSelectedCharacter() < Enums.eCharacter.HANK_KUNG_FU )
 			{
 				Main.SaveDataPlayer.SetIslandOwned( true, (Enums.eIsland)GetSelectedCharacter());
 				// This will stop an FTUE from starting once we login in the corresponding island

@@ -364,7 +364,7 @@ public class cChestsScreen : MonoBehaviour, IAwake
         if (Main.MetagameManager.TryPlaceChestInSlot(chestTypeToTransfer,
                                                            chestIslandToTransfer,
                                                            Enums.eChestSlot.SLOT_MAIN,
-                                                           bImmediatelySave : false))
+                                                           bSaveGame : false))
         {
             // Empty the slot we transfered from.
             Main.SaveDataPlayer.RemoveChestFromSlot(m_ChestSlotPreview);

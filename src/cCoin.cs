@@ -13,7 +13,7 @@ public class cCoin : MonoBehaviour
 
     private cMagnet m_ActiveMagnet;
 
-    public void SetCoinValue(bool bDoubleCoins, bool bInvestorAbility, bool bSpawning)
+    public void SetCoinValue(bool bDoubleCoins, bool bInvestorAbility, bool bSpawning = true)
     {
         bool bPlayCoinFx = false;
 

@@ -118,7 +118,7 @@ public class cCouponHelper
     public void OnResponse(VALVATOR.CouponVerificationStatus status, string payload)
     {
         m_CodeAnticipatingConversion = null;
-        if (status != VALVATOR.CouponVerificationStatus.OK) return;
+        if (status != VALVATOR.CouponVerificationStatus.VERIFIED) return;
         if (string.IsNullOrEmpty(payload))
         {
             Debug.LogError("[Coupon] There payload string is null or empty! Will get ignored...");

@@ -153,7 +153,7 @@ public class cGameManager : MonoBehaviour
 		Main.TimeManager.StartGame();
 
 		// Check for leaderboard chest
-		if( Main.SaveDataPlayer.GetChestTypeFromSlot( Enums.eChestSlot.SLOT_LEADERBOARD ) != Enums.eChestType.NONE )
+		if( Main.SaveDataPlayer.GetChestTypeFromSlot( Enums.eChestSlot.SLOT_LEADERBOARD ) != Enums.eChestType.NOT_SET )
 		{
 			Main.MetagameManager.SetSlotToOpen( Enums.eChestSlot.SLOT_LEADERBOARD, Enums.eChestSource.FREE );
 			Main.CelebrationScreen.OpenChest();
@@ -303,7 +303,7 @@ public class cGameManager : MonoBehaviour
 			// A chest reward screen replaces the results screen whenever a chest was awarded,
 			// except after the racing-introduction race.
 			if( Main.ResultsScreen.m_LastCompletedRaceFTUE != Enums.eFTUETypes.RACING_INTRODUCTION && 
-				Main.RaceManager.m_AwardedChestType != Enums.eChestType.NONE )
+				Main.RaceManager.m_AwardedChestType != Enums.eChestType.NOT_SET )
 			{
 				Main.UIManager.ShowPage( cPage.ePage.CHEST_REWARD_SCREEN );
 			}

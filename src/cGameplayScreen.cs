@@ -399,7 +399,7 @@ public class cGameplayScreen : MonoBehaviour, IAwake
 	 /// after delay plus length (8.15s) of continuous swipe mode, then repeats at that interval;
 	 /// hiding the pointer resets the wait.
 	 /// </summary>
-	 public void UpdatePointer (float fNormalisedPosition, bool bShowPointer, bool bTapAndHold, bool bTransitionToSwipe, bool bTryShowFTUEPanel)
+	 public void UpdatePointer (float fNormalisedPosition, bool bShowPointer = false, bool bTapAndHold = false, bool bTransitionToSwipe = false, bool bTryShowFTUEPanel = false)
 	 {
 		  if (Time.timeScale == 0f)
 				return;

@@ -64,7 +64,7 @@ public static class cGlobalData
         int _minutes = _seconds / 60;
         int _hours = _minutes / 60;
 
-        // Keeps the original format, because COOLDOWN is rewritten below and still has to be
+        // Keeps the original format, because FREE_CHEST_TIMER is rewritten below and still has to be
         // recognized at the end.
         Enums.eTimeFormat _format = format;
 
@@ -72,7 +72,7 @@ public static class cGlobalData
         // thread-safe.
         m_SpeedString.Clear();
 
-        if (format == Enums.eTimeFormat.COOLDOWN)
+        if (format == Enums.eTimeFormat.FREE_CHEST_TIMER)
         {
 			// For left-to-right languages the cooldown label goes before the time. For
 			// right-to-left languages it is appended after.
@@ -150,7 +150,7 @@ public static class cGlobalData
             }
         }
 
-        if (_format == Enums.eTimeFormat.COOLDOWN && I2.Loc.LocalizationManager.IsRight2Left)
+        if (_format == Enums.eTimeFormat.FREE_CHEST_TIMER && I2.Loc.LocalizationManager.IsRight2Left)
         {
 			m_SpeedString.Append(" ");
 			m_SpeedString.Append(I2.Loc.ScriptLocalization.UI_CHESTS.cooldown);

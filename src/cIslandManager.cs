@@ -62,7 +62,7 @@ public class cIslandManager : MonoBehaviour
 		};
         // Every island home is instantiated up front and kept inactive, so switching islands only
         // toggles objects. m_IslandInstances is indexed by the eIsland enum value.
-        for (int i = 0; i < Enums.NUM_ISLANDS; i++)
+        for (int i = 0; i < (int)Enums.eIsland.COUNT; i++)
         {
             m_IslandInstances[i] = Instantiate(Resources.Load<GameObject>(m_ResourcePath[(Enums.eIsland)i])).GetComponent<cIsland>();
             m_IslandInstances[i].gameObject.SetActive(false);
@@ -201,7 +201,7 @@ public class cIslandManager : MonoBehaviour
         // Every other preloaded island is deactivated, so only the selected one stays active. The
         // index matches newIsland's enum value, which assumes the enum is ordered from 0 to
         // NUM_ISLANDS-1.
-        for (int i = 0; i < Enums.NUM_ISLANDS; i++)
+        for (int i = 0; i < (int)Enums.eIsland.COUNT; i++)
         {
             if (i == (int)newIsland)
             {
@@ -344,7 +344,7 @@ public class cIslandManager : MonoBehaviour
 		bool bPropsFinalUpgrade = Main.SaveDataPlayer.GetIslandPropsUpgradeLevel( island ) == Enums.eIslandUpgrade.UPGRADE_5;
 		// bossNext is only set once both house and props reach UPGRADE_5 and a following island
 		// exists. For the last island it stays null.
-		if ( bHouseFinalUpgrade && bPropsFinalUpgrade && (int)island + 1 < (int)Enums.eIsland.NUM )
+		if ( bHouseFinalUpgrade && bPropsFinalUpgrade && (int)island + 1 < (int)Enums.eIsland.COUNT )
 		{
 			bossNext = ( ( Enums.eIsland )( ( int )island + 1 ) ).ToString();
 		}
@@ -432,7 +432,7 @@ public class cIslandManager : MonoBehaviour
 		
 		bool bHouseFinalUpgrade = Main.SaveDataPlayer.GetIslandHouseUpgradeLevel( island ) == Enums.eIslandUpgrade.UPGRADE_5;
 		bool bPropsFinalUpgrade = Main.SaveDataPlayer.GetIslandPropsUpgradeLevel( island ) == Enums.eIslandUpgrade.UPGRADE_5;
-		if ( bHouseFinalUpgrade && bPropsFinalUpgrade && (int)island + 1 < (int)Enums.eIsland.NUM )
+		if ( bHouseFinalUpgrade && bPropsFinalUpgrade && (int)island + 1 < (int)Enums.eIsland.COUNT )
 		{
 			bossNext = ( ( Enums.eIsland )( ( int )island + 1 ) ).ToString();
 		}
@@ -596,7 +596,7 @@ public class cIslandManager : MonoBehaviour
 	{
 		// Adding NUM_ISLANDS before the modulo keeps the sum positive, so the last island wraps to
 		// index 0. With five islands, going forward from 4 gives (4+5+1)%5 = 0.
-		m_TransitioningToTitleScreenIsland = ( ( ( int )Main.SaveDataPlayer.TitleIslandSelected + Enums.NUM_ISLANDS + 1 ) % Enums.NUM_ISLANDS );
+		m_TransitioningToTitleScreenIsland = ( ( ( int )Main.SaveDataPlayer.TitleIslandSelected + (int)Enums.eIsland.COUNT + 1 ) % (int)Enums.eIsland.COUNT );
 		if ( Main.SaveDataPlayer.GetIslandOwned( Main.SaveDataPlayer.TitleIslandSelected ) )
 		{
 			Main.TitleTransitionReverseScreen.TransitionFromUnlockedIsland();
@@ -611,7 +611,7 @@ public class cIslandManager : MonoBehaviour
 	{
 		// Adding NUM_ISLANDS before subtracting one stops the modulo going negative. Going back
 		// from 0 gives (0+5-1)%5 = 4.
-		m_TransitioningToTitleScreenIsland = ( ( ( int )Main.SaveDataPlayer.TitleIslandSelected + Enums.NUM_ISLANDS - 1 ) % Enums.NUM_ISLANDS );
+		m_TransitioningToTitleScreenIsland = ( ( ( int )Main.SaveDataPlayer.TitleIslandSelected + (int)Enums.eIsland.COUNT - 1 ) % (int)Enums.eIsland.COUNT );
 		if ( Main.SaveDataPlayer.GetIslandOwned( Main.SaveDataPlayer.TitleIslandSelected ) )
 		{
 			Main.TitleTransitionScreen.TransitionFromUnlockedIsland();
@@ -710,7 +710,7 @@ public class cIslandManager : MonoBehaviour
 		// island is included straight away.
 		m_Bag.Clear();
 
-		int numIslands = ( int )Enums.eIsland.NUM;
+		int numIslands = ( int )Enums.eIsland.COUNT;
 		for ( int islandID=0; islandID<numIslands; ++islandID )
 		{
 			Enums.eIsland island = ( Enums.eIsland )islandID;

@@ -285,7 +285,7 @@ public class cIslandUpgradesScreen : MonoBehaviour
 
         // The tutorial runs only at level 0; any other level marks it complete, so a player who
         // has already built is never shown it.
-        if (eHouseUpgradeLevel == Enums.eIslandUpgrade.UPGRADE_0)
+        if (eHouseUpgradeLevel == Enums.eIslandUpgrade.UPGRADE_1)
         {
             // Every button on the page is disabled except the house upgrade, which forces the
             // first tap onto it.

@@ -757,7 +757,7 @@ public class cJetski : MonoBehaviour
         // no cPlayerController above it starts with the spawn effect off.
         cPlayerController playerController = GetComponentInParent<cPlayerController>();
         bool bHuman = playerController != null &&
-                ( playerController.m_AIPlayer == Enums.eAIPlayers.HUMAN || playerController.m_AIPlayer == Enums.eAIPlayers.AI_2 );
+                ( playerController.m_AIPlayer == Enums.eAIPlayers.NOT_SET || playerController.m_AIPlayer == Enums.eAIPlayers.AI_2 );
 		PlaySpawnEffect( bHuman );
 	}
     

@@ -34,7 +34,7 @@ public class cJetskiCustomisationScreen : MonoBehaviour, IAwake
     public class cSetupHolder
     {
         public Enums.eCustomisationType m_Type = Enums.eCustomisationType.MAIN_COLOR;
-        public Enums.eCutomisationLevel m_Level = Enums.eCutomisationLevel.PRIMARY;
+        public Enums.eCutomisationLevel m_Level = Enums.eCutomisationLevel.LEVEL_1;
         public Image m_ColorImage;
         public Button m_SelectButton;
         public Button m_UnlockButton;

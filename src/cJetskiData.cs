@@ -283,7 +283,7 @@ public class cJetskiData : ScriptableObject
     public sAbilityModifiers m_AbilityModifiers = new sAbilityModifiers();
 
     // METHODS
-    public sJetskiMovement GetJetskiMovement(Enums.eJetski jetski, int nJetskiLevel, bool bAI_FTUE)
+    public sJetskiMovement GetJetskiMovement(Enums.eJetski jetski, int nJetskiLevel, bool bAI_FTUE = false)
     {
         // sJetskiMovement is a struct, so this is a copy; the speed and acceleration written below
         // never change the serialised asset values.

@@ -194,7 +194,7 @@ public class cPickupManager : MonoBehaviour, IAwake
         SpawnPickup(type, v3SourcePosition, nAmount, true, fExtraDelay);
     }
 
-    public void SpawnWorldPickup(ePickupType type, Vector3 source, int nAmount, float fExtraDelay = 0.0f)
+    public void SpawnWorldPickup(ePickupType type, Vector3 source, int nAmount = 1, float fExtraDelay = 0.0f)
     {
         Vector3 v3SourcePosition = CalculateSourcePosition(source);
 

@@ -418,7 +418,7 @@ public class cResultsScreen : MonoBehaviour, IAwake
 
         // The reward chest is only moved over from the chest reward screen when the chest button
         // is visible, since it flies into that button. In every other case its state is DONE.
-        if (eChestType != Enums.eChestType.NONE && m_ChestButton.activeSelf == true)
+        if (eChestType != Enums.eChestType.NOT_SET && m_ChestButton.activeSelf == true)
         {
             m_RotatingChestHolder.SetParent(m_InitialChestHolder);
             m_RotatingChestHolder.localPosition = m_RotatingChestHolder_StartPosition;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Main;
+using static Main;
 
 public class cSlider : MonoBehaviour
 {

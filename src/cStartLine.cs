@@ -33,7 +33,7 @@ public class cStartLine : MonoBehaviour
 	{
         // Only runs once the game has left the transition state; when enabled earlier, the default
         // look stays.
-        if (Main.GameManager.m_State > Enums.eGameStates.TRANSITION_TO_GAME)
+        if (Main.GameManager.m_State > cGameManager.eState.TRANSITION)
         {
             Enums.eRaceTypes CurrentRaceType = Main.SaveDataPlayer.CurrentRaceType;
             Texture2D pChequeredFlagTex = Main.RaceTypeManager.GetRaceTypeChequeredFlagTexture(CurrentRaceType);
@@ -68,8 +68,8 @@ public class cStartLine : MonoBehaviour
             if (CurrentRaceType != Enums.eRaceTypes.NORMAL)
             {
                 // Relies on the start line effects being laid out in island order after
-                // START_LINE_FX_BEACH.
-                int nStartLineEffect = (int)eEffectsType.START_LINE_FX_BEACH + (int)Main.SaveDataPlayer.IslandSelected;
+                // RACE_TYPE_BANNER_TOM.
+                int nStartLineEffect = (int)eEffectsType.RACE_TYPE_BANNER_TOM + (int)Main.SaveDataPlayer.IslandSelected;
                 m_Effect = Main.EffectsManager.Pop((eEffectsType)nStartLineEffect);
                 m_Effect.m_Transform.SetParent(m_PFXHolder, false);
                 m_Effect.Play();

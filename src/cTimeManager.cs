@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 //--------------------------------------------------------------------------------------------------
-public interface IResumeGame
-{
-	void ResumeGame(); 
-}
 
 
 

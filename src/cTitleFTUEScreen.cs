@@ -239,7 +239,7 @@ public class cTitleFTUEScreen : MonoBehaviour, IAwake
 
             // Places an FTUE chest only when the main slot and slot 1 are both empty, so the chest
             // step always has something to open.
-            if( Main.SaveDataPlayer.GetChestTypeFromSlot( Enums.eChestSlot.SLOT_MAIN ) == Enums.eChestType.NONE && Main.SaveDataPlayer.GetChestTypeFromSlot( Enums.eChestSlot.SLOT_1 ) == Enums.eChestType.NONE )
+            if( Main.SaveDataPlayer.GetChestTypeFromSlot( Enums.eChestSlot.SLOT_MAIN ) == Enums.eChestType.NOT_SET && Main.SaveDataPlayer.GetChestTypeFromSlot( Enums.eChestSlot.SLOT_1 ) == Enums.eChestType.NOT_SET )
             {
                 Main.MetagameManager.TryPlaceChestInAnySlot( Enums.eChestType.FTUE, Main.SaveDataPlayer.IslandSelected );
             }

@@ -393,10 +393,10 @@ public class cTitleScreen : MonoBehaviour, IAwake
 
     public void ShowNewJetskiFTUE()
     {
-        // If the BOSS_1 jetski is equipped, the player is led to the jetski button. Otherwise the
+        // If the starting JETSKI_1 is equipped, the player is led to the jetski button. Otherwise the
         // step is marked complete at once, the post-win AI loadout offset is applied and the game
         // is saved.
-        if( Main.SaveDataPlayer.JetskiEquipped == Enums.eJetski.BOSS_1 )
+        if( Main.SaveDataPlayer.JetskiEquipped == Enums.eJetski.JETSKI_1 )
         {
             m_ActiveFTUE = Enums.eFTUETypes.SELECT_NEW_JETSKI;
 

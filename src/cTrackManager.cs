@@ -405,8 +405,8 @@ public class cTrackManager : MonoBehaviour
             bool hasToSpawnSlalomIntro = numberOfRaceSuccess <= Main.TweakablesManager.m_nSuccessfulRacesToSlalom;
             bool hasToSpawnShrinkGrowIntro = numberOfRaceSuccess <= Main.TweakablesManager.m_nSuccessfulRacesToShrinkGrow;
             bool hasToSpawnDiveRampIntro = numberOfRaceSuccess <= Main.TweakablesManager.m_nSuccessfulRacesToDiveRamp;
-            // Small and mini races always block shrink and grow sets.
-            if (Main.SaveDataPlayer.CurrentRaceType == Enums.eRaceTypes.SMALL || Main.SaveDataPlayer.CurrentRaceType == Enums.eRaceTypes.MINI)
+            // Small races always block shrink and grow sets.
+            if (Main.SaveDataPlayer.CurrentRaceType == Enums.eRaceTypes.SMALL)
             {
                 hasToSpawnShrinkGrowIntro = true;
             }
@@ -951,7 +951,7 @@ public class cTrackManager : MonoBehaviour
                 cSpawnableObject furnitureToGhost = m_ActiveFurnitureObjects[0];
                 m_GhostFurnitureObjects.Add(furnitureToGhost);
                 m_ActiveFurnitureObjects.RemoveAt(0);
-                if (furnitureToGhost.m_Type >= eObjectTypes.POWERUP_01 && furnitureToGhost.m_Type <= eObjectTypes.POWERUP_05)
+                if (furnitureToGhost.m_Type >= eObjectTypes.POWERUP_RANDOM_01 && furnitureToGhost.m_Type <= eObjectTypes.POWERUP_SUBMARINE_01)
                 {
                     Main.SaveDataStats.PowerupAvailable(furnitureToGhost.m_Type);
                 }
@@ -999,7 +999,7 @@ public class cTrackManager : MonoBehaviour
             {
                 cSpawnableObject furnitureToDespawn = m_GhostFurnitureObjects[0];
                 m_GhostFurnitureObjects.RemoveAt(0);
-                if (furnitureToDespawn.m_Type >= eObjectTypes.POWERUP_01 && furnitureToDespawn.m_Type <= eObjectTypes.POWERUP_05)
+                if (furnitureToDespawn.m_Type >= eObjectTypes.POWERUP_RANDOM_01 && furnitureToDespawn.m_Type <= eObjectTypes.POWERUP_SUBMARINE_01)
                 {
                     Main.SaveDataStats.PowerupAvailable(furnitureToDespawn.m_Type);
                 }
