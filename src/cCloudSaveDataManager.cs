@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using MiniJSON;
 
-using Service;
 
 using UnityEngine;
 
