@@ -122,7 +122,7 @@ public class cTapToPlay : UnityEngine.MonoBehaviour
         // be on the 1/16th of the screen near top and bottom of screen.
         Main.InputManager.IsPressed(ref m_InputStart, true);
 
-        if (Main.InputManager.IsPressed(ref curMousePos))
+        if (Main.InputManager.IsPressed(ref curMousePos, false))
         {
             return TappedToPlay(curMousePos);
         }

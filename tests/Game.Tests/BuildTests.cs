@@ -5,6 +5,6 @@ public class BuildTests
     [Fact]
     public void GameAssemblyLoads()
     {
-        Assert.Equal("Game", typeof(Placeholder).Assembly.GetName().Name);
+        Assert.Equal("Game", typeof(UnityEngine.Object).Assembly.GetName().Name);
     }
 }

@@ -1,3 +1,0 @@
-// Stand-in for the Unity engine: namespace placeholder until the engine's types land.
-namespace UnityEngine { }
-public class Placeholder { }
