@@ -27,7 +27,7 @@ namespace UnityEngine
 		public static void LogException(Exception exception, Object context)
 		{
 			string condition = exception.GetType().Name + ": " + exception.Message;
-			Console.Error.WriteLine("[Exception] " + condition);
+			Console.Error.WriteLine("[Exception] " + exception);
 			Application.RaiseLogMessage(condition, exception.StackTrace ?? "", LogType.Exception);
 		}
 

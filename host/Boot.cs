@@ -1,0 +1,291 @@
+// The start's scene: what the boot scene "Main" would hold (there is no scene file), built from the game's own
+// classes on the stand-in engine. Inspector references that nothing in the repository supplies are blank
+// placeholder objects; data assets come from Resources/.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Boot
+{
+	/// <summary>Screen classes on each page's content (child 0), as the page prefabs hold them.</summary>
+	static readonly Dictionary<cPage.ePage, Type[]> s_PageScreens = new Dictionary<cPage.ePage, Type[]>
+	{
+		{ cPage.ePage.AGE_GATE_SCREEN, new[] { typeof(cAgeGateScreen) } },
+		{ cPage.ePage.BOSS_BAR_SCREEN, new[] { typeof(cBossBarScreen) } },
+		{ cPage.ePage.BUILD_SCREEN, new[] { typeof(cIslandUpgradesScreen) } },
+		{ cPage.ePage.CELEBRATION_SCREEN, new[] { typeof(cCelebrationScreen) } },
+		{ cPage.ePage.CHARACTER_SELECT_SCREEN, new[] { typeof(cCharacterSelectScreen) } },
+		{ cPage.ePage.CHEST_POPUP_SCREEN, new[] { typeof(cChestPreviewPopup) } },
+		{ cPage.ePage.CHEST_REWARD_SCREEN, new[] { typeof(cChestRewardScreen) } },
+		{ cPage.ePage.CHESTS_SCREEN, new[] { typeof(cChestsScreen) } },
+		{ cPage.ePage.COUNTDOWN_SCREEN, new[] { typeof(cCountdownAnimationTrigger) } },
+		{ cPage.ePage.COUNTRY_SETTINGS_SCREEN, new[] { typeof(cCountrySelectContent) } },
+		{ cPage.ePage.COUPON_ENTRY_POPUP_SCREEN, new[] { typeof(cCouponEntryScreen) } },
+		{ cPage.ePage.DAILY_BONUS_SCREEN, new[] { typeof(cDailyPlayScreen) } },
+		{ cPage.ePage.ENVIRONMENT_UNLOCK_SCREEN, new[] { typeof(cUnlockedIslandScreen) } },
+		{ cPage.ePage.G_D_P_R_SETTINGS_SCREEN, new[] { typeof(cIBAConsentContent) } },
+		{ cPage.ePage.GAMEPLAY_DEBUG_SCREEN, new[] { typeof(cGameplayDebugScreen) } },
+		{ cPage.ePage.GAMEPLAY_SCREEN, new[] { typeof(cGameplayScreen), typeof(cSpeedometer) } },
+		{ cPage.ePage.GEMS_PURCHASE_SCREEN, new[] { typeof(cGemPurchaseScreen) } },
+		{ cPage.ePage.JETSKI_CUSTOMIZATION_SCREEN, new[] { typeof(cJetskiCustomisationScreen) } },
+		{ cPage.ePage.JETSKI_FTUE_POPUP_SCREEN, new[] { typeof(cJetskiFTUEPopupScreen) } },
+		{ cPage.ePage.JETSKI_SELECT_SCREEN, new[] { typeof(cJetskiSelectScreen) } },
+		{ cPage.ePage.LEADER_BOARD_SCREEN, new[] { typeof(cLeaderboardScreen) } },
+		{ cPage.ePage.LOCKED_ENVIRONMENT_SCREEN, new[] { typeof(cLockedIslandScreen) } },
+		{ cPage.ePage.NAME_ENTRY_POPUP_SCREEN, new[] { typeof(cNameEntryScreen) } },
+		{ cPage.ePage.NOT_ENOUGH_COINS_SCREEN, new[] { typeof(cNotEnoughCoinsPopup) } },
+		{ cPage.ePage.NOT_ENOUGH_GEMS_SCREEN, new[] { typeof(cNotEnoughGemsPopup) } },
+		{ cPage.ePage.PICKUP_OVERLAY_SCREEN, new[] { typeof(cPickupManager) } },
+		{ cPage.ePage.RACE_FINISH_SCREEN, new[] { typeof(cRaceFinishScreen) } },
+		{ cPage.ePage.RACE_TYPE_ANNOUNCEMENT_SCREEN, new[] { typeof(cRaceTypeAnnouncementScreen) } },
+		{ cPage.ePage.RACE_TYPE_POP_UP_SCREEN, new[] { typeof(cRaceTypeScreen) } },
+		{ cPage.ePage.RACEENTRY_SCREEN, new[] { typeof(cRaceEntryScreen) } },
+		{ cPage.ePage.RESTORE_SAVE_SCREEN, new[] { typeof(cSaveDataConflictScreen) } },
+		{ cPage.ePage.RESULTS_SCREEN, new[] { typeof(cResultsScreen) } },
+		{ cPage.ePage.SETTINGS_SCREEN, new[] { typeof(cSettingsScreen) } },
+		{ cPage.ePage.SHOP_SCREEN, new[] { typeof(cShopScreen) } },
+		{ cPage.ePage.TITLE_FTUE_SCREEN, new[] { typeof(cTitleFTUEScreen) } },
+		{ cPage.ePage.TITLE_SCREEN, new[] { typeof(cTitleScreen), typeof(cTapToPlay) } },
+		{ cPage.ePage.TITLE_TRANSITION_REVERSE_SCREEN, new[] { typeof(cTitleTransitionScreen) } },
+		{ cPage.ePage.TITLE_TRANSITION_SCREEN, new[] { typeof(cTitleTransitionScreen) } },
+		{ cPage.ePage.UPDATE_BANNER_SCREEN, new[] { typeof(cUpdateBannerScreen) } },
+	};
+
+	/// <summary>Concrete stand-ins for abstract inspector field types.</summary>
+	static readonly Dictionary<Type, Type> s_Concrete = new Dictionary<Type, Type>
+	{
+		{ typeof(Renderer), typeof(MeshRenderer) },
+		{ typeof(Collider), typeof(BoxCollider) },
+		{ typeof(Graphic), typeof(Image) },
+		{ typeof(MaskableGraphic), typeof(Image) },
+		{ typeof(Selectable), typeof(Button) },
+		{ typeof(TMPro.TMP_Text), typeof(TMPro.TextMeshProUGUI) },
+	};
+
+	static readonly Dictionary<cButton.eButton, cButton> s_Taps = new Dictionary<cButton.eButton, cButton>();
+
+	/// <summary>Builds the boot scene as the engine would load it, then runs the first frame.</summary>
+	public static void BuildScene()
+	{
+		s_Taps.Clear();
+
+		// The save data is loaded first: the managers read it in their Awake.
+		GameObject saveData = new GameObject("SaveData");
+		saveData.SetActive(false);
+		AddSaveComponent<cSaveDataComponent_Player>(saveData, "player");   // brings the cSaveDataManager it requires
+		AddSaveComponent<cSaveDataComponent_Stats>(saveData, "stats");
+		AddSaveComponent<cSaveDataComponent_RemoteData>(saveData, "remotedata");
+		AddSaveComponent<ElneRex.SaveData.cSaveDataComponent_Achievements>(saveData, "achievements");
+		saveData.SetActive(true);
+		EngineStandIn.Step();
+
+		// The objects stand in scene order, which is the order their Start runs in; they wake in the order of
+		// the list below, which is the order the managers need each other in their Awake.
+		GameObject fatApp = Make("FatApp", typeof(ElneRex.FatApp));
+		GameObject quality = Make("QualityManager", typeof(eageramoeba.DeviceRating.DeviceRating), typeof(cQualityManager));
+		GameObject cdn = Make("CDNManager", typeof(cCDNAiBehaviour), typeof(cCDNChestsLoot), typeof(cCDNDailyPlayRewards), typeof(cCDNDecksConfiguration),
+			typeof(cCDNIslandUpgrades), typeof(cCDNJetskiAbilities), typeof(cCDNJetskiAwards), typeof(cCDNJetskiStats),
+			typeof(cCDNTrackDifficultyPattern), typeof(cCDNUpgradeLevels), typeof(cCDNManager));
+		GameObject tweakables = Make("TweakablesManager", typeof(cTweakablesManager));
+		GameObject sdk = Make("SDKManager", typeof(cSDKManager));
+		GameObject time = Make("TimeManager", typeof(cTimeManager));
+		GameObject services = Make("Services", typeof(cAdvertsManager), typeof(cCloudSaveDataManager), typeof(cDeepLinkManager),
+			typeof(ElneRex.UI.cUIBackButtonManager), typeof(cRaceTypeManager), typeof(cPopupManager), typeof(cIntroScene), typeof(cDailyPlayManager),
+			typeof(cLocalNotificationRules), typeof(ElneRex.cUserNotificationManager), typeof(cLocalNotifications),
+			typeof(ElneRex.cRateMeManager), typeof(ElneRex.ZendeNor.cSocialPlayerManager));
+		GameObject ui = Make("UI", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler));
+		GameObject uiCamera = Make("UICamera", typeof(Camera));
+		GameObject uiManager = Make("UIManager", typeof(cUIManager));
+		GameObject input = Make("InputManager", typeof(EventSystem), typeof(StandaloneInputModule), typeof(cInputManager));
+		GameObject listener = Make("AudioListener", typeof(AudioListener));
+		GameObject audio = Make("AudioManager", typeof(cAudioManager));
+		GameObject camera = Make("Camera", typeof(cCamera));
+		GameObject track = Make("TrackManager", typeof(cTrackManager));
+		GameObject pooling = Make("ObjectPooling", typeof(cObjectPooling));
+		GameObject effects = Make("EffectsManager", typeof(cEffectsManager));
+		GameObject race = Make("RaceManager", typeof(cRaceManager));
+		GameObject ai = Make("AIManager", typeof(cAIManager), typeof(cAIDifficultyManager), typeof(cAnimationManager));
+		GameObject metagame = Make("MetagameManager", typeof(cMetagameManager));
+		GameObject characters = Make("CharacterManager", typeof(cCharacterManager));
+		GameObject islands = Make("IslandManager", typeof(cIslandManager));
+		GameObject multiplayer = Make("MultiplayerManager", typeof(cMultiplayerManager));
+		GameObject texGen = Make("TextureGenerationManager", typeof(cTextureGenerationManager));
+		GameObject player = MakeRacer("Player", Enums.eAIPlayers.NOT_SET);
+		GameObject ai1 = MakeRacer("AI_1", Enums.eAIPlayers.AI_1);
+		GameObject ai2 = MakeRacer("AI_2", Enums.eAIPlayers.AI_2);
+		GameObject game = Make("GameManager", typeof(cGameManager));
+
+		Camera mainCamera = camera.GetComponent<cCamera>().m_CameraTransform.gameObject.AddComponent<Camera>();
+		mainCamera.tag = "MainCamera";
+		camera.GetComponent<cCamera>().m_PhasedCameraTransform.gameObject.AddComponent<Camera>();
+		uiManager.GetComponent<cUIManager>().m_PageDrawOrder = MakePages();
+		cAudioManager audioManager = audio.GetComponent<cAudioManager>();
+		foreach (cAudioManager.eMusic music in Enum.GetValues(typeof(cAudioManager.eMusic)))
+			if (music >= 0 && music < cAudioManager.eMusic.COUNT)
+				audioManager.m_MusicList.Add(new cAudioManager.cMusicClipInfo { music = music });
+
+		foreach (GameObject go in new[] { fatApp, quality, sdk, tweakables, time, cdn, services, ui, uiCamera, uiManager, input, listener,
+			audio, camera, effects, pooling, track, race, ai, metagame, characters, game, multiplayer, islands, texGen, player, ai1, ai2 })
+			go.SetActive(true);
+		EngineStandIn.Step();
+	}
+
+	static void AddSaveComponent<T>(GameObject go, string key) where T : ElneRex.SaveData.cSaveDataComponent
+	{
+		go.AddComponent<T>().m_SaveKey = key;
+	}
+
+	/// <summary>An inactive scene object with these components, its inspector references filled with placeholders.</summary>
+	static GameObject Make(string name, params Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		foreach (Type t in components)
+			Fill(go.AddComponent(t), go, 2);
+		return go;
+	}
+
+	static GameObject MakeRacer(string name, Enums.eAIPlayers aiPlayer)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.AddComponent<Rigidbody>();
+		new GameObject("Collider", typeof(CapsuleCollider)).transform.SetParent(go.transform, false);
+		cPlayerController controller = go.AddComponent<cPlayerController>();
+		controller.m_AIPlayer = aiPlayer;
+		Fill(controller, go, 2);
+		if (aiPlayer != Enums.eAIPlayers.NOT_SET)
+			Fill(go.AddComponent<cAI>(), go, 2);
+		Fill(go.AddComponent<cJetskiSounds>(), go, 2);
+		return go;
+	}
+
+	/// <summary>The page prefabs cUIManager instantiates: a root with cPage, child 0 (the content) with a Canvas and the page's screens.</summary>
+	static List<cUIManager.sPageResource> MakePages()
+	{
+		RuntimeAnimatorController controller = Resources.Load<RuntimeAnimatorController>("UI/PageTransitions");
+		List<cUIManager.sPageResource> pages = new List<cUIManager.sPageResource>();
+		foreach (cPage.ePage type in Enum.GetValues(typeof(cPage.ePage)))
+		{
+			if (type == cPage.ePage.NOT_SET || type == cPage.ePage.DEBUG_SCREEN)
+				continue;
+			GameObject root = new GameObject(type.ToString());
+			EngineStandIn.MarkAsAsset(root);
+			cPage page = root.AddComponent<cPage>();
+			page.m_Page = type;
+			page.m_AnimatorController = controller;
+			GameObject content = new GameObject("Content");
+			content.SetActive(false);
+			content.transform.SetParent(root.transform, false);
+			content.AddComponent<Canvas>();
+			Type[] screens;
+			if (s_PageScreens.TryGetValue(type, out screens))
+				foreach (Type t in screens)
+					Fill(content.AddComponent(t), content, 2);
+			EngineStandIn.MarkAsAsset(root);
+			pages.Add(new cUIManager.sPageResource { m_Type = type, m_Prefab = root });
+		}
+		return pages;
+	}
+
+	/// <summary>
+	/// Gives every inspector field what the engine's serialization would: blank placeholder objects for references,
+	/// empty arrays, lists, strings and serializable objects where the field is still null.
+	/// </summary>
+	static void Fill(object target, GameObject owner, int depth)
+	{
+		for (Type t = target.GetType(); t != null && t != typeof(object) && !IsEngineType(t); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsNotSerialized || f.IsInitOnly
+					|| f.IsDefined(typeof(HideInInspector), true) || f.GetValue(target) != null && !f.FieldType.IsValueType)
+					continue;
+				object value = Placeholder(f.FieldType, f.Name, owner, depth);
+				if (value != null)
+					f.SetValue(target, value);
+			}
+	}
+
+	static bool IsEngineType(Type t)
+	{
+		string ns = t.Namespace ?? "";
+		return ns.StartsWith("UnityEngine") || ns.StartsWith("TMPro") || ns.StartsWith("I2");
+	}
+
+	static object Placeholder(Type type, string name, GameObject owner, int depth)
+	{
+		if (type == typeof(string))
+			return "";
+		if (type.IsArray)
+			return Array.CreateInstance(type.GetElementType(), 0);
+		if (type == typeof(GameObject))
+			return Child(name, owner).gameObject;
+		if (typeof(Component).IsAssignableFrom(type))
+		{
+			Type concrete;
+			if (!s_Concrete.TryGetValue(type, out concrete))
+				concrete = type;
+			if (concrete.IsAbstract || depth <= 0)
+				return null;
+			GameObject child = Child(name, owner).gameObject;
+			Component c = child.GetComponent(concrete) ?? child.AddComponent(concrete);
+			Fill(c, child, depth - 1);
+			return c;
+		}
+		if (typeof(ScriptableObject).IsAssignableFrom(type))
+			return type.IsAbstract ? null : ScriptableObject.CreateInstance(type);
+		if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+		{
+			if (type.IsAbstract)
+				return null;
+			ConstructorInfo size = type.GetConstructor(new[] { typeof(int), typeof(int) });
+			return size != null ? size.Invoke(new object[] { 4, 4 }) : Activator.CreateInstance(type, true);
+		}
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			return Activator.CreateInstance(type);
+		if (type.IsDefined(typeof(SerializableAttribute), false) && !type.IsEnum && !type.IsPrimitive
+			&& (type.IsValueType || type.GetConstructor(Type.EmptyTypes) != null) && type.Namespace != "System")
+		{
+			object value = Activator.CreateInstance(type);
+			if (depth > 0)
+				Fill(value, owner, depth - 1);
+			return value;
+		}
+		if (type == typeof(AnimationCurve))
+			return new AnimationCurve();
+		return null;
+	}
+
+	static Transform Child(string name, GameObject owner)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.SetParent(owner.transform, false);
+		return child.transform;
+	}
+
+	/// <summary>A tap on the button that carries this eButton: its cButton answers as it would to a touch.</summary>
+	public static void Press(cButton.eButton button)
+	{
+		cButton target;
+		if (!s_Taps.TryGetValue(button, out target) || target == null)
+		{
+			foreach (cButton b in UnityEngine.Object.FindObjectsOfType<cButton>())
+				if (b.m_Button == button)
+					target = b;
+			if (target == null)
+			{
+				GameObject go = new GameObject(button.ToString(), typeof(RectTransform), typeof(Button));
+				go.SetActive(false);
+				target = go.AddComponent<cButton>();
+				target.m_Button = button;
+				go.SetActive(true);
+			}
+			s_Taps[button] = target;
+		}
+		target.GetComponent<Button>().onClick.Invoke();
+	}
+}
