@@ -23,7 +23,7 @@ public class cNameEntryScreen : MonoBehaviour, IAwake
 	void OnEnable()
 	{
 		// Starts from the stored name, or empty while none has been entered.
-		m_Name = Main.SaveDataPlayer.EnteredPlayerName ?? string.Empty;
+		m_Name = Main.SaveDataPlayer.EnteredPlayerName;
 		m_NameText.SetText( m_Name );
 		OpenKeyboard();
 	}

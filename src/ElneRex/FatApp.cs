@@ -14,7 +14,12 @@ namespace ElneRex
 		private const string UNIQUE_GAME_ID_KEY = "fatapp_unique_game_id";
 
 		private bool m_bScreenEdgeProtection;
-		private Action<int> m_NativeAlertResult;
+
+		/// <summary>
+		/// The button pressed on an alert shown with FatApp_AndroidJava.ShowNativeAlert: 0 for the
+		/// first button, 1 for the other one.
+		/// </summary>
+		public event Action<int> NativeAlertResult;
 
 		/// <summary>
 		/// Where the saves are written.
@@ -59,24 +64,13 @@ namespace ElneRex
 		}
 
 		/// <summary>
-		/// Shows a native alert; onResult gets 0 for the first button and 1 for the other one.
-		/// </summary>
-		public void ShowNativeAlert( string title, string message, string cancelButton, string otherButton, Action<int> onResult )
-		{
-			m_NativeAlertResult = onResult;
-			FatApp_AndroidJava.ShowNativeAlert( title, message, cancelButton, otherButton );
-		}
-
-		/// <summary>
 		/// Sent by the Java alert listeners with the pressed button's code.
 		/// </summary>
 		private void onNativeAlertCallback( string code )
 		{
-			Action<int> onResult = m_NativeAlertResult;
-			m_NativeAlertResult = null;
-			if( onResult != null )
+			if( NativeAlertResult != null )
 			{
-				onResult( int.Parse( code ) );
+				NativeAlertResult( int.Parse( code ) );
 			}
 		}
 
