@@ -66,6 +66,13 @@ public static class Boot
 		{ typeof(TMPro.TMP_Text), typeof(TMPro.TextMeshProUGUI) },
 	};
 
+	/// <summary>Inspector arrays the game indexes without a length check, with the length the scene gives them.</summary>
+	static readonly Dictionary<string, int> s_ArraySizes = new Dictionary<string, int>
+	{
+		{ "m_ObjectiveIconSprites", 15 }, { "m_Panels", 5 },
+		{ "m_HouseElementsImages", 5 }, { "m_HouselementsCheckmarks", 5 }, { "m_PropsImages", 5 }, { "m_PropsCheckmarks", 5 },
+	};
+
 	static readonly Dictionary<cButton.eButton, cButton> s_Taps = new Dictionary<cButton.eButton, cButton>();
 
 	/// <summary>Builds the boot scene as the engine would load it, then runs the first frame.</summary>
@@ -145,8 +152,31 @@ public static class Boot
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
 		foreach (Type t in components)
-			Fill(go.AddComponent(t), go, 2);
+		{
+			Component c = go.AddComponent(t);
+			Fill(c, go, 2);
+			Complete(c);
+		}
 		return go;
+	}
+
+	/// <summary>What the scene's objects hold beyond blank references: the layout and data the game's code reads at start.</summary>
+	static void Complete(Component c)
+	{
+		if (c is cUpdateBannerImage)
+			Child("Filler", c.gameObject).gameObject.AddComponent<Image>();
+		else if (c is cLeaderboardScreen)
+		{
+			cLeaderboardScreen.cPanel[] panels = ((cLeaderboardScreen)c).m_Panels;
+			for (int i = 0; i < panels.Length; i++)
+				panels[i].m_RectTransform.anchoredPosition = new Vector2(0f, -100f * i);
+			panels[panels.Length / 2].m_bIsPlayerPanel = true;
+		}
+		else if (c is cIslandManager)
+			foreach (Enums.eIsland island in Enum.GetValues(typeof(Enums.eIsland)))
+				if (island >= 0 && island < Enums.eIsland.COUNT)
+					((cIslandManager)c).m_IslandSettings.Add(new cIslandManager.sIslandSettings { m_Island = island, m_SkyboxMaterial = new Material(),
+						m_ShorelineMaterial = new Material(), m_WaterMaterial = new Material(), m_FogColor = Color.white });
 	}
 
 	static GameObject MakeRacer(string name, Enums.eAIPlayers aiPlayer)
@@ -185,7 +215,11 @@ public static class Boot
 			Type[] screens;
 			if (s_PageScreens.TryGetValue(type, out screens))
 				foreach (Type t in screens)
-					Fill(content.AddComponent(t), content, 2);
+				{
+					Component c = content.AddComponent(t);
+					Fill(c, content, 2);
+					Complete(c);
+				}
 			EngineStandIn.MarkAsAsset(root);
 			pages.Add(new cUIManager.sPageResource { m_Type = type, m_Prefab = root });
 		}
@@ -201,8 +235,18 @@ public static class Boot
 		for (Type t = target.GetType(); t != null && t != typeof(object) && !IsEngineType(t); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
+				object current = f.GetValue(target);
+				Array held = current as Array;
+				if (held != null && held.Length > 0 && !f.FieldType.GetElementType().IsValueType)
+				{
+					for (int i = 0; i < held.Length; i++)
+						if (held.GetValue(i) == null)
+							held.SetValue(Placeholder(f.FieldType.GetElementType(), f.Name + i, owner, depth), i);
+					continue;
+				}
 				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsNotSerialized || f.IsInitOnly
-					|| f.IsDefined(typeof(HideInInspector), true) || f.GetValue(target) != null && !f.FieldType.IsValueType)
+					|| f.IsDefined(typeof(HideInInspector), true)
+					|| current != null && !f.FieldType.IsValueType && !(current is Array && ((Array)current).Length == 0 && s_ArraySizes.ContainsKey(f.Name)))
 					continue;
 				object value = Placeholder(f.FieldType, f.Name, owner, depth);
 				if (value != null)
@@ -221,7 +265,14 @@ public static class Boot
 		if (type == typeof(string))
 			return "";
 		if (type.IsArray)
-			return Array.CreateInstance(type.GetElementType(), 0);
+		{
+			int size;
+			s_ArraySizes.TryGetValue(name, out size);
+			Array array = Array.CreateInstance(type.GetElementType(), size);
+			for (int i = 0; i < size; i++)
+				array.SetValue(Placeholder(type.GetElementType(), name + i, owner, depth), i);
+			return array;
+		}
 		if (type == typeof(GameObject))
 			return Child(name, owner).gameObject;
 		if (typeof(Component).IsAssignableFrom(type))
@@ -233,7 +284,10 @@ public static class Boot
 				return null;
 			GameObject child = Child(name, owner).gameObject;
 			Component c = child.GetComponent(concrete) ?? child.AddComponent(concrete);
+			if (c is Renderer)
+				((Renderer)c).sharedMaterial = new Material();
 			Fill(c, child, depth - 1);
+			Complete(c);
 			return c;
 		}
 		if (typeof(ScriptableObject).IsAssignableFrom(type))
