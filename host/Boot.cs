@@ -73,6 +73,8 @@ public static class Boot
 		{ "m_HouseElementsImages", 5 }, { "m_HouselementsCheckmarks", 5 }, { "m_PropsImages", 5 }, { "m_PropsCheckmarks", 5 },
 	};
 
+	const string BlankClip = "Audio/Blank";
+
 	static readonly Dictionary<cButton.eButton, cButton> s_Taps = new Dictionary<cButton.eButton, cButton>();
 
 	/// <summary>Builds the boot scene as the engine would load it, then runs the first frame.</summary>
@@ -130,10 +132,17 @@ public static class Boot
 		mainCamera.tag = "MainCamera";
 		camera.GetComponent<cCamera>().m_PhasedCameraTransform.gameObject.AddComponent<Camera>();
 		uiManager.GetComponent<cUIManager>().m_PageDrawOrder = MakePages();
+		// Every sound, tune and ambience plays the one blank clip (there is no audio art).
 		cAudioManager audioManager = audio.GetComponent<cAudioManager>();
+		foreach (cAudioManager.eSound sound in Enum.GetValues(typeof(cAudioManager.eSound)))
+			if (sound > cAudioManager.eSound.NOT_SET && sound < cAudioManager.eSound.COUNT)
+				audioManager.m_SoundsList.Add(new cAudioManager.cSoundClipInfo { sound = sound, filePath = BlankClip, variantFilePaths = new string[0] });
 		foreach (cAudioManager.eMusic music in Enum.GetValues(typeof(cAudioManager.eMusic)))
-			if (music >= 0 && music < cAudioManager.eMusic.COUNT)
-				audioManager.m_MusicList.Add(new cAudioManager.cMusicClipInfo { music = music });
+			if (music > cAudioManager.eMusic.NOT_SET && music < cAudioManager.eMusic.COUNT)
+				audioManager.m_MusicList.Add(new cAudioManager.cMusicClipInfo { music = music, filePath = BlankClip });
+		foreach (cAudioManager.eAmbient ambient in Enum.GetValues(typeof(cAudioManager.eAmbient)))
+			if (ambient > cAudioManager.eAmbient.NOT_SET && ambient < cAudioManager.eAmbient.COUNT)
+				audioManager.m_AmbientList.Add(new cAudioManager.cAmbientClipInfo { ambient = ambient, filePath = BlankClip });
 
 		foreach (GameObject go in new[] { fatApp, quality, sdk, tweakables, time, cdn, services, ui, uiCamera, uiManager, input, listener,
 			audio, camera, effects, pooling, track, race, ai, metagame, characters, game, multiplayer, islands, texGen, player, ai1, ai2 })
@@ -334,6 +343,7 @@ public static class Boot
 			{
 				GameObject go = new GameObject(button.ToString(), typeof(RectTransform), typeof(Button));
 				go.SetActive(false);
+				Child("Label", go).gameObject.AddComponent<TMPro.TextMeshProUGUI>();
 				target = go.AddComponent<cButton>();
 				target.m_Button = button;
 				go.SetActive(true);
