@@ -75,6 +75,9 @@ public static class Boot
 
 	const string BlankClip = "Audio/Blank";
 
+	/// <summary>True while the scene's own objects (not page prefabs) are being filled.</summary>
+	static bool s_InScene;
+
 	static readonly Dictionary<cButton.eButton, cButton> s_Taps = new Dictionary<cButton.eButton, cButton>();
 
 	/// <summary>Builds the boot scene as the engine would load it, then runs the first frame.</summary>
@@ -94,6 +97,7 @@ public static class Boot
 
 		// The objects stand in scene order, which is the order their Start runs in; they wake in the order of
 		// the list below, which is the order the managers need each other in their Awake.
+		s_InScene = true;
 		GameObject fatApp = Make("FatApp", typeof(ElneRex.FatApp));
 		GameObject quality = Make("QualityManager", typeof(eageramoeba.DeviceRating.DeviceRating), typeof(cQualityManager));
 		GameObject cdn = Make("CDNManager", typeof(cCDNAiBehaviour), typeof(cCDNChestsLoot), typeof(cCDNDailyPlayRewards), typeof(cCDNDecksConfiguration),
@@ -131,6 +135,7 @@ public static class Boot
 		Camera mainCamera = camera.GetComponent<cCamera>().m_CameraTransform.gameObject.AddComponent<Camera>();
 		mainCamera.tag = "MainCamera";
 		camera.GetComponent<cCamera>().m_PhasedCameraTransform.gameObject.AddComponent<Camera>();
+		s_InScene = false;
 		uiManager.GetComponent<cUIManager>().m_PageDrawOrder = MakePages();
 		// Every sound, tune and ambience plays the one blank clip (there is no audio art).
 		cAudioManager audioManager = audio.GetComponent<cAudioManager>();
@@ -180,6 +185,35 @@ public static class Boot
 			for (int i = 0; i < panels.Length; i++)
 				panels[i].m_RectTransform.anchoredPosition = new Vector2(0f, -100f * i);
 			panels[panels.Length / 2].m_bIsPlayerPanel = true;
+		}
+		else if (c is cJetskiSelectScreen)
+		{
+			// The carousel shows every jetski in order; each slot is a holder whose first grandchild holds the mesh.
+			cJetskiSelectScreen screen = (cJetskiSelectScreen)c;
+			for (Enums.eJetski jetski = Enums.eJetski.JETSKI_1; jetski < Enums.eJetski.COUNT; jetski++)
+				screen.m_ScrollOrder.Add(jetski);
+			GameObject holder = new GameObject("ScrollJetskiHolder", typeof(Animation));
+			holder.SetActive(false);
+			Child("MeshHolder", Child("AnimationHolder", holder).gameObject);
+			EngineStandIn.MarkAsAsset(holder);
+			holder.SetActive(true);
+			screen.m_ScrollJetskiHolderPrefab = holder;
+		}
+		else if (c is cCharacterManager)
+		{
+			// One character a value; those without an island of their own are sold in the store.
+			List<cCharacter> characters = new List<cCharacter>();
+			for (Enums.eCharacter character = Enums.eCharacter.TOM; character < Enums.eCharacter.COUNT; character++)
+			{
+				cCharacter one = Child(character.ToString(), c.gameObject).gameObject.AddComponent<cCharacter>();
+				one.m_Character = character;
+				Fill(one, one.gameObject, 2);
+				one.m_Transform = one.transform;
+				one.m_HammerPrefab.AddComponent<ParticleSystem>();
+				one.m_PurchaseIDStem = (int)character < (int)Enums.eIsland.COUNT ? "" : character.ToString().ToLowerInvariant();
+				characters.Add(one);
+			}
+			((cCharacterManager)c).m_Characters = characters.ToArray();
 		}
 		else if (c is cIslandManager)
 			foreach (Enums.eIsland island in Enum.GetValues(typeof(Enums.eIsland)))
@@ -244,18 +278,20 @@ public static class Boot
 		for (Type t = target.GetType(); t != null && t != typeof(object) && !IsEngineType(t); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
+				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsNotSerialized || f.IsInitOnly
+					|| f.IsDefined(typeof(HideInInspector), true))
+					continue;
 				object current = f.GetValue(target);
 				Array held = current as Array;
-				if (held != null && held.Length > 0 && !f.FieldType.GetElementType().IsValueType)
+				Type element = held != null ? f.FieldType.GetElementType() : null;
+				if (held != null && held.Length > 0 && !element.IsValueType && (IsEngineType(element) || !typeof(MonoBehaviour).IsAssignableFrom(element)))
 				{
 					for (int i = 0; i < held.Length; i++)
 						if (held.GetValue(i) == null)
-							held.SetValue(Placeholder(f.FieldType.GetElementType(), f.Name + i, owner, depth), i);
+							held.SetValue(Placeholder(element, f.Name + i, owner, depth), i);
 					continue;
 				}
-				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsNotSerialized || f.IsInitOnly
-					|| f.IsDefined(typeof(HideInInspector), true)
-					|| current != null && !f.FieldType.IsValueType && !(current is Array && ((Array)current).Length == 0 && s_ArraySizes.ContainsKey(f.Name)))
+				if (current != null && !f.FieldType.IsValueType && !(held != null && s_ArraySizes.ContainsKey(f.Name)))
 					continue;
 				object value = Placeholder(f.FieldType, f.Name, owner, depth);
 				if (value != null)
@@ -291,12 +327,24 @@ public static class Boot
 				concrete = type;
 			if (concrete.IsAbstract || depth <= 0)
 				return null;
-			GameObject child = Child(name, owner).gameObject;
+			// A scene object's reference to one of the game's own behaviours is a prefab (or a link set at run time):
+			// an inert asset, so that it wakes only as a copy.
+			bool prefab = s_InScene && typeof(MonoBehaviour).IsAssignableFrom(concrete) && !IsEngineType(concrete);
+			GameObject child = prefab ? new GameObject(name) : Child(name, owner).gameObject;
+			if (prefab)
+				child.SetActive(false);
 			Component c = child.GetComponent(concrete) ?? child.AddComponent(concrete);
 			if (c is Renderer)
 				((Renderer)c).sharedMaterial = new Material();
+			s_InScene &= !prefab;
 			Fill(c, child, depth - 1);
 			Complete(c);
+			if (prefab)
+			{
+				s_InScene = true;
+				EngineStandIn.MarkAsAsset(child);
+				child.SetActive(true);
+			}
 			return c;
 		}
 		if (typeof(ScriptableObject).IsAssignableFrom(type))

@@ -6,8 +6,8 @@
 public static class cInAppPurchaseIDList
 {
 	/// <summary>
-	/// The shop's products: the six gem packs (SHOP_GEMS1..6), the starter bundle (SHOP_BUNDLE) and
-	/// the two jetski packs (SHOP_JETSKI_1/2). Named in the stem form cIAPHelper documents
+	/// The shop's products: the six gem packs (SHOP_GEMS1..6), the starter bundle (SHOP_BUNDLE), the
+	/// two jetski packs (SHOP_JETSKI_1/2) and the three store characters (CHARACTER_SELECT_PURCHASE). Named in the stem form cIAPHelper documents
 	/// ("gems_1"); the shop's m_IDStem values must use the same names.
 	/// </summary>
 	public static string[] Items = new string[]
@@ -21,5 +21,8 @@ public static class cInAppPurchaseIDList
 		"starter_pack",
 		"jetski_pack_1",
 		"jetski_pack_2",
+		"hank_kung_fu",
+		"angela_princess",
+		"ben_iron",
 	};
 }
