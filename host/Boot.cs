@@ -137,6 +137,9 @@ public static class Boot
 		camera.GetComponent<cCamera>().m_PhasedCameraTransform.gameObject.AddComponent<Camera>();
 		s_InScene = false;
 		uiManager.GetComponent<cUIManager>().m_PageDrawOrder = MakePages();
+		track.GetComponent<cTrackManager>().m_SetData = Resources.Load<cSetData>("SetData");
+		metagame.GetComponent<cMetagameManager>().m_SpeedModes.Add(Resources.Load<cSpeedMode>("SpeedModes/SpeedMode_Normal"));
+		metagame.GetComponent<cMetagameManager>().m_CameraModes.Add(Resources.Load<cCameraMode>("CameraModes/CameraMode_Normal"));
 		// Every sound, tune and ambience plays the one blank clip (there is no audio art).
 		cAudioManager audioManager = audio.GetComponent<cAudioManager>();
 		foreach (cAudioManager.eSound sound in Enum.GetValues(typeof(cAudioManager.eSound)))
