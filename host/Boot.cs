@@ -213,6 +213,7 @@ public static class Boot
 				Fill(one, one.gameObject, 2);
 				one.m_Transform = one.transform;
 				one.m_HammerPrefab.AddComponent<ParticleSystem>();
+				one.m_HomeAnimator = Resources.Load<RuntimeAnimatorController>("Characters/HomeAnimator");
 				one.m_PurchaseIDStem = (int)character < (int)Enums.eIsland.COUNT ? "" : character.ToString().ToLowerInvariant();
 				characters.Add(one);
 			}
@@ -339,6 +340,8 @@ public static class Boot
 			Component c = child.GetComponent(concrete) ?? child.AddComponent(concrete);
 			if (c is Renderer)
 				((Renderer)c).sharedMaterial = new Material();
+			if (c is Selectable)
+				child.AddComponent<Animator>();
 			s_InScene &= !prefab;
 			Fill(c, child, depth - 1);
 			Complete(c);
