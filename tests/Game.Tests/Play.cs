@@ -1,0 +1,62 @@
+// Starts the game as the start program (host/) does, in a data folder of the test's own, and taps its buttons.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+	public static readonly List<string> Exceptions = new List<string>();
+
+	static Play()
+	{
+		Application.logMessageReceived += (condition, stackTrace, type) =>
+		{
+			if (type == LogType.Exception)
+				Exceptions.Add(condition + "\n" + stackTrace);
+		};
+	}
+
+	/// <summary>A first start, from an empty data folder.</summary>
+	public static void Fresh()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+		Restart();
+	}
+
+	/// <summary>The game started again on the same data folder.</summary>
+	public static void Restart()
+	{
+		EngineStandIn.Reset();
+		Exceptions.Clear();
+		Boot.BuildScene();
+		EngineStandIn.Run(30);
+	}
+
+	/// <summary>A player past the intro and the tutorials, on the title screen.</summary>
+	public static void AtTitle()
+	{
+		Fresh();
+		Tap(cButton.eButton.SKIP_FTUE_AND_INTRO);
+		Main.SaveDataManager.SaveGame();
+		Restart();
+	}
+
+	public static void Tap(cButton.eButton button, int frames = 15)
+	{
+		Boot.Press(button);
+		EngineStandIn.Run(frames);
+	}
+
+	public static void Wait(int frames) { EngineStandIn.Run(frames); }
+
+	public static bool Shown(cPage.ePage page)
+	{
+		cPage p = Main.UIManager.TryGetPage(page);
+		return p != null && p.transform.GetChild(0).gameObject.activeSelf;
+	}
+
+	public static cGameManager.eState State { get { return Main.GameManager.m_State; } }
+}
