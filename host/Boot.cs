@@ -177,6 +177,27 @@ public static class Boot
 		return go;
 	}
 
+	/// <summary>A prefab (an asset, woken only as a copy) with these components, filled like the scene's objects.</summary>
+	static GameObject Prefab(string name, Action<GameObject> build, params Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		bool inScene = s_InScene;
+		s_InScene = false;
+		foreach (Type t in components)
+		{
+			Component c = go.AddComponent(t);
+			Fill(c, go, 2);
+			Complete(c);
+		}
+		if (build != null)
+			build(go);
+		s_InScene = inScene;
+		EngineStandIn.MarkAsAsset(go);
+		go.SetActive(true);
+		return go;
+	}
+
 	/// <summary>What the scene's objects hold beyond blank references: the layout and data the game's code reads at start.</summary>
 	static void Complete(Component c)
 	{
@@ -195,29 +216,45 @@ public static class Boot
 			cJetskiSelectScreen screen = (cJetskiSelectScreen)c;
 			for (Enums.eJetski jetski = Enums.eJetski.JETSKI_1; jetski < Enums.eJetski.COUNT; jetski++)
 				screen.m_ScrollOrder.Add(jetski);
-			GameObject holder = new GameObject("ScrollJetskiHolder", typeof(Animation));
-			holder.SetActive(false);
-			Child("MeshHolder", Child("AnimationHolder", holder).gameObject);
-			EngineStandIn.MarkAsAsset(holder);
-			holder.SetActive(true);
-			screen.m_ScrollJetskiHolderPrefab = holder;
+			screen.m_ScrollJetskiHolderPrefab = Prefab("ScrollJetskiHolder", holder => Child("MeshHolder", Child("AnimationHolder", holder).gameObject), typeof(Animation));
 		}
 		else if (c is cCharacterManager)
 		{
-			// One character a value; those without an island of their own are sold in the store.
+			// A character prefab a value; those without an island of their own are sold in the store.
 			List<cCharacter> characters = new List<cCharacter>();
 			for (Enums.eCharacter character = Enums.eCharacter.TOM; character < Enums.eCharacter.COUNT; character++)
 			{
-				cCharacter one = Child(character.ToString(), c.gameObject).gameObject.AddComponent<cCharacter>();
+				cCharacter one = Prefab(character.ToString(), null, typeof(cCharacter)).GetComponent<cCharacter>();
 				one.m_Character = character;
-				Fill(one, one.gameObject, 2);
 				one.m_Transform = one.transform;
-				one.m_HammerPrefab.AddComponent<ParticleSystem>();
-				one.m_HomeAnimator = Resources.Load<RuntimeAnimatorController>("Characters/HomeAnimator");
 				one.m_PurchaseIDStem = (int)character < (int)Enums.eIsland.COUNT ? "" : character.ToString().ToLowerInvariant();
+				one.m_HomeAnimator = Resources.Load<RuntimeAnimatorController>("Characters/HomeAnimator");
 				characters.Add(one);
 			}
 			((cCharacterManager)c).m_Characters = characters.ToArray();
+		}
+		else if (c is cCharacter)
+			((cCharacter)c).m_HammerPrefab.AddComponent<ParticleSystem>();   // the hammer carries its sparks
+		else if (c is cEffectsManager)
+		{
+			// The power-up objects each jetski makes for itself.
+			cEffectsManager effects = (cEffectsManager)c;
+			effects.m_GliderPrefab = Prefab("Glider", null, typeof(cGlider));
+			effects.m_SubmarinePrefab = Prefab("Submarine", null, typeof(cSubmarine));
+			effects.m_MagnetPrefab = Prefab("Magnet", null, typeof(cMagnetEffect));
+		}
+		else if (c is cPlayerController)
+			((cPlayerController)c).m_MagnetTransform.gameObject.AddComponent<BoxCollider>();   // the magnet's reach
+		else if (c is cTweakablesManager)
+			((cTweakablesManager)c).m_TrackDifficultyPatterns.Add(new cTrackManager.sTrackDifficultyPattern { m_Pattern = new List<int> { 1 } });   // one difficulty level until the CDN sends more
+		else if (c is cCountdownAnimationTrigger)
+		{
+			// The countdown clip says "not yet" each second and completes on "go"; the start button has its press clip.
+			cCountdownAnimationTrigger countdown = (cCountdownAnimationTrigger)c;
+			c.gameObject.AddComponent<Animation>().clip = Resources.Load<AnimationClip>("UI/Countdown");
+			countdown.m_ButtonAnimation.clip = Resources.Load<AnimationClip>("UI/StartButtonPressed");
+			countdown.m_ButtonAnimation.playAutomatically = false;
+			countdown.m_ButtonCountdownAnimation.clip = Resources.Load<AnimationClip>("UI/ButtonCountdown");
 		}
 		else if (c is cIslandManager)
 			foreach (Enums.eIsland island in Enum.GetValues(typeof(Enums.eIsland)))
@@ -235,6 +272,7 @@ public static class Boot
 		cPlayerController controller = go.AddComponent<cPlayerController>();
 		controller.m_AIPlayer = aiPlayer;
 		Fill(controller, go, 2);
+		Complete(controller);
 		if (aiPlayer != Enums.eAIPlayers.NOT_SET)
 			Fill(go.AddComponent<cAI>(), go, 2);
 		Fill(go.AddComponent<cJetskiSounds>(), go, 2);
