@@ -12,12 +12,15 @@ public static class Play
 
 	static Play()
 	{
+		Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "..", "Resources"));
 		Application.logMessageReceived += (condition, stackTrace, type) =>
 		{
 			if (type == LogType.Exception)
 				Exceptions.Add(condition + "\n" + stackTrace);
 		};
 	}
+
+	static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") { return path; }
 
 	/// <summary>A first start, from an empty data folder.</summary>
 	public static void Fresh()
