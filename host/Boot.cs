@@ -69,8 +69,9 @@ public static class Boot
 	/// <summary>Inspector arrays the game indexes without a length check, with the length the scene gives them.</summary>
 	static readonly Dictionary<string, int> s_ArraySizes = new Dictionary<string, int>
 	{
-		{ "m_ObjectiveIconSprites", 15 }, { "m_Panels", 5 },
+		{ "m_ObjectiveIconSprites", 15 }, { "m_Panels", 5 }, { "m_Positions", 4 }, { "m_Animations", (int)Enums.eCharacter.COUNT },
 		{ "m_HouseElementsImages", 5 }, { "m_HouselementsCheckmarks", 5 }, { "m_PropsImages", 5 }, { "m_PropsCheckmarks", 5 },
+		{ "m_ChestSlots", 3 }, { "m_MainColorHolder", 4 }, { "m_SaddleColorHolder", 4 }, { "m_WakeTrailHolder", 4 },
 	};
 
 	const string BlankClip = "Audio/Blank";
@@ -217,6 +218,7 @@ public static class Boot
 			for (Enums.eJetski jetski = Enums.eJetski.JETSKI_1; jetski < Enums.eJetski.COUNT; jetski++)
 				screen.m_ScrollOrder.Add(jetski);
 			screen.m_ScrollJetskiHolderPrefab = Prefab("ScrollJetskiHolder", holder => Child("MeshHolder", Child("AnimationHolder", holder).gameObject), typeof(Animation));
+			c.gameObject.AddComponent<Animation>();   // the screen's upgrade animation
 		}
 		else if (c is cCharacterManager)
 		{
@@ -256,6 +258,41 @@ public static class Boot
 			countdown.m_ButtonAnimation.playAutomatically = false;
 			countdown.m_ButtonCountdownAnimation.clip = Resources.Load<AnimationClip>("UI/ButtonCountdown");
 		}
+		else if (c is cChestsScreen)
+		{
+			// The chests screen's queued slots are slots 1 to 3, in order.
+			O7.Core.cChestSlotUI[] slots = ((cChestsScreen)c).m_ChestSlots;
+			for (int i = 0; i < slots.Length; i++)
+				slots[i].m_Slot = Enums.eChestSlot.SLOT_1 + i;
+		}
+		else if (c is cCelebrationScreen)
+		{
+			// The gold and gem popups' holders and amount texts.
+			Fill(((cCelebrationScreen)c).m_GoldPopup, c.gameObject, 1);
+			Fill(((cCelebrationScreen)c).m_GemPopup, c.gameObject, 1);
+		}
+		else if (c is cCelebrationJetskiOffset)
+			((cCelebrationJetskiOffset)c).m_JetskiOffsets.m_Offsets = new cJetskiOffset.sOffset[0];   // no jetski has an offset of its own
+		else if (c is cJetskiCustomisationScreen)
+		{
+			// One row a customisation type, one holder a level.
+			cJetskiCustomisationScreen screen = (cJetskiCustomisationScreen)c;
+			cJetskiCustomisationScreen.cSetupHolder[][] rows = { screen.m_MainColorHolder, screen.m_SaddleColorHolder, screen.m_WakeTrailHolder };
+			for (int type = 0; type < rows.Length; type++)
+				for (int level = 0; level < rows[type].Length; level++)
+				{
+					rows[type][level].m_Type = (Enums.eCustomisationType)type;
+					rows[type][level].m_Level = (Enums.eCutomisationLevel)level;
+				}
+		}
+		else if (c is cResultsScreen)
+		{
+			// The coin and flag holders fade in through their canvas groups.
+			((cResultsScreen)c).m_CoinHolderAnimation.gameObject.AddComponent<CanvasGroup>();
+			((cResultsScreen)c).m_FlagHolderAnimation.gameObject.AddComponent<CanvasGroup>();
+		}
+		else if (c is cRaceManager)
+			((cRaceManager)c).m_ResumeTransitionCurve = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));   // time comes back evenly after a pause
 		else if (c is cIslandManager)
 			foreach (Enums.eIsland island in Enum.GetValues(typeof(Enums.eIsland)))
 				if (island >= 0 && island < Enums.eIsland.COUNT)
@@ -361,7 +398,15 @@ public static class Boot
 			return array;
 		}
 		if (type == typeof(GameObject))
-			return Child(name, owner).gameObject;
+		{
+			GameObject go = Child(name, owner).gameObject;
+			if (name.EndsWith("Button"))
+			{
+				go.AddComponent<Animator>();   // a button object animates its presses, on a canvas of its own
+				go.AddComponent<Canvas>();
+			}
+			return go;
+		}
 		if (typeof(Component).IsAssignableFrom(type))
 		{
 			Type concrete;

@@ -55,6 +55,14 @@ public static class Play
 
 	public static void Wait(int frames) { EngineStandIn.Run(frames); }
 
+	/// <summary>The player's jetski enters the finish line's trigger (there is no physics: the test makes it touch).</summary>
+	public static void CrossFinishLine()
+	{
+		GameObject line = new GameObject("FinishLine", typeof(BoxCollider));
+		line.tag = "Collision_FinishLine";
+		EngineStandIn.TriggerEnter(Main.RaceManager.m_PlayerController.gameObject, line.GetComponent<Collider>());
+	}
+
 	public static bool Shown(cPage.ePage page)
 	{
 		cPage p = Main.UIManager.TryGetPage(page);

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class RaceTests
@@ -11,5 +12,39 @@ public class RaceTests
 		Play.Wait(600);
 		Assert.Equal(cGameManager.eState.PLAYING, Play.State);
 		Assert.True(Play.Shown(cPage.ePage.GAMEPLAY_SCREEN));
+	}
+
+	[Fact]
+	public void AFinishedRaceAwardsFlagsAChestRewardAndItsResults()
+	{
+		Play.AtTitle();
+		Play.Tap(cButton.eButton.TITLE_SCREEN_PLAY, 300);
+		Play.CrossFinishLine();
+		Play.Wait(200);
+		Assert.Equal(cGameManager.eState.LEVEL_COMPLETE, Play.State);
+		Assert.True(Main.SaveDataPlayer.Flags > 0);
+		Assert.True(Play.Shown(cPage.ePage.CHEST_REWARD_SCREEN));
+		Play.Tap(cButton.eButton.CHEST_REWARD_CLOSE, 60);
+		Assert.True(Play.Shown(cPage.ePage.RESULTS_SCREEN));
+		Assert.Equal(1, Main.SaveDataPlayer.NumberOfRaces);
+		Play.Tap(cButton.eButton.RESULTS_CONTINUE, 100);
+		Assert.Equal(cGameManager.eState.TITLE_SCREEN, Play.State);
+		Assert.True(Play.Shown(cPage.ePage.TITLE_SCREEN));
+	}
+
+	[Fact]
+	public void PauseStopsTimeAndGivingUpReturnsToTheTitle()
+	{
+		Play.AtTitle();
+		Play.Tap(cButton.eButton.TITLE_SCREEN_PLAY, 300);
+		Play.Tap(cButton.eButton.PAUSE_OPEN, 30);
+		Assert.True(Play.Shown(cPage.ePage.PAUSE_SCREEN));
+		Assert.Equal(0f, Time.timeScale);
+		Play.Tap(cButton.eButton.PAUSE_CLOSE, 120);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(cGameManager.eState.PLAYING, Play.State);
+		Play.Tap(cButton.eButton.PAUSE_OPEN, 30);
+		Play.Tap(cButton.eButton.PAUSE_GIVE_UP, 200);
+		Assert.Equal(cGameManager.eState.TITLE_SCREEN, Play.State);
 	}
 }

@@ -176,6 +176,29 @@ namespace UnityEngine
 				}
 		}
 
+		/// <summary>
+		/// A physics trigger: there is no physics simulation, so only a test's own call makes a collider enter another.
+		/// Calls OnTriggerEnter(other) (any visibility) on the target's enabled MonoBehaviours.
+		/// </summary>
+		public static void TriggerEnter(GameObject target, Collider other)
+		{
+			foreach (Component c in target.m_Components.ToArray())
+			{
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb == null || !mb.m_Live)
+					continue;
+				for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				{
+					MethodInfo m = t.GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(Collider) }, null);
+					if (m != null)
+					{
+						MonoBehaviour.Call(c, m, other);
+						break;
+					}
+				}
+			}
+		}
+
 		/// <summary>What native code's UnitySendMessage does: calls the method (any visibility, one string argument or none) on the named active GameObject's components.</summary>
 		public static void SendMessage(string gameObjectName, string method, string arg)
 		{
