@@ -9,8 +9,9 @@ public class ShopTests
 		Main.SaveDataPlayer.Gems = Main.TweakablesManager.m_SilverPrice + 5;
 		Play.Tap(cButton.eButton.SHOP_SCREEN_ENTER);
 		Assert.True(Play.Shown(cPage.ePage.SHOP_SCREEN));
-		Play.Tap(cButton.eButton.SHOP_SILVER, 60);
+		Play.Tap(cButton.eButton.SHOP_SILVER, 0);
 		Assert.Equal(5, Main.SaveDataPlayer.Gems);
+		Play.Wait(60);
 		Assert.True(Play.Shown(cPage.ePage.CELEBRATION_SCREEN));
 	}
 
