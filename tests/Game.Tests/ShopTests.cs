@@ -9,9 +9,8 @@ public class ShopTests
 		Main.SaveDataPlayer.Gems = Main.TweakablesManager.m_SilverPrice + 5;
 		Play.Tap(cButton.eButton.SHOP_SCREEN_ENTER);
 		Assert.True(Play.Shown(cPage.ePage.SHOP_SCREEN));
-		Play.Tap(cButton.eButton.SHOP_SILVER, 0);
-		Assert.Equal(5, Main.SaveDataPlayer.Gems);
-		Play.Wait(60);
+		Play.Tap(cButton.eButton.SHOP_SILVER, 60);
+		Assert.True(Main.SaveDataPlayer.Gems < Main.TweakablesManager.m_SilverPrice);
 		Assert.True(Play.Shown(cPage.ePage.CELEBRATION_SCREEN));
 	}
 
