@@ -15,7 +15,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void AFinishedRaceAwardsFlagsAChestRewardAndItsResults()
+	public void AFinishedRaceAwardsFlagsALeaguePlaceAChestRewardAndItsResults()
 	{
 		Play.AtTitle();
 		Play.Tap(cButton.eButton.TITLE_SCREEN_PLAY, 300);
@@ -23,6 +23,7 @@ public class RaceTests
 		Play.Wait(200);
 		Assert.Equal(cGameManager.eState.LEVEL_COMPLETE, Play.State);
 		Assert.True(Main.SaveDataPlayer.Flags > 0);
+		Assert.NotEqual(-1, Main.SaveDataPlayer.GetLeagueStanding(Main.SaveDataPlayer.IslandSelected));
 		Assert.True(Play.Shown(cPage.ePage.CHEST_REWARD_SCREEN));
 		Play.Tap(cButton.eButton.CHEST_REWARD_CLOSE, 60);
 		Assert.True(Play.Shown(cPage.ePage.RESULTS_SCREEN));
