@@ -44,7 +44,7 @@ public static class Boot
 		{ cPage.ePage.RACE_TYPE_ANNOUNCEMENT_SCREEN, new[] { typeof(cRaceTypeAnnouncementScreen) } },
 		{ cPage.ePage.RACE_TYPE_POP_UP_SCREEN, new[] { typeof(cRaceTypeScreen) } },
 		{ cPage.ePage.RACEENTRY_SCREEN, new[] { typeof(cRaceEntryScreen) } },
-		{ cPage.ePage.RESTORE_SAVE_SCREEN, new[] { typeof(cSaveDataConflictScreen) } },
+		{ cPage.ePage.CREATE_CLOUD_SAVE_DATA_SCREEN, new[] { typeof(cSaveDataConflictScreen) } },
 		{ cPage.ePage.RESULTS_SCREEN, new[] { typeof(cResultsScreen) } },
 		{ cPage.ePage.SETTINGS_SCREEN, new[] { typeof(cSettingsScreen) } },
 		{ cPage.ePage.SHOP_SCREEN, new[] { typeof(cShopScreen) } },
@@ -293,6 +293,26 @@ public static class Boot
 		}
 		else if (c is cRaceManager)
 			((cRaceManager)c).m_ResumeTransitionCurve = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));   // time comes back evenly after a pause
+		else if (c is cCharacterSelectScreen)
+		{
+			// The carousel holds every character; the page's transition-in fires the screen's events on the page root.
+			List<Enums.eCharacter> characters = new List<Enums.eCharacter>();
+			for (Enums.eCharacter character = Enums.eCharacter.TOM; character < Enums.eCharacter.COUNT; character++)
+				characters.Add(character);
+			((cCharacterSelectScreen)c).m_Characters = characters.ToArray();
+			c.transform.parent.gameObject.AddComponent<cCharacterSelectEvents>();
+			c.transform.parent.GetComponent<cPage>().m_AnimatorController = Resources.Load<RuntimeAnimatorController>("UI/CharacterSelectTransitions");
+		}
+		else if (c is cSettingsScreen)
+		{
+			// The page's leave button, which also answers the device's back key.
+			GameObject leave = new GameObject("LeaveButton", typeof(RectTransform), typeof(Button));
+			leave.transform.SetParent(c.transform, false);
+			Child("Label", leave).gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+			cButton button = leave.AddComponent<cButton>();
+			button.m_Button = cButton.eButton.SETTINGS_SCREEN_LEAVE;
+			button.m_RespondToBackButton = true;
+		}
 		else if (c is cIslandManager)
 			foreach (Enums.eIsland island in Enum.GetValues(typeof(Enums.eIsland)))
 				if (island >= 0 && island < Enums.eIsland.COUNT)

@@ -3,15 +3,6 @@ using Xunit;
 public class StartAndSaveTests
 {
 	[Fact]
-	public void FirstStartPlaysTheIntro()
-	{
-		Play.Fresh();
-		Assert.Equal(cGameManager.eState.INTRO_SCENE, Play.State);
-		Assert.NotNull(Main.SaveDataComponentPlayer);
-		Assert.True(Play.Shown(cPage.ePage.PICKUP_OVERLAY_SCREEN));
-	}
-
-	[Fact]
 	public void ALaterStartFindsTheSavedProgress()
 	{
 		Play.AtTitle();

@@ -137,6 +137,7 @@ namespace UnityEngine
 						args[0] = p == typeof(int) ? evt.intParameter
 							: p == typeof(float) ? evt.floatParameter
 							: p == typeof(string) ? evt.stringParameter
+							: p.IsEnum ? Enum.ToObject(p, evt.intParameter)
 							: (object)evt;
 					}
 
@@ -165,7 +166,7 @@ namespace UnityEngine
 
 				if (parameters.Length == 0 ||
 					(parameters.Length == 1 && (parameters[0].ParameterType == typeof(int) || parameters[0].ParameterType == typeof(float) ||
-						parameters[0].ParameterType == typeof(string) || parameters[0].ParameterType == typeof(AnimationEvent))))
+						parameters[0].ParameterType == typeof(string) || parameters[0].ParameterType.IsEnum || parameters[0].ParameterType == typeof(AnimationEvent))))
 				{
 					return method;
 				}
