@@ -72,6 +72,7 @@ public static class Boot
 		{ "m_ObjectiveIconSprites", 15 }, { "m_Panels", 5 }, { "m_Positions", 4 }, { "m_Animations", (int)Enums.eCharacter.COUNT },
 		{ "m_HouseElementsImages", 5 }, { "m_HouselementsCheckmarks", 5 }, { "m_PropsImages", 5 }, { "m_PropsCheckmarks", 5 },
 		{ "m_ChestSlots", 3 }, { "m_MainColorHolder", 4 }, { "m_SaddleColorHolder", 4 }, { "m_WakeTrailHolder", 4 },
+		{ "m_GemPacks", 6 }, { "m_Packs", 2 },
 	};
 
 	const string BlankClip = "Audio/Blank";
@@ -236,7 +237,7 @@ public static class Boot
 			((cCharacterManager)c).m_Characters = characters.ToArray();
 		}
 		else if (c is cCharacter)
-			((cCharacter)c).m_HammerPrefab.AddComponent<ParticleSystem>();   // the hammer carries its sparks
+			((cCharacter)c).m_HammerPrefab = null;   // no hammer art: the character warns and goes on without one
 		else if (c is cEffectsManager)
 		{
 			// The power-up objects each jetski makes for itself.
@@ -312,6 +313,19 @@ public static class Boot
 			cButton button = leave.AddComponent<cButton>();
 			button.m_Button = cButton.eButton.SETTINGS_SCREEN_LEAVE;
 			button.m_RespondToBackButton = true;
+		}
+		else if (c is cShopScreen)
+		{
+			// The shop's offers, named by the product stems the game sells (cInAppPurchaseIDList).
+			cShopScreen shop = (cShopScreen)c;
+			shop.m_StarterPack.m_IDStem = "starter_pack";
+			for (int i = 0; i < shop.m_JetskiPacks.m_Packs.Length; i++)
+			{
+				Fill(shop.m_JetskiPacks.m_Packs[i], c.gameObject, 1);
+				shop.m_JetskiPacks.m_Packs[i].m_IDStem = "jetski_pack_" + (i + 1);
+			}
+			for (int i = 0; i < shop.m_GemPacks.Length; i++)
+				shop.m_GemPacks[i].m_IDStem = "gems_" + (i + 1);
 		}
 		else if (c is cIslandManager)
 			foreach (Enums.eIsland island in Enum.GetValues(typeof(Enums.eIsland)))
