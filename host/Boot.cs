@@ -273,7 +273,7 @@ public static class Boot
 			Fill(((cCelebrationScreen)c).m_GemPopup, c.gameObject, 1);
 		}
 		else if (c is cCelebrationJetskiOffset)
-			((cCelebrationJetskiOffset)c).m_JetskiOffsets.m_Offsets = new cJetskiOffset.sOffset[0];   // no jetski has an offset of its own
+			((cCelebrationJetskiOffset)c).m_JetskiOffsets = Resources.Load<cJetskiOffset>("JetskiOffset");   // the offsets asset the celebration's jetski reads
 		else if (c is cJetskiCustomisationScreen)
 		{
 			// One row a customisation type, one holder a level.

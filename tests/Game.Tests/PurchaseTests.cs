@@ -1,0 +1,56 @@
+using UnityEngine;
+using Xunit;
+
+public class PurchaseTests
+{
+	// cIAPHelper adds the purchase monitor to the SDK manager's GameObject; billing calls it by that name.
+	const string BillingMonitor = "SDKManager";
+
+	[Fact]
+	public void AGemPackTapWithoutABillingCallbackGrantsNothing()
+	{
+		Play.AtTitle();
+		Main.SaveDataPlayer.Gems = 0;
+		Play.Tap(cButton.eButton.SHOP_SCREEN_ENTER, 30);
+		Play.Tap(cButton.eButton.SHOP_GEMS1, 30);
+		Assert.Equal(0, Main.SaveDataPlayer.Gems);
+		Assert.Equal(0, Main.SaveDataPlayer.UnconfirmedGems);
+		Assert.False(Play.Shown(cPage.ePage.GEMS_PURCHASE_SCREEN));
+		Assert.False(Main.SaveDataPlayer.GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_PURCHASED));
+	}
+
+	[Fact]
+	public void AnyPaidPurchaseTurnsAdsOffAndIsKeptUntilItsPackIsKnown()
+	{
+		Play.AtTitle();
+		Main.SaveDataPlayer.Gems = 0;
+		Play.Tap(cButton.eButton.SHOP_SCREEN_ENTER, 30);
+		Assert.True(Main.ShopScreen.m_RemoveAdsHolder.activeSelf);
+		EngineStandIn.SendMessage(BillingMonitor, "PurchaseSuccess", "gems_1");
+		Play.Wait(5);
+		Assert.True(Main.SaveDataPlayer.GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_PURCHASED));
+		Assert.False(Main.ShopScreen.m_RemoveAdsHolder.activeSelf);
+		// The pack's content comes only from the native SDK (VALVATOR.getIAPuPacks), which has no answer here.
+		Assert.Equal(0, Main.SaveDataPlayer.Gems);
+		Assert.Equal("gems_1", Main.IAPHelper.GetUnresolvedPurchase("gems_1"));
+	}
+
+	[Fact]
+	public void PendingPurchasedGemsAreShownAtStartAndClosingConfirmsThem()
+	{
+		Play.AtTitle();
+		Main.SaveDataPlayer.Gems = 80;
+		Main.SaveDataPlayer.UnconfirmedGems = 80;
+		Main.SaveDataManager.SaveGame();
+		Play.Restart();
+		Assert.True(Play.Shown(cPage.ePage.GEMS_PURCHASE_SCREEN));
+		Play.Tap(cButton.eButton.GEMS_PURCHASE_CLOSE, 30);
+		Assert.False(Play.Shown(cPage.ePage.GEMS_PURCHASE_SCREEN));
+		Assert.True(Play.Shown(cPage.ePage.TITLE_SCREEN));
+		Assert.Equal(0, Main.SaveDataPlayer.UnconfirmedGems);
+		Assert.Equal(80, Main.SaveDataPlayer.Gems);
+		Play.Restart();
+		Assert.Equal(0, Main.SaveDataPlayer.UnconfirmedGems);
+		Assert.False(Play.Shown(cPage.ePage.GEMS_PURCHASE_SCREEN));
+	}
+}
