@@ -53,14 +53,9 @@ public class cNotEnoughGemsPopup : MonoBehaviour, IAwake
 			return;
 		}
 
-		// The same pages the shop button hides; leaving the shop shows them again by game state.
+		// The shop opens over the page that asked, which stays as it is (with its selection) for the
+		// retry; leaving the shop shows that page again by game state.
 		m_bWaitingForShop = true;
-		Main.UIManager.HidePage( cPage.ePage.TITLE_SCREEN );
-		Main.UIManager.HidePage( cPage.ePage.BOSS_BAR_SCREEN );
-		Main.UIManager.HidePage( cPage.ePage.CHESTS_SCREEN );
-		Main.UIManager.HidePage( cPage.ePage.BUILD_SCREEN );
-		Main.UIManager.HidePage( cPage.ePage.CHARACTER_SELECT_SCREEN );
-		Main.UIManager.HidePage( cPage.ePage.JETSKI_SELECT_SCREEN );
 		Main.UIManager.ShowPage( cPage.ePage.SHOP_SCREEN );
 	}
 

@@ -33,10 +33,12 @@ public class CharacterTests
 		Assert.True(Main.SaveDataPlayer.GetCharacterOwned(Enums.eCharacter.ANGELA));
 		Assert.True(Main.SaveDataPlayer.GetIslandOwned(Enums.eIsland.ANGELA));
 		Assert.Equal(Enums.eCharacter.ANGELA, Main.SaveDataPlayer.CharacterEquipped);
+		Play.Restart();
+		Assert.True(Main.SaveDataPlayer.GetCharacterOwned(Enums.eCharacter.ANGELA));
 	}
 
 	[Fact]
-	public void TooFewGemsOpenTheGemsPopupAndUnlockNothing()
+	public void TooFewGemsUnlockNothingUntilTheShopHasPaidForTheCharacterShown()
 	{
 		Play.AtTitle();
 		Main.SaveDataPlayer.Gems = 1;
@@ -46,5 +48,11 @@ public class CharacterTests
 		Assert.Equal(1, Main.SaveDataPlayer.Gems);
 		Assert.False(Main.SaveDataPlayer.GetCharacterOwned(Enums.eCharacter.ANGELA));
 		Assert.False(Main.SaveDataPlayer.GetIslandOwned(Enums.eIsland.ANGELA));
+		Play.Tap(cButton.eButton.NOT_ENOUGH_GEMS_PURCHASE, 30);
+		Assert.True(Play.Shown(cPage.ePage.SHOP_SCREEN));
+		Main.SaveDataPlayer.Gems = Main.TweakablesManager.m_IslandBuyPrices[(int)Enums.eCharacter.ANGELA];
+		Play.Tap(cButton.eButton.SHOP_SCREEN_LEAVE, 60);
+		Assert.True(Main.SaveDataPlayer.GetCharacterOwned(Enums.eCharacter.ANGELA));
+		Assert.Equal(0, Main.SaveDataPlayer.Gems);
 	}
 }
