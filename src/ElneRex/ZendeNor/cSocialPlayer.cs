@@ -28,8 +28,7 @@ namespace ElneRex.ZendeNor.Service
 		private readonly Dictionary<string, cLeaderboardScores> m_Scores = new Dictionary<string, cLeaderboardScores>();
 
 		/// <summary>
-		/// Records the player's identity on a service; a back end calls this when it has signed in
-		/// or loaded a friend.
+		/// Records the player's identity on a service.
 		/// </summary>
 		public void SetSocialService( eSocialType socialType, string firstName, string lastName, Texture2D avatar = null )
 		{
@@ -38,22 +37,6 @@ namespace ElneRex.ZendeNor.Service
 			data.m_LastName = lastName ?? string.Empty;
 			data.m_Avatar = avatar;
 			m_Services[ socialType ] = data;
-		}
-
-		/// <summary>
-		/// Adds a score as the latest entry of a leaderboard's history, raising the high score if it
-		/// beats it.
-		/// </summary>
-		public void AddScore( string leaderboard, int score )
-		{
-			cLeaderboardScores scores;
-			if( !m_Scores.TryGetValue( leaderboard, out scores ) )
-			{
-				scores = new cLeaderboardScores();
-				m_Scores.Add( leaderboard, scores );
-			}
-			scores.m_History.Insert( 0, score );
-			scores.m_Highscore = Mathf.Max( scores.m_Highscore, score );
 		}
 
 		public bool IsConnectedToSocialService( eSocialType socialType )

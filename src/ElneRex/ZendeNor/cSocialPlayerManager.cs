@@ -50,14 +50,6 @@ namespace ElneRex.ZendeNor
 			m_Players.Add( m_Me );
 		}
 
-		/// <summary>
-		/// Adds a friend loaded by a social back end.
-		/// </summary>
-		public void AddPlayer( cSocialPlayer player )
-		{
-			m_Players.Add( player );
-		}
-
 		public cSocialPlayer GetMe()
 		{
 			return m_Me;
