@@ -327,6 +327,21 @@ public static class Boot
 			for (int i = 0; i < shop.m_GemPacks.Length; i++)
 				shop.m_GemPacks[i].m_IDStem = "gems_" + (i + 1);
 		}
+		else if (c is cCamera)
+		{
+			// The title's island-to-island moves play on the camera's own Animation.
+			GameObject cameraObject = ((cCamera)c).m_CameraTransform.gameObject;
+			cameraObject.AddComponent<Animation>();
+			((cCamera)c).m_TitleCameraAnimation = cameraObject.AddComponent<cCameraAnimations>();
+		}
+		else if (c is cUnlockedIslandScreen)
+		{
+			// One screenshot and one character picture an island.
+			((cUnlockedIslandScreen)c).m_Screenshots = new Sprite[(int)Enums.eIsland.COUNT];
+			((cUnlockedIslandScreen)c).m_Characters = new Sprite[(int)Enums.eIsland.COUNT];
+		}
+		else if (c is cGameplayScreen)
+			((cGameplayScreen)c).m_PowerupFlashAnimation.clip = new AnimationClip { name = "PowerupFlash" };   // the flash a collected power-up's icon plays
 		else if (c is cIslandManager)
 			foreach (Enums.eIsland island in Enum.GetValues(typeof(Enums.eIsland)))
 				if (island >= 0 && island < Enums.eIsland.COUNT)

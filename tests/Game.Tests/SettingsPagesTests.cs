@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class SettingsPagesTests
+{
+	static void AtSettings()
+	{
+		Play.AtTitle();
+		Play.Tap(cButton.eButton.SETTINGS_SCREEN_ENTER, 30);
+		Assert.True(Play.Shown(cPage.ePage.SETTINGS_SCREEN));
+	}
+
+	[Fact]
+	public void TheCreditsPageOpensAndClosesOverTheSettings()
+	{
+		AtSettings();
+		Play.Tap(cButton.eButton.CREDITS_SCREEN_ENTER, 30);
+		Assert.True(Play.Shown(cPage.ePage.CREDITS_SCREEN));
+		Play.Tap(cButton.eButton.CREDITS_SCREEN_LEAVE, 30);
+		Assert.False(Play.Shown(cPage.ePage.CREDITS_SCREEN));
+		Assert.True(Play.Shown(cPage.ePage.SETTINGS_SCREEN));
+	}
+
+	[Fact]
+	public void OfflineTheEulaAndThePrivacyPolicyShowTheConnectionPageInsteadOfABrowser()
+	{
+		List<string> opened = new List<string>();
+		Application.LogCallback log = (condition, stackTrace, type) => { if (condition.StartsWith("Application.OpenURL")) opened.Add(condition); };
+		AtSettings();
+		Application.logMessageReceived += log;
+		foreach (cButton.eButton button in new[] { cButton.eButton.SETTINGS_EULA, cButton.eButton.SETTINGS_POLICY })
+		{
+			Play.Tap(button, 30);
+			Assert.True(Play.Shown(cPage.ePage.INTERNET_CONNECTION_SCREEN));
+			Play.Tap(cButton.eButton.INTERNET_CONNECTION_CLOSE, 30);
+			Assert.False(Play.Shown(cPage.ePage.INTERNET_CONNECTION_SCREEN));
+		}
+		Application.logMessageReceived -= log;
+		Assert.Empty(opened);
+	}
+
+	[Fact]
+	public void OfflineTheNewsAndTheVideoGalleryShowTheConnectionPageWhichCloses()
+	{
+		Play.AtTitle();
+		foreach (cButton.eButton button in new[] { cButton.eButton.NEWS_SHOW, cButton.eButton.VIDEO_GALLERY_SHOW })
+		{
+			Play.Tap(button, 30);
+			Assert.True(Play.Shown(cPage.ePage.INTERNET_CONNECTION_SCREEN));
+			Play.Tap(cButton.eButton.INTERNET_CONNECTION_CLOSE, 30);
+			Assert.False(Play.Shown(cPage.ePage.INTERNET_CONNECTION_SCREEN));
+		}
+	}
+}
