@@ -242,9 +242,9 @@ public static class Boot
 		{
 			// The power-up objects each jetski makes for itself.
 			cEffectsManager effects = (cEffectsManager)c;
-			effects.m_GliderPrefab = Prefab("Glider", null, typeof(cGlider));
-			effects.m_SubmarinePrefab = Prefab("Submarine", null, typeof(cSubmarine));
-			effects.m_MagnetPrefab = Prefab("Magnet", null, typeof(cMagnetEffect));
+			effects.m_GliderPrefab = Resources.Load<GameObject>("Powerups/Glider");
+			effects.m_SubmarinePrefab = Resources.Load<GameObject>("Powerups/Submarine");
+			effects.m_MagnetPrefab = Resources.Load<GameObject>("Powerups/Magnet");
 		}
 		else if (c is cPlayerController)
 			((cPlayerController)c).m_MagnetTransform.gameObject.AddComponent<BoxCollider>();   // the magnet's reach
@@ -342,6 +342,8 @@ public static class Boot
 		}
 		else if (c is cGameplayScreen)
 			((cGameplayScreen)c).m_PowerupFlashAnimation.clip = new AnimationClip { name = "PowerupFlash" };   // the flash a collected power-up's icon plays
+		else if (c is cUIFinger)
+			c.gameObject.AddComponent<Animation>();   // the pointing finger's tap animation
 		else if (c is cIslandManager)
 			foreach (Enums.eIsland island in Enum.GetValues(typeof(Enums.eIsland)))
 				if (island >= 0 && island < Enums.eIsland.COUNT)
