@@ -161,7 +161,7 @@ public class cIslandManager : MonoBehaviour
 	}
 
     /// <summary>
-    /// m_ResourcePath must hold a path for every index below NUM_ISLANDS. A missing key throws in
+    /// m_ResourcePath must hold a path for every index below eIsland.COUNT. A missing key throws in
     /// Awake.
     /// </summary>
     Dictionary<Enums.eIsland, string> m_ResourcePath = new Dictionary<Enums.eIsland, string>()
@@ -173,7 +173,7 @@ public class cIslandManager : MonoBehaviour
         { Enums.eIsland.BEN, "Houses/Ben_Home" }
     };
     /// <summary>
-    /// This array is fixed at five slots and must be at least NUM_ISLANDS long.
+    /// This array is fixed at five slots and must be at least eIsland.COUNT long.
     /// </summary>
     cIsland[] m_IslandInstances = new cIsland[5];
 
@@ -200,7 +200,7 @@ public class cIslandManager : MonoBehaviour
         }
         // Every other preloaded island is deactivated, so only the selected one stays active. The
         // index matches newIsland's enum value, which assumes the enum is ordered from 0 to
-        // NUM_ISLANDS-1.
+        // eIsland.COUNT-1.
         for (int i = 0; i < (int)Enums.eIsland.COUNT; i++)
         {
             if (i == (int)newIsland)
@@ -594,7 +594,7 @@ public class cIslandManager : MonoBehaviour
 
 	public void MoveToNextTitleScreenIsland()
 	{
-		// Adding NUM_ISLANDS before the modulo keeps the sum positive, so the last island wraps to
+		// Adding eIsland.COUNT before the modulo keeps the sum positive, so the last island wraps to
 		// index 0. With five islands, going forward from 4 gives (4+5+1)%5 = 0.
 		m_TransitioningToTitleScreenIsland = ( ( ( int )Main.SaveDataPlayer.TitleIslandSelected + (int)Enums.eIsland.COUNT + 1 ) % (int)Enums.eIsland.COUNT );
 		if ( Main.SaveDataPlayer.GetIslandOwned( Main.SaveDataPlayer.TitleIslandSelected ) )
@@ -609,7 +609,7 @@ public class cIslandManager : MonoBehaviour
 
 	public void MoveToPreviousTitleScreenIsland()
 	{
-		// Adding NUM_ISLANDS before subtracting one stops the modulo going negative. Going back
+		// Adding eIsland.COUNT before subtracting one stops the modulo going negative. Going back
 		// from 0 gives (0+5-1)%5 = 4.
 		m_TransitioningToTitleScreenIsland = ( ( ( int )Main.SaveDataPlayer.TitleIslandSelected + (int)Enums.eIsland.COUNT - 1 ) % (int)Enums.eIsland.COUNT );
 		if ( Main.SaveDataPlayer.GetIslandOwned( Main.SaveDataPlayer.TitleIslandSelected ) )
