@@ -208,6 +208,8 @@ public class cIAPHelper
     }
     public void StartRestoringPurchases()
     {
+        m_ProductToPurchase = null;
+        Main.UIManager.ShowPage(cPage.ePage.PURCHASE_STARTING_SCREEN);
     }
 
     /// <summary>

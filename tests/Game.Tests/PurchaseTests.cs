@@ -53,4 +53,21 @@ public class PurchaseTests
 		Assert.Equal(0, Main.SaveDataPlayer.UnconfirmedGems);
 		Assert.False(Play.Shown(cPage.ePage.GEMS_PURCHASE_SCREEN));
 	}
+
+	[Fact]
+	public void RestoringPurchasesWaitsOnBillingAndGrantsWhatItReports()
+	{
+		Play.AtTitle();
+		Play.Tap(cButton.eButton.SETTINGS_SCREEN_ENTER, 30);
+		Play.Tap(cButton.eButton.RESTORE_PURCHASES, 30);
+		Assert.True(Play.Shown(cPage.ePage.PURCHASE_STARTING_SCREEN));
+		EngineStandIn.SendMessage(BillingMonitor, "PurchaseSuccess", "gems_1");
+		Play.Wait(30);
+		Assert.True(Main.SaveDataPlayer.GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_PURCHASED));
+		Assert.True(Play.Shown(cPage.ePage.PURCHASE_STARTING_SCREEN));
+		EngineStandIn.SendMessage(BillingMonitor, "PurchasesRestored", "1");
+		Play.Wait(30);
+		Assert.False(Play.Shown(cPage.ePage.PURCHASE_STARTING_SCREEN));
+		Assert.True(Play.Shown(cPage.ePage.SETTINGS_SCREEN));
+	}
 }
