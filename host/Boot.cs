@@ -111,7 +111,7 @@ public static class Boot
 		GameObject services = Make("Services", typeof(cAdvertsManager), typeof(cCloudSaveDataManager), typeof(cDeepLinkManager),
 			typeof(ElneRex.UI.cUIBackButtonManager), typeof(cRaceTypeManager), typeof(cPopupManager), typeof(cIntroScene), typeof(cDailyPlayManager),
 			typeof(cLocalNotificationRules), typeof(ElneRex.cUserNotificationManager), typeof(cLocalNotifications),
-			typeof(ElneRex.cRateMeManager), typeof(ElneRex.ZendeNor.cSocialPlayerManager));
+			typeof(ElneRex.cRateMeManager), typeof(ElneRex.ZendeNor.cSocialPlayerManager), typeof(AndroidSocialAgent));
 		GameObject ui = Make("UI", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler));
 		GameObject uiCamera = Make("UICamera", typeof(Camera));
 		GameObject uiManager = Make("UIManager", typeof(cUIManager));

@@ -18,4 +18,20 @@ public class SocialAndNotificationTests
 		Play.Restart();
 		Assert.Equal(before + 1, Main.SaveDataPlayer.LastMainChestUnlockedNotificationIndex);
 	}
+
+	[Fact]
+	public void SigningInHandsAchievementsToThePlatformAndSigningOutEndsIt()
+	{
+		Play.AtTitle();
+		AndroidSocialAgent agent = (AndroidSocialAgent)ElneRex.ZendeNor.cNativeSocial.Agent;
+		Play.Tap(cButton.eButton.SETTINGS_SCREEN_ENTER, 30);
+		Play.Tap(cButton.eButton.NATIVE_SERVICE_LOGIN);
+		Assert.True(agent.IsLoggedIn());
+		Play.Tap(cButton.eButton.VIEW_ACHIEVEMENTS);
+		Play.Tap(cButton.eButton.SHOW_LEADERBOARDS);
+		Main.SaveDataComponentAchievements.SetAchievementProgress(ElneRex.SaveData.cSaveDataComponent_Achievements.cAchievements.eAchievements.ACHIEVEMENT_1, 1f, true);
+		Assert.Equal(100.0, agent.Achievements["achievement_1_ID"]);
+		Play.Tap(cButton.eButton.NATIVE_SERVICE_LOGIN);
+		Assert.False(agent.IsLoggedIn());
+	}
 }
