@@ -540,4 +540,60 @@ public static class Boot
 		}
 		target.GetComponent<Button>().onClick.Invoke();
 	}
+
+	/// <summary>A racer (the player by default) enters the finish line's trigger, as the physics would when it gets there (the stand-in moves no rigidbody).</summary>
+	public static void CrossFinishLine(Enums.eAIPlayers racer = Enums.eAIPlayers.NOT_SET)
+	{
+		GameObject line = new GameObject("FinishLine", typeof(BoxCollider));
+		line.tag = "Collision_FinishLine";
+		cPlayerController controller = racer == Enums.eAIPlayers.NOT_SET ? Main.RaceManager.m_PlayerController : Main.AIManager.GetAIPlayerController(racer);
+		EngineStandIn.TriggerEnter(controller.gameObject, line.GetComponent<Collider>());
+	}
+
+	/// <summary>One touch of the screen's middle: down for a frame, then up for a frame.</summary>
+	public static void TouchScreen()
+	{
+		Vector2 middle = new Vector2(Screen.width / 2f, Screen.height / 2f);
+		Input.SetTouches(new Touch { position = middle, phase = TouchPhase.Began });
+		EngineStandIn.Step();
+		Input.SetTouches(new Touch { position = middle, phase = TouchPhase.Ended });
+		EngineStandIn.Step();
+		Input.SetTouches();
+	}
+
+	/// <summary>Types text into the open on-screen keyboard, a character a frame into the emptied field, then presses done; false when none is open.</summary>
+	public static bool TypeText(string text)
+	{
+		TouchScreenKeyboard keyboard = TouchScreenKeyboard.LastOpened;
+		if (keyboard == null || !keyboard.active)
+			return false;
+		for (int i = 1; i <= text.Length; i++)
+		{
+			keyboard.text = text.Substring(0, i);
+			EngineStandIn.Step();
+		}
+		keyboard.done = true;
+		return true;
+	}
+
+	/// <summary>
+	/// A tap on a UI Button the player can tap (active, enabled, interactable), by its GameObject's name or the end of its
+	/// path ("m_ChestSlots0/m_OpenButton"), for buttons with no eButton of their own or several sharing one; of several,
+	/// the nth (from 1) in scene order. False when there is none.
+	/// </summary>
+	public static bool TapNamed(string name, int nth)
+	{
+		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
+		{
+			string path = b.name;
+			for (Transform t = b.transform.parent; t != null; t = t.parent)
+				path = t.name + "/" + path;
+			if (b.isActiveAndEnabled && b.interactable && ("/" + path).EndsWith("/" + name) && --nth == 0)
+			{
+				b.onClick.Invoke();
+				return true;
+			}
+		}
+		return false;
+	}
 }

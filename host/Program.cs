@@ -1,6 +1,9 @@
-// The start: boots the game on the stand-in engine and reads the player's taps from standard input.
-// A line naming a cButton.eButton value taps that button; "wait N" runs N frames. After each line it prints the
-// game's state, the pages shown, and the player's coins and gems. The data folder is GAME_DATA_DIR (default ./GameData).
+// The start: boots the game on the stand-in engine and reads the player's input from standard input, one line each:
+// a cButton.eButton value taps that button; "wait N" runs N frames; "touch" touches the screen; "finish [AI_1|AI_2]"
+// brings that jetski (the player's by default) to the finish line; "back" presses the device's back key; "type TEXT"
+// types into the open on-screen keyboard; "tap NAME [N]" taps a UI button by its object's name (Boot.TapNamed).
+// After each line it prints the game's state, the pages shown, and the player's coins and gems. End of input is the
+// player leaving the app: the scene is paused, as the engine does. The data folder is GAME_DATA_DIR (default ./GameData).
 using System;
 using System.IO;
 using System.Linq;
@@ -20,22 +23,58 @@ public static class Program
 		while ((line = Console.ReadLine()) != null)
 		{
 			string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-			cButton.eButton button;
-			int frames;
 			if (words.Length == 0)
 				continue;
-			if (words[0] == "wait" && words.Length == 2 && int.TryParse(words[1], out frames))
-				EngineStandIn.Run(frames);
-			else if (words.Length == 1 && Enum.TryParse(words[0], out button))
+			try
 			{
-				Boot.Press(button);
+				if (!Enter(words, line))
+					Console.WriteLine("? " + line + " (a cButton.eButton value, wait N, touch, finish [AI_1|AI_2], back, type TEXT or tap NAME [N])");
+			}
+			catch (Exception e)
+			{
+				// As the engine does with an exception thrown by an input's handler: logged, and the next frame runs.
+				Debug.LogException(e);
 				EngineStandIn.Step();
 			}
-			else
-				Console.WriteLine("? " + line + " (a cButton.eButton value, or wait N)");
 			Report();
 		}
+		EngineStandIn.SetApplicationPause(true);
 		return 0;
+	}
+
+	/// <summary>Plays one line of input; false when it names no input.</summary>
+	static bool Enter(string[] words, string line)
+	{
+		cButton.eButton button;
+		Enums.eAIPlayers racer = Enums.eAIPlayers.NOT_SET;
+		int number = 1;
+		if (words[0] == "wait" && words.Length == 2 && int.TryParse(words[1], out number))
+		{
+			EngineStandIn.Run(number);
+			return true;
+		}
+		if (words.Length == 1 && Enum.TryParse(words[0], out button))
+			Boot.Press(button);
+		else if (words[0] == "touch" && words.Length == 1)
+			Boot.TouchScreen();
+		else if (words[0] == "finish" && (words.Length == 1 || words.Length == 2 && (words[1] == "AI_1" || words[1] == "AI_2") && Enum.TryParse(words[1], out racer)))
+			Boot.CrossFinishLine(racer);
+		else if (words[0] == "back" && words.Length == 1)
+			Input.PressKey(KeyCode.Escape);
+		else if (words[0] == "type" && words.Length > 1)
+		{
+			if (!Boot.TypeText(line.Substring(line.IndexOf("type") + 5)))
+				Console.WriteLine("no on-screen keyboard is open");
+		}
+		else if (words[0] == "tap" && (words.Length == 2 || words.Length == 3 && int.TryParse(words[2], out number)))
+		{
+			if (!Boot.TapNamed(words[1], number))
+				Console.WriteLine("no active button " + words[1]);
+		}
+		else
+			return false;
+		EngineStandIn.Step();
+		return true;
 	}
 
 	static void Report()

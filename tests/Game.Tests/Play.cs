@@ -55,14 +55,8 @@ public static class Play
 
 	public static void Wait(int frames) { EngineStandIn.Run(frames); }
 
-	/// <summary>A racer (the player by default) enters the finish line's trigger (there is no physics: the test makes it touch).</summary>
-	public static void CrossFinishLine(Enums.eAIPlayers racer = Enums.eAIPlayers.NOT_SET)
-	{
-		GameObject line = new GameObject("FinishLine", typeof(BoxCollider));
-		line.tag = "Collision_FinishLine";
-		cPlayerController controller = racer == Enums.eAIPlayers.NOT_SET ? Main.RaceManager.m_PlayerController : Main.AIManager.GetAIPlayerController(racer);
-		EngineStandIn.TriggerEnter(controller.gameObject, line.GetComponent<Collider>());
-	}
+	/// <summary>A racer (the player by default) enters the finish line's trigger.</summary>
+	public static void CrossFinishLine(Enums.eAIPlayers racer = Enums.eAIPlayers.NOT_SET) { Boot.CrossFinishLine(racer); }
 
 	public static bool Shown(cPage.ePage page)
 	{

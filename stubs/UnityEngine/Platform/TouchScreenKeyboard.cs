@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: TouchScreenKeyboard, the soft keyboard, which tests type into and close.
+// Stand-in for the Unity engine: TouchScreenKeyboard, the soft keyboard, which tests and the host type into and close.
 namespace UnityEngine
 {
 	public enum TouchScreenKeyboardType
@@ -9,7 +9,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Open returns a keyboard whose text, done and active a test sets, as the player would; LastOpened
+	/// Open returns a keyboard whose text, done and active a test or the host sets, as the player would; LastOpened
 	/// (not Unity API) is the keyboard Open returned last.
 	/// </summary>
 	public class TouchScreenKeyboard
