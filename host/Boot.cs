@@ -342,6 +342,9 @@ public static class Boot
 		}
 		else if (c is cGameplayScreen)
 			((cGameplayScreen)c).m_PowerupFlashAnimation.clip = new AnimationClip { name = "PowerupFlash" };   // the flash a collected power-up's icon plays
+		else if (c is cTitleFTUEScreen)
+			foreach (Button b in new[] { ((cTitleFTUEScreen)c).m_BuildButton, ((cTitleFTUEScreen)c).m_ChestButton, ((cTitleFTUEScreen)c).m_JetskiButton })
+				b.gameObject.AddComponent<Canvas>();   // the FTUE raises these buttons above its foreground on canvases of their own
 		else if (c is cUIFinger)
 			c.gameObject.AddComponent<Animation>();   // the pointing finger's tap animation
 		else if (c is cIslandManager)
@@ -453,7 +456,8 @@ public static class Boot
 			GameObject go = Child(name, owner).gameObject;
 			if (name.EndsWith("Button"))
 			{
-				go.AddComponent<Animator>();   // a button object animates its presses, on a canvas of its own
+				go.AddComponent<Button>();   // a button object animates its presses, on a canvas of its own
+				go.AddComponent<Animator>();
 				go.AddComponent<Canvas>();
 			}
 			return go;
