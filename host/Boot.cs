@@ -72,7 +72,7 @@ public static class Boot
 		{ "m_ObjectiveIconSprites", 15 }, { "m_Panels", 5 }, { "m_Positions", 4 }, { "m_Animations", (int)Enums.eCharacter.COUNT },
 		{ "m_HouseElementsImages", 5 }, { "m_HouselementsCheckmarks", 5 }, { "m_PropsImages", 5 }, { "m_PropsCheckmarks", 5 },
 		{ "m_ChestSlots", 3 }, { "m_MainColorHolder", 4 }, { "m_SaddleColorHolder", 4 }, { "m_WakeTrailHolder", 4 },
-		{ "m_GemPacks", 6 }, { "m_Packs", 2 },
+		{ "m_GemPacks", 6 }, { "m_Packs", 2 }, { "m_FlagHolders", 3 },
 	};
 
 	const string BlankClip = "Audio/Blank";
@@ -208,8 +208,12 @@ public static class Boot
 		else if (c is cLeaderboardScreen)
 		{
 			cLeaderboardScreen.cPanel[] panels = ((cLeaderboardScreen)c).m_Panels;
+			// Each panel's flag sits in a holder of the panel's own, which shows where the player can choose a country.
 			for (int i = 0; i < panels.Length; i++)
+			{
 				panels[i].m_RectTransform.anchoredPosition = new Vector2(0f, -100f * i);
+				panels[i].m_Flag.transform.SetParent(Child("FlagHolder", panels[i].m_RectTransform.gameObject), false);
+			}
 			panels[panels.Length / 2].m_bIsPlayerPanel = true;
 		}
 		else if (c is cJetskiSelectScreen)
@@ -288,12 +292,31 @@ public static class Boot
 		}
 		else if (c is cResultsScreen)
 		{
-			// The coin and flag holders fade in through their canvas groups.
-			((cResultsScreen)c).m_CoinHolderAnimation.gameObject.AddComponent<CanvasGroup>();
-			((cResultsScreen)c).m_FlagHolderAnimation.gameObject.AddComponent<CanvasGroup>();
+			// The coin and flag holders fade in through their canvas groups; coins count up from 0.5 s to 1.5 s, then the flags for a second.
+			cResultsScreen results = (cResultsScreen)c;
+			results.m_fCoinsStart = 0.5f;
+			results.m_fCoinsEnd = results.m_fFlagsStart = 1.5f;
+			results.m_fFlagsDuration = 1f;
+			results.m_ScoreAnimatingCurve = Even();
+			results.m_CoinHolderAnimation.gameObject.AddComponent<CanvasGroup>();
+			results.m_FlagHolderAnimation.gameObject.AddComponent<CanvasGroup>();
+			results.m_RaceChestFlagImage.AddComponent<Animation>();   // the race chest's flag pulses as the count lands
+		}
+		else if (c is cRaceFinishScreen)
+		{
+			// One panel a place (the tutorial's first); each has a holder for one to three flags.
+			cRaceFinishPosition[] positions = ((cRaceFinishScreen)c).m_Positions;
+			for (int i = 0; i < positions.Length; i++)
+				positions[i].m_Position = (cRaceFinishPosition.ePosition)i;
+		}
+		else if (c is cRaceFinishFlags)
+		{
+			// The flags' exit clip calls AnimationComplete at its end.
+			((cRaceFinishFlags)c).m_Animator = c.gameObject.AddComponent<Animator>();
+			((cRaceFinishFlags)c).m_Animator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("UI/RaceFinishFlags");
 		}
 		else if (c is cRaceManager)
-			((cRaceManager)c).m_ResumeTransitionCurve = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));   // time comes back evenly after a pause
+			((cRaceManager)c).m_ResumeTransitionCurve = Even();   // time comes back evenly after a pause
 		else if (c is cCharacterSelectScreen)
 		{
 			// The carousel holds every character; the page's transition-in fires the screen's events on the page root.
@@ -354,6 +377,9 @@ public static class Boot
 						m_ShorelineMaterial = new Material(), m_WaterMaterial = new Material(), m_FogColor = Color.white });
 	}
 
+	/// <summary>A curve from 0 to 1 over one second, evenly.</summary>
+	static AnimationCurve Even() { return new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f)); }
+
 	static GameObject MakeRacer(string name, Enums.eAIPlayers aiPlayer)
 	{
 		GameObject go = new GameObject(name);
@@ -384,6 +410,7 @@ public static class Boot
 			cPage page = root.AddComponent<cPage>();
 			page.m_Page = type;
 			page.m_AnimatorController = controller;
+			page.m_TransitionOutStateName = "TransitionOut";   // a forced hide jumps to it
 			GameObject content = new GameObject("Content");
 			content.SetActive(false);
 			content.transform.SetParent(root.transform, false);

@@ -28,9 +28,13 @@ public class RaceTests
 		Play.Tap(cButton.eButton.CHEST_REWARD_CLOSE, 60);
 		Assert.True(Play.Shown(cPage.ePage.RESULTS_SCREEN));
 		Assert.Equal(1, Main.SaveDataPlayer.NumberOfRaces);
+		Play.Wait(60);   // the coins and flags count up, then the league table shows
+		Assert.True(Play.Shown(cPage.ePage.LEADER_BOARD_SCREEN));
 		Play.Tap(cButton.eButton.RESULTS_CONTINUE, 100);
 		Assert.Equal(cGameManager.eState.TITLE_SCREEN, Play.State);
 		Assert.True(Play.Shown(cPage.ePage.TITLE_SCREEN));
+		Assert.False(Play.Shown(cPage.ePage.LEADER_BOARD_SCREEN));
+		Assert.Empty(Play.Exceptions);
 	}
 
 	[Fact]
