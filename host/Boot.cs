@@ -227,14 +227,16 @@ public static class Boot
 		}
 		else if (c is cCharacterManager)
 		{
-			// A character prefab a value; those without an island of their own are sold in the store.
+			// A character prefab a value; those without an island of their own are sold in the store and have an ability.
 			List<cCharacter> characters = new List<cCharacter>();
 			for (Enums.eCharacter character = Enums.eCharacter.TOM; character < Enums.eCharacter.COUNT; character++)
 			{
 				cCharacter one = Prefab(character.ToString(), null, typeof(cCharacter)).GetComponent<cCharacter>();
 				one.m_Character = character;
 				one.m_Transform = one.transform;
-				one.m_PurchaseIDStem = (int)character < (int)Enums.eIsland.COUNT ? "" : character.ToString().ToLowerInvariant();
+				bool premium = (int)character >= (int)Enums.eIsland.COUNT;
+				one.m_PurchaseIDStem = premium ? character.ToString().ToLowerInvariant() : "";
+				one.m_Ability = premium ? Enums.eCharacterAbilities.BLACK_BELT + (character - Enums.eCharacter.HANK_KUNG_FU) : Enums.eCharacterAbilities.NONE;   // kung fu, princess, iron
 				one.m_HomeAnimator = Resources.Load<RuntimeAnimatorController>("Characters/HomeAnimator");
 				characters.Add(one);
 			}
@@ -324,6 +326,8 @@ public static class Boot
 			for (Enums.eCharacter character = Enums.eCharacter.TOM; character < Enums.eCharacter.COUNT; character++)
 				characters.Add(character);
 			((cCharacterSelectScreen)c).m_Characters = characters.ToArray();
+			foreach (Enums.eCharacterAbilities ability in new[] { Enums.eCharacterAbilities.BLACK_BELT, Enums.eCharacterAbilities.GOLD_CROWN, Enums.eCharacterAbilities.ROCKET_BOOTS })
+				((cCharacterSelectScreen)c).m_CharacterAbilitiesDisplay.Add(new cCharacterSelectScreen.sCharacterAbilityDisplay { m_Ability = ability });
 			c.transform.parent.gameObject.AddComponent<cCharacterSelectEvents>();
 			c.transform.parent.GetComponent<cPage>().m_AnimatorController = Resources.Load<RuntimeAnimatorController>("UI/CharacterSelectTransitions");
 		}
