@@ -98,6 +98,16 @@ public class RacingRulesTests
 	}
 
 	[Fact]
+	public void ARandomPowerupOnTheTrackGrantsOneOfThePowersItIncludes()
+	{
+		Play.AtTitle();
+		Play.Tap(cButton.eButton.TITLE_SCREEN_PLAY, 300);
+		cSpawnableObject random = System.Array.Find(Object.FindObjectsOfType<cSpawnableObject>(), o => o.m_Type == eObjectTypes.POWERUP_RANDOM_01);
+		EngineStandIn.TriggerEnter(Player.gameObject, random.GetComponent<Collider>());
+		Assert.Equal(1, Main.SaveDataStats.GetStatAsInt(cSaveDataComponent_Stats.eStats.RANDOM_COLLECTED, cSaveDataComponent_Stats.eStatType.TEMP_STAT));
+	}
+
+	[Fact]
 	public void APowerupRunsOutAfterItsTimeAndAnOpponentsPickupIsNotCounted()
 	{
 		Play.AtTitle();
