@@ -113,7 +113,7 @@ public static class Boot
 			typeof(cLocalNotificationRules), typeof(ElneRex.cUserNotificationManager), typeof(cLocalNotifications),
 			typeof(ElneRex.cRateMeManager), typeof(ElneRex.ZendeNor.cSocialPlayerManager));
 		GameObject ui = Make("UI", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler));
-		GameObject uiCamera = Make("UICamera", typeof(Camera));
+		GameObject uiCamera = Make("UICamera", typeof(Camera), typeof(cScreenShotHelper));   // the share buttons capture through it
 		GameObject uiManager = Make("UIManager", typeof(cUIManager));
 		GameObject input = Make("InputManager", typeof(EventSystem), typeof(StandaloneInputModule), typeof(cInputManager));
 		GameObject listener = Make("AudioListener", typeof(AudioListener));
