@@ -372,6 +372,15 @@ public static class Boot
 		else if (c is cTitleFTUEScreen)
 			foreach (Button b in new[] { ((cTitleFTUEScreen)c).m_BuildButton, ((cTitleFTUEScreen)c).m_ChestButton, ((cTitleFTUEScreen)c).m_JetskiButton })
 				b.gameObject.AddComponent<Canvas>();   // the FTUE raises these buttons above its foreground on canvases of their own
+		else if (c is cDailyPlayManager)
+		{
+			// The seven days' rewards: coins and gems, and a chest on the seventh.
+			cDailyPlayManager.eRewardType coins = cDailyPlayManager.eRewardType.COINS, gems = cDailyPlayManager.eRewardType.GEMS;
+			int[] amounts = { 50, 20, 100, 150, 200, 50, 9 };
+			cDailyPlayManager.eRewardType[] types = { coins, gems, coins, coins, coins, gems, cDailyPlayManager.eRewardType.CHEST };
+			for (int day = 0; day < amounts.Length; day++)
+				((cDailyPlayManager)c).m_DailyPlayRewards.Add(new cDailyPlayManager.sReward(types[day], amounts[day]));
+		}
 		else if (c is cUIFinger)
 			c.gameObject.AddComponent<Animation>();   // the pointing finger's tap animation
 		else if (c is cIslandManager)
