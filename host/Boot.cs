@@ -72,7 +72,7 @@ public static class Boot
 		{ "m_ObjectiveIconSprites", 15 }, { "m_Panels", 5 }, { "m_Positions", 4 }, { "m_Animations", (int)Enums.eCharacter.COUNT },
 		{ "m_HouseElementsImages", 5 }, { "m_HouselementsCheckmarks", 5 }, { "m_PropsImages", 5 }, { "m_PropsCheckmarks", 5 },
 		{ "m_ChestSlots", 3 }, { "m_MainColorHolder", 4 }, { "m_SaddleColorHolder", 4 }, { "m_WakeTrailHolder", 4 },
-		{ "m_GemPacks", 6 }, { "m_Packs", 2 },
+		{ "m_GemPacks", 6 }, { "m_Packs", 2 }, { "m_FlagHolders", 3 },
 	};
 
 	const string BlankClip = "Audio/Blank";
@@ -113,7 +113,7 @@ public static class Boot
 			typeof(cLocalNotificationRules), typeof(ElneRex.cUserNotificationManager), typeof(cLocalNotifications),
 			typeof(ElneRex.cRateMeManager), typeof(ElneRex.ZendeNor.cSocialPlayerManager), typeof(AndroidSocialAgent));
 		GameObject ui = Make("UI", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler));
-		GameObject uiCamera = Make("UICamera", typeof(Camera));
+		GameObject uiCamera = Make("UICamera", typeof(Camera), typeof(cScreenShotHelper));   // the share buttons capture through it
 		GameObject uiManager = Make("UIManager", typeof(cUIManager));
 		GameObject input = Make("InputManager", typeof(EventSystem), typeof(StandaloneInputModule), typeof(cInputManager));
 		GameObject listener = Make("AudioListener", typeof(AudioListener));
@@ -208,8 +208,12 @@ public static class Boot
 		else if (c is cLeaderboardScreen)
 		{
 			cLeaderboardScreen.cPanel[] panels = ((cLeaderboardScreen)c).m_Panels;
+			// Each panel's flag sits in a holder of the panel's own, which shows where the player can choose a country.
 			for (int i = 0; i < panels.Length; i++)
+			{
 				panels[i].m_RectTransform.anchoredPosition = new Vector2(0f, -100f * i);
+				panels[i].m_Flag.transform.SetParent(Child("FlagHolder", panels[i].m_RectTransform.gameObject), false);
+			}
 			panels[panels.Length / 2].m_bIsPlayerPanel = true;
 		}
 		else if (c is cJetskiSelectScreen)
@@ -223,14 +227,16 @@ public static class Boot
 		}
 		else if (c is cCharacterManager)
 		{
-			// A character prefab a value; those without an island of their own are sold in the store.
+			// A character prefab a value; those without an island of their own are sold in the store and have an ability.
 			List<cCharacter> characters = new List<cCharacter>();
 			for (Enums.eCharacter character = Enums.eCharacter.TOM; character < Enums.eCharacter.COUNT; character++)
 			{
 				cCharacter one = Prefab(character.ToString(), null, typeof(cCharacter)).GetComponent<cCharacter>();
 				one.m_Character = character;
 				one.m_Transform = one.transform;
-				one.m_PurchaseIDStem = (int)character < (int)Enums.eIsland.COUNT ? "" : character.ToString().ToLowerInvariant();
+				bool premium = (int)character >= (int)Enums.eIsland.COUNT;
+				one.m_PurchaseIDStem = premium ? character.ToString().ToLowerInvariant() : "";
+				one.m_Ability = premium ? Enums.eCharacterAbilities.BLACK_BELT + (character - Enums.eCharacter.HANK_KUNG_FU) : Enums.eCharacterAbilities.NONE;   // kung fu, princess, iron
 				one.m_HomeAnimator = Resources.Load<RuntimeAnimatorController>("Characters/HomeAnimator");
 				characters.Add(one);
 			}
@@ -288,12 +294,31 @@ public static class Boot
 		}
 		else if (c is cResultsScreen)
 		{
-			// The coin and flag holders fade in through their canvas groups.
-			((cResultsScreen)c).m_CoinHolderAnimation.gameObject.AddComponent<CanvasGroup>();
-			((cResultsScreen)c).m_FlagHolderAnimation.gameObject.AddComponent<CanvasGroup>();
+			// The coin and flag holders fade in through their canvas groups; coins count up from 0.5 s to 1.5 s, then the flags for a second.
+			cResultsScreen results = (cResultsScreen)c;
+			results.m_fCoinsStart = 0.5f;
+			results.m_fCoinsEnd = results.m_fFlagsStart = 1.5f;
+			results.m_fFlagsDuration = 1f;
+			results.m_ScoreAnimatingCurve = Even();
+			results.m_CoinHolderAnimation.gameObject.AddComponent<CanvasGroup>();
+			results.m_FlagHolderAnimation.gameObject.AddComponent<CanvasGroup>();
+			results.m_RaceChestFlagImage.AddComponent<Animation>();   // the race chest's flag pulses as the count lands
+		}
+		else if (c is cRaceFinishScreen)
+		{
+			// One panel a place (the tutorial's first); each has a holder for one to three flags.
+			cRaceFinishPosition[] positions = ((cRaceFinishScreen)c).m_Positions;
+			for (int i = 0; i < positions.Length; i++)
+				positions[i].m_Position = (cRaceFinishPosition.ePosition)i;
+		}
+		else if (c is cRaceFinishFlags)
+		{
+			// The flags' exit clip calls AnimationComplete at its end.
+			((cRaceFinishFlags)c).m_Animator = c.gameObject.AddComponent<Animator>();
+			((cRaceFinishFlags)c).m_Animator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("UI/RaceFinishFlags");
 		}
 		else if (c is cRaceManager)
-			((cRaceManager)c).m_ResumeTransitionCurve = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));   // time comes back evenly after a pause
+			((cRaceManager)c).m_ResumeTransitionCurve = Even();   // time comes back evenly after a pause
 		else if (c is cCharacterSelectScreen)
 		{
 			// The carousel holds every character; the page's transition-in fires the screen's events on the page root.
@@ -301,6 +326,8 @@ public static class Boot
 			for (Enums.eCharacter character = Enums.eCharacter.TOM; character < Enums.eCharacter.COUNT; character++)
 				characters.Add(character);
 			((cCharacterSelectScreen)c).m_Characters = characters.ToArray();
+			foreach (Enums.eCharacterAbilities ability in new[] { Enums.eCharacterAbilities.BLACK_BELT, Enums.eCharacterAbilities.GOLD_CROWN, Enums.eCharacterAbilities.ROCKET_BOOTS })
+				((cCharacterSelectScreen)c).m_CharacterAbilitiesDisplay.Add(new cCharacterSelectScreen.sCharacterAbilityDisplay { m_Ability = ability });
 			c.transform.parent.gameObject.AddComponent<cCharacterSelectEvents>();
 			c.transform.parent.GetComponent<cPage>().m_AnimatorController = Resources.Load<RuntimeAnimatorController>("UI/CharacterSelectTransitions");
 		}
@@ -342,6 +369,18 @@ public static class Boot
 		}
 		else if (c is cGameplayScreen)
 			((cGameplayScreen)c).m_PowerupFlashAnimation.clip = new AnimationClip { name = "PowerupFlash" };   // the flash a collected power-up's icon plays
+		else if (c is cTitleFTUEScreen)
+			foreach (Button b in new[] { ((cTitleFTUEScreen)c).m_BuildButton, ((cTitleFTUEScreen)c).m_ChestButton, ((cTitleFTUEScreen)c).m_JetskiButton })
+				b.gameObject.AddComponent<Canvas>();   // the FTUE raises these buttons above its foreground on canvases of their own
+		else if (c is cDailyPlayManager)
+		{
+			// The seven days' rewards: coins and gems, and a chest on the seventh.
+			cDailyPlayManager.eRewardType coins = cDailyPlayManager.eRewardType.COINS, gems = cDailyPlayManager.eRewardType.GEMS;
+			int[] amounts = { 50, 20, 100, 150, 200, 50, 9 };
+			cDailyPlayManager.eRewardType[] types = { coins, gems, coins, coins, coins, gems, cDailyPlayManager.eRewardType.CHEST };
+			for (int day = 0; day < amounts.Length; day++)
+				((cDailyPlayManager)c).m_DailyPlayRewards.Add(new cDailyPlayManager.sReward(types[day], amounts[day]));
+		}
 		else if (c is cUIFinger)
 			c.gameObject.AddComponent<Animation>();   // the pointing finger's tap animation
 		else if (c is cIslandManager)
@@ -350,6 +389,9 @@ public static class Boot
 					((cIslandManager)c).m_IslandSettings.Add(new cIslandManager.sIslandSettings { m_Island = island, m_SkyboxMaterial = new Material(),
 						m_ShorelineMaterial = new Material(), m_WaterMaterial = new Material(), m_FogColor = Color.white });
 	}
+
+	/// <summary>A curve from 0 to 1 over one second, evenly.</summary>
+	static AnimationCurve Even() { return new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f)); }
 
 	static GameObject MakeRacer(string name, Enums.eAIPlayers aiPlayer)
 	{
@@ -381,6 +423,7 @@ public static class Boot
 			cPage page = root.AddComponent<cPage>();
 			page.m_Page = type;
 			page.m_AnimatorController = controller;
+			page.m_TransitionOutStateName = "TransitionOut";   // a forced hide jumps to it
 			GameObject content = new GameObject("Content");
 			content.SetActive(false);
 			content.transform.SetParent(root.transform, false);
@@ -453,7 +496,8 @@ public static class Boot
 			GameObject go = Child(name, owner).gameObject;
 			if (name.EndsWith("Button"))
 			{
-				go.AddComponent<Animator>();   // a button object animates its presses, on a canvas of its own
+				go.AddComponent<Button>();   // a button object animates its presses, on a canvas of its own
+				go.AddComponent<Animator>();
 				go.AddComponent<Canvas>();
 			}
 			return go;
