@@ -220,6 +220,26 @@ public static class Boot
 				screen.m_ScrollOrder.Add(jetski);
 			screen.m_ScrollJetskiHolderPrefab = Prefab("ScrollJetskiHolder", holder => Child("MeshHolder", Child("AnimationHolder", holder).gameObject), typeof(Animation));
 			c.gameObject.AddComponent<Animation>();   // the screen's upgrade animation
+			screen.m_NewCTAIcon.AddComponent<Animation>();
+			screen.m_ProgressBarBackground.transform.SetParent(Child("ProgressBarHolder", c.gameObject), false);   // the holder the prompt slot hides
+			// The slots stand 400 apart from the content's start; the view is the line a slot centres on, so the content
+			// (first slot to last) keeps over it. The scroll view's moves pick the highlighted slot; the arrows' lift releases them.
+			screen.m_fContentSpacing = 400f;
+			screen.m_ScrollContent.pivot = new Vector2(0f, 0.5f);
+			((RectTransform)screen.m_ScrollRect.transform).sizeDelta = Vector2.zero;
+			screen.m_ScrollRect.gameObject.AddComponent<Image>();   // the scroll view's touch area, which the select-jetski tutorial toggles
+			screen.m_ScrollRect.content = screen.m_ScrollContent;
+			screen.m_ScrollRect.onValueChanged.AddPersistentListener(screen.OnScrollChanged);
+			Arrow(screen.m_LeftButton, cButton.eButton.JETSKI_SELECT_LEFT, screen.LeftButtonReleased);
+			Arrow(screen.m_RightButton, cButton.eButton.JETSKI_SELECT_RIGHT, screen.RightButtonReleased);
+		}
+		else if (c is cAgeGateScreen)
+		{
+			// The year list scrolls on without end (its rows wrap round); its moves pick the year.
+			cAgeGateScreen screen = (cAgeGateScreen)c;
+			screen.m_ScrollRect.content = screen.m_Content;
+			screen.m_ScrollRect.movementType = ScrollRect.MovementType.Unrestricted;
+			screen.m_ScrollRect.onValueChanged.AddPersistentListener(screen.OnScrollChanged);
 		}
 		else if (c is cCharacterManager)
 		{
@@ -349,6 +369,15 @@ public static class Boot
 				if (island >= 0 && island < Enums.eIsland.COUNT)
 					((cIslandManager)c).m_IslandSettings.Add(new cIslandManager.sIslandSettings { m_Island = island, m_SkyboxMaterial = new Material(),
 						m_ShorelineMaterial = new Material(), m_WaterMaterial = new Material(), m_FogColor = Color.white });
+	}
+
+	/// <summary>An arrow: its cButton presses on the tap, and the finger's lift (pointer-up) calls release.</summary>
+	static void Arrow(Button arrow, cButton.eButton button, UnityEngine.Events.UnityAction release)
+	{
+		arrow.gameObject.AddComponent<cButton>().m_Button = button;
+		EventTrigger.Entry lift = new EventTrigger.Entry { eventID = EventTriggerType.PointerUp };
+		lift.callback.AddPersistentListener(release);
+		arrow.gameObject.AddComponent<EventTrigger>().triggers.Add(lift);
 	}
 
 	static GameObject MakeRacer(string name, Enums.eAIPlayers aiPlayer)
@@ -539,5 +568,8 @@ public static class Boot
 			s_Taps[button] = target;
 		}
 		target.GetComponent<Button>().onClick.Invoke();
+		EventTrigger lift = target.GetComponent<EventTrigger>();   // then the finger lifts
+		if (lift != null)
+			lift.OnPointerUp(new PointerEventData(EventSystem.current));
 	}
 }

@@ -3,8 +3,37 @@ using Xunit;
 public class JetskiTests
 {
 	const Enums.eJetski Starter = Enums.eJetski.JETSKI_1;
+	const Enums.eJetski Second = Enums.eJetski.JETSKI_2;
 
 	static int CardsToLevel1 { get { return Main.MetagameManager.GetJetskiData().GetJetskiCardsToNextLevel(0); } }
+
+	static void AssertHighlighted(Enums.eJetski jetski)
+	{
+		Assert.Equal(I2.Loc.LocalizationManager.GetTermTranslation(Main.MetagameManager.GetJetskiSetup(jetski).m_Name), Main.JetskiSelectScreen.m_JetskiNameText.text);
+	}
+
+	[Fact]
+	public void TheArrowsMoveTheCarouselAndTheJetskiShownIsEquippedAndKept()
+	{
+		Play.AtTitle();
+		Main.SaveDataPlayer.SetJetskiLevel(Second, 0);
+		Play.Tap(cButton.eButton.TITLE_TO_JETSKI_UPGRADES_ENTER, 30);
+		Play.Tap(cButton.eButton.JETSKI_SELECT_RIGHT, 60);
+		AssertHighlighted(Second);
+		Play.Tap(cButton.eButton.JETSKI_SELECT_LEFT, 60);
+		AssertHighlighted(Starter);
+		Play.Tap(cButton.eButton.JETSKI_SELECT_LEFT, 60);
+		AssertHighlighted(Starter);
+		Assert.Equal(0f, Main.JetskiSelectScreen.m_ScrollContent.anchoredPosition.x, 1);
+		Play.Tap(cButton.eButton.JETSKI_SELECT_RIGHT, 60);
+		Play.Tap(cButton.eButton.JETSKI_SELECT_SELECT, 30);
+		Assert.Equal(Second, Main.SaveDataPlayer.JetskiEquipped);
+		Play.Tap(cButton.eButton.TITLE_TO_JETSKI_UPGRADES_ENTER, 30);
+		AssertHighlighted(Second);
+		Assert.Empty(Play.Exceptions);
+		Play.Restart();
+		Assert.Equal(Second, Main.SaveDataPlayer.JetskiEquipped);
+	}
 
 	[Fact]
 	public void UpgradingTheJetskiTakesItsCostAndCardsAndRaisesItsLevel()

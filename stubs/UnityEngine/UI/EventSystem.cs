@@ -1,5 +1,8 @@
-// Stand-in for the Unity engine: UnityEngine.EventSystems (EventSystem, PointerEventData, RaycastResult, StandaloneInputModule); no raycaster hits anything.
+// Stand-in for the Unity engine: UnityEngine.EventSystems (EventSystem, PointerEventData, RaycastResult, StandaloneInputModule,
+// EventTrigger); no raycaster hits anything.
+using System;
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
@@ -34,7 +37,11 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	public class PointerEventData
+	public class BaseEventData
+	{
+	}
+
+	public class PointerEventData : BaseEventData
 	{
 		public Vector2 position { get; set; }
 
@@ -56,6 +63,36 @@ namespace UnityEngine.EventSystems
 		{
 			get { return m_ForceModuleActive; }
 			set { m_ForceModuleActive = value; }
+		}
+	}
+
+	public enum EventTriggerType { PointerUp = 3 }
+
+	/// <summary>Calls the inspector's listeners of the pointer events it lists.</summary>
+	public class EventTrigger : MonoBehaviour
+	{
+		[Serializable]
+		public class TriggerEvent : UnityEvent<BaseEventData> { }
+
+		[Serializable]
+		public class Entry
+		{
+			public EventTriggerType eventID;
+			public TriggerEvent callback = new TriggerEvent();
+		}
+
+		[SerializeField] private List<Entry> m_Delegates = new List<Entry>();
+
+		public List<Entry> triggers
+		{
+			get { return m_Delegates; }
+		}
+
+		public virtual void OnPointerUp(PointerEventData eventData)
+		{
+			foreach (Entry entry in m_Delegates)
+				if (entry.eventID == EventTriggerType.PointerUp)
+					entry.callback.Invoke(eventData);
 		}
 	}
 }
