@@ -287,10 +287,22 @@ public static class Boot
 		}
 		else if (c is cChestsScreen)
 		{
-			// The chests screen's queued slots are slots 1 to 3, in order.
-			O7.Core.cChestSlotUI[] slots = ((cChestsScreen)c).m_ChestSlots;
+			// The chests screen's queued slots are slots 1 to 3, in order; the tutorial's buttons are the slots' own, and
+			// what it raises above its foreground has a canvas of its own.
+			cChestsScreen screen = (cChestsScreen)c;
+			O7.Core.cChestSlotUI[] slots = screen.m_ChestSlots;
 			for (int i = 0; i < slots.Length; i++)
+			{
 				slots[i].m_Slot = Enums.eChestSlot.SLOT_1 + i;
+				slots[i].gameObject.AddComponent<Canvas>();
+			}
+			screen.m_ChestSlot1OpenButton = slots[0].m_OpenButton;
+			screen.m_ChestSlot2OpenButton = slots[1].m_OpenButton;
+			screen.m_ChestSlot3OpenButton = slots[2].m_OpenButton;
+			screen.m_MainChestOpenButton = screen.m_MainChestSlot.m_OpenButton;
+			screen.m_MainChestSkipButton = screen.m_MainChestSlot.m_SkipForFreeButton;
+			foreach (Component raised in new Component[] { screen.m_MainChestSlot.m_ChestIcon, screen.m_MainChestSlot.m_OpenButton, screen.m_MainChestSlot.m_SkipForFreeButton })
+				raised.gameObject.AddComponent<Canvas>();
 		}
 		else if (c is cCelebrationScreen)
 		{

@@ -26,6 +26,27 @@ public class ChestTests
 	}
 
 	[Fact]
+	public void TheChestTutorialLeadsFromTheQueuedChestThroughTheFreeSkipToItsRewards()
+	{
+		Play.AtTitle();
+		Main.SaveDataPlayer.SetFTUETypeComplete(Enums.eFTUETypes.CHEST, false);
+		PutChest(Enums.eChestSlot.SLOT_1, Enums.eChestType.BRONZE);
+		int coins = Main.SaveDataPlayer.Coins;
+		Play.Tap(cButton.eButton.CHESTS_SCREEN_ENTER, 30);
+		Assert.False(Main.ChestsScreen.m_FreeChestOpenButton.interactable);
+		Assert.True(Boot.TapNamed("m_ChestSlots0/m_OpenButton", 1));
+		Play.Wait(30);
+		Assert.True(Boot.TapNamed("m_MainChestSlot/m_SkipForFreeButton", 1));
+		Play.Wait(60);
+		Assert.True(Boot.TapNamed("m_MainChestSlot/m_OpenButton", 1));
+		Play.Wait(90);
+		Assert.True(Play.Shown(cPage.ePage.CELEBRATION_SCREEN));
+		Assert.True(Main.SaveDataPlayer.Coins > coins);
+		Assert.Equal(Enums.eChestType.NOT_SET, Main.SaveDataPlayer.GetChestTypeFromSlot(Enums.eChestSlot.SLOT_MAIN));
+		Assert.Empty(Play.Exceptions);
+	}
+
+	[Fact]
 	public void LeavingIsRefusedOnceWhileAChestWaitsToBeOpened()
 	{
 		Play.AtTitle();
