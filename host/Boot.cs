@@ -314,6 +314,31 @@ public static class Boot
 			button.m_Button = cButton.eButton.SETTINGS_SCREEN_LEAVE;
 			button.m_RespondToBackButton = true;
 		}
+		else if (c is cCountrySelectContent)
+		{
+			// A row prefab a country, and the page's close button.
+			((cCountrySelectContent)c).m_Template = Prefab("CountryRow", row => Row(row, cButton.eButton.SELECT_COUNTRY));
+			((cCountrySelectContent)c).m_CloseButton.gameObject.AddComponent<cButton>().m_Button = cButton.eButton.COUNTRY_SETTINGS_LEAVE;
+		}
+		else if (c is cIBAConsentContent)
+		{
+			// The providers' two columns come first, each with its hidden template row; the description has three texts.
+			for (int half = 0; half < 2; half++)
+			{
+				Transform column = Child("Column" + half, c.gameObject);
+				column.SetSiblingIndex(half);
+				Row(Child("Provider", column.gameObject).gameObject, cButton.eButton.GDPR_CONSENT_PROVIDER).SetActive(false);
+			}
+			for (int i = 0; i < 3; i++)
+				Child("Text" + i, ((cIBAConsentContent)c).m_DescriptionHolder);
+		}
+		else if (c is cAgeGateScreen)
+		{
+			// The year list's nine rows, each a text.
+			cAgeGateScreen gate = (cAgeGateScreen)c;
+			for (int i = 0; i < 9; i++)
+				gate.m_ScrollListElements.Add(Child("Year" + i, gate.m_Content.gameObject).gameObject.AddComponent<TMPro.TextMeshProUGUI>().rectTransform);
+		}
 		else if (c is cShopScreen)
 		{
 			// The shop's offers, named by the product stems the game sells (cInAppPurchaseIDList).
@@ -349,6 +374,17 @@ public static class Boot
 				if (island >= 0 && island < Enums.eIsland.COUNT)
 					((cIslandManager)c).m_IslandSettings.Add(new cIslandManager.sIslandSettings { m_Island = island, m_SkyboxMaterial = new Material(),
 						m_ShorelineMaterial = new Material(), m_WaterMaterial = new Material(), m_FogColor = Color.white });
+	}
+
+	/// <summary>A list row: a button answering as this eButton, with its tick ("Button_Sprite") and its text.</summary>
+	static GameObject Row(GameObject row, cButton.eButton button)
+	{
+		row.AddComponent<Button>();
+		((RectTransform)row.transform).sizeDelta = new Vector2(0f, 100f);
+		row.AddComponent<cButton>().m_Button = button;
+		Child("Button_Sprite", row);
+		Child("Name", row).gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+		return row;
 	}
 
 	static GameObject MakeRacer(string name, Enums.eAIPlayers aiPlayer)

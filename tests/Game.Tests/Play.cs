@@ -22,10 +22,12 @@ public static class Play
 
 	static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") { return path; }
 
-	/// <summary>A first start, from an empty data folder.</summary>
-	public static void Fresh()
+	/// <summary>A first start, from an empty data folder (or one holding only the device's native answers).</summary>
+	public static void Fresh(string native = null)
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+		if (native != null)
+			File.WriteAllText(Path.Combine(Application.persistentDataPath, "native.json"), native);
 		Restart();
 	}
 
@@ -39,9 +41,9 @@ public static class Play
 	}
 
 	/// <summary>A player past the intro and the tutorials, on the title screen.</summary>
-	public static void AtTitle()
+	public static void AtTitle(string native = null)
 	{
-		Fresh();
+		Fresh(native);
 		Tap(cButton.eButton.SKIP_FTUE_AND_INTRO);
 		Main.SaveDataManager.SaveGame();
 		Restart();

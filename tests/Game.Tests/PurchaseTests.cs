@@ -20,9 +20,9 @@ public class PurchaseTests
 	}
 
 	[Fact]
-	public void AnyPaidPurchaseTurnsAdsOffAndIsKeptUntilItsPackIsKnown()
+	public void AnyPaidPurchaseTurnsAdsOffAndAGemPackAddsItsGemsOnceItsDefinitionIsKnown()
 	{
-		Play.AtTitle();
+		Play.AtTitle("""{"getIapuPacks": [{"id": "gems_1", "items": [{"name": "gems", "amount": 80}]}]}""");
 		Main.SaveDataPlayer.Gems = 0;
 		Play.Tap(cButton.eButton.SHOP_SCREEN_ENTER, 30);
 		Assert.True(Main.ShopScreen.m_RemoveAdsHolder.activeSelf);
@@ -30,9 +30,13 @@ public class PurchaseTests
 		Play.Wait(5);
 		Assert.True(Main.SaveDataPlayer.GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_PURCHASED));
 		Assert.False(Main.ShopScreen.m_RemoveAdsHolder.activeSelf);
-		// The pack's content comes only from the native SDK (VALVATOR.getIAPuPacks), which has no answer here.
+		// The packs' definitions are read from the native side once its configuration is ready.
 		Assert.Equal(0, Main.SaveDataPlayer.Gems);
 		Assert.Equal("gems_1", Main.IAPHelper.GetUnresolvedPurchase("gems_1"));
+		EngineStandIn.SendMessage(BillingMonitor, "BackendConfiguration", "0");
+		Play.Wait(5);
+		Assert.Equal(80, Main.SaveDataPlayer.Gems);
+		Assert.Null(Main.IAPHelper.GetUnresolvedPurchase("gems_1"));
 	}
 
 	[Fact]

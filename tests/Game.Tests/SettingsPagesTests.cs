@@ -52,4 +52,16 @@ public class SettingsPagesTests
 			Assert.False(Play.Shown(cPage.ePage.INTERNET_CONNECTION_SCREEN));
 		}
 	}
+
+	[Fact]
+	public void AChosenCountryIsHandedToTheNativeSideWhenItsPageCloses()
+	{
+		AtSettings();
+		Play.Tap(cButton.eButton.SETTINGS_COUNTRY_SETTINGS, 30);
+		cCountrySelectAction france = System.Array.Find(Object.FindObjectsOfType<cCountrySelectAction>(), row => row.m_CountryCode == "FR");
+		france.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Play.Tap(cButton.eButton.COUNTRY_SETTINGS_LEAVE, 30);
+		Assert.False(Play.Shown(cPage.ePage.COUNTRY_SETTINGS_SCREEN));
+		Assert.Equal("France", Main.PlayerSettings.CountryName);
+	}
 }

@@ -16,4 +16,26 @@ public class TutorialTests
 		Assert.True(Main.SaveDataPlayer.IsFTUETypeComplete(Enums.eFTUETypes.RACING_INTRODUCTION));
 		Assert.False(Main.SaveDataPlayer.IsFTUETypeComplete(Enums.eFTUETypes.COMPETITIVE_RACING_01));
 	}
+
+	[Fact]
+	public void ADeviceThatAsksForAgeAndConsentHasThemAnsweredBeforeTheIntroOnce()
+	{
+		Play.Fresh("""
+			{"VALVATOR_mustShowAgeGate": 1, "mustShowGenderGate": true, "mustShowGdprConsent": 1,
+			 "getGdprConsentProviders": [{"id": "ads", "displayName": "Ads", "consentProvided": false}]}
+			""");
+		Assert.True(Play.Shown(cPage.ePage.AGE_GATE_SCREEN));
+		// The year list starts on its blank row: the player scrolls it a row, as its ScrollRect reports a drag.
+		Main.AgeGateScreen.m_Content.anchoredPosition = new UnityEngine.Vector2(0f, -Main.AgeGateScreen.m_fElementSize);
+		Main.AgeGateScreen.OnScrollChanged(UnityEngine.Vector2.zero);
+		Play.Tap(cButton.eButton.AGEGATE_SELECT);
+		Play.Tap(cButton.eButton.GENDER_SELECT_FEMALE);
+		Assert.True(Play.Shown(cPage.ePage.AGE_GATE_SCREEN));
+		Play.Tap(cButton.eButton.GDPR_CONSENT_YES);
+		Assert.False(Play.Shown(cPage.ePage.AGE_GATE_SCREEN));
+		Play.Wait(400);
+		Assert.True(Main.SaveDataPlayer.HasShownIntroScene());
+		Play.Restart();
+		Assert.False(Play.Shown(cPage.ePage.AGE_GATE_SCREEN));
+	}
 }

@@ -1,7 +1,16 @@
 // Stand-in for the Unity engine: the Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy...).
-// There is no Java side: every call returns the type's default value (0, false, null strings and arrays) and nothing is
-// ever called back. A call that returns a Java object (an AndroidJavaObject) hands back a handle that answers the same way.
+// There is no Java side: the device's answers are given in native.json, a JSON object of method name -> answer, the one
+// in the data folder (Application.persistentDataPath) where there is one, else Resources/native.json (a plain device),
+// read at each start. A call (or field read) answers its name's entry as the type it asks for; a string call takes a
+// list or object as its JSON text, as the native side hands such data over. A name the file doesn't hold answers the
+// type's default (0, false, null strings and arrays); a call that returns a Java object hands back a handle that answers
+// the same way. Nothing is ever called back (no purchase is ever reported). What the game tells the native side and
+// asks back later (the consent choices, the country override) is kept, as the device keeps it, in the data folder's
+// native.json.
 using System;
+using System.IO;
+using System.Text.Json;
+using System.Text.Json.Nodes;
 
 namespace UnityEngine
 {
@@ -14,19 +23,60 @@ namespace UnityEngine
 
 	public class AndroidJavaObject : IDisposable
 	{
+		static int s_ReadAt = -1;
+		static JsonObject s_Answers;
+
 		public AndroidJavaObject(string className, params object[] args) { }
 
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) => Answer<T>();
-		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) => Answer<T>();
-		public T Get<T>(string fieldName) => Answer<T>();
-		public T GetStatic<T>(string fieldName) => Answer<T>();
+		public T Call<T>(string methodName, params object[] args) => Answer<T>(methodName);
+		public T CallStatic<T>(string methodName, params object[] args) => Answer<T>(methodName);
+		public T Get<T>(string fieldName) => Answer<T>(fieldName);
+		public T GetStatic<T>(string fieldName) => Answer<T>(fieldName);
 		public void Set<T>(string fieldName, T val) { }
 		public IntPtr GetRawObject() => IntPtr.Zero;
 		public void Dispose() { }
 
-		static T Answer<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("java.lang.Object") : default(T);
+		public void CallStatic(string methodName, params object[] args)
+		{
+			// The device keeps what it is told, and answers it back.
+			if (methodName == "setGdprConsentProviders")
+				Keep(("getGdprConsentProviders", JsonNode.Parse((string)args[0])), ("mustShowGdprConsent", 0));
+			else if (methodName == "VALVATOR_saveCountryAndSendEvent")
+				Keep(("getCountryCode", (string)args[0]));
+		}
+
+		static string DataFile => Path.Combine(Application.persistentDataPath, "native.json");
+
+		static JsonObject Answers()
+		{
+			if (s_ReadAt != EngineStandIn.s_Generation)
+			{
+				string json = File.Exists(DataFile) ? File.ReadAllText(DataFile) : Resources.Load<TextAsset>("native")?.text;
+				s_Answers = json != null ? JsonNode.Parse(json).AsObject() : new JsonObject();
+				s_ReadAt = EngineStandIn.s_Generation;
+			}
+			return s_Answers;
+		}
+
+		static T Answer<T>(string name)
+		{
+			if (typeof(T) == typeof(AndroidJavaObject))
+				return (T)(object)new AndroidJavaObject("java.lang.Object");
+			JsonNode answer = Answers()[name];
+			if (answer == null)
+				return default(T);
+			if (typeof(T) == typeof(string) && answer.GetValueKind() != JsonValueKind.String)
+				return (T)(object)answer.ToJsonString();
+			return answer.Deserialize<T>();
+		}
+
+		static void Keep(params (string method, JsonNode answer)[] answers)
+		{
+			foreach ((string method, JsonNode answer) in answers)
+				Answers()[method] = answer;
+			File.WriteAllText(DataFile, Answers().ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
+		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
