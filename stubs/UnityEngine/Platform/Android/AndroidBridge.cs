@@ -4,9 +4,9 @@
 // read at each start. A call (or field read) answers its name's entry as the type it asks for; a string call takes a
 // list or object as its JSON text, as the native side hands such data over. A name the file doesn't hold answers the
 // type's default (0, false, null strings and arrays); a call that returns a Java object hands back a handle that answers
-// the same way. Nothing is ever called back (no purchase is ever reported). What the game tells the native side and
-// asks back later (the consent choices, the country override) is kept, as the device keeps it, in the data folder's
-// native.json.
+// the same way, but for the app's cache and files folders, whose paths are the engine's data folders. Nothing is ever
+// called back (no purchase is ever reported). What the game tells the native side and asks back later (the consent
+// choices, the country override) is kept, as the device keeps it, in the data folder's native.json.
 using System;
 using System.IO;
 using System.Text.Json;
@@ -26,10 +26,20 @@ namespace UnityEngine
 		static int s_ReadAt = -1;
 		static JsonObject s_Answers;
 
-		public AndroidJavaObject(string className, params object[] args) { }
+		readonly string m_ClassName;
+
+		public AndroidJavaObject(string className, params object[] args) { m_ClassName = className; }
 
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) => Answer<T>(methodName);
+
+		public T Call<T>(string methodName, params object[] args)
+		{
+			// The app's own folders on the device are the engine's data folders.
+			if (methodName == "getPath" || methodName == "getAbsolutePath")
+				return (T)(object)(m_ClassName == "getCacheDir" ? Application.temporaryCachePath : m_ClassName == "getFilesDir" ? Application.persistentDataPath : null);
+			return Answer<T>(methodName);
+		}
+
 		public T CallStatic<T>(string methodName, params object[] args) => Answer<T>(methodName);
 		public T Get<T>(string fieldName) => Answer<T>(fieldName);
 		public T GetStatic<T>(string fieldName) => Answer<T>(fieldName);
@@ -62,7 +72,7 @@ namespace UnityEngine
 		static T Answer<T>(string name)
 		{
 			if (typeof(T) == typeof(AndroidJavaObject))
-				return (T)(object)new AndroidJavaObject("java.lang.Object");
+				return (T)(object)new AndroidJavaObject(name);   // a handle named by the call that made it
 			JsonNode answer = Answers()[name];
 			if (answer == null)
 				return default(T);
