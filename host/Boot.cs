@@ -72,7 +72,7 @@ public static class Boot
 		{ "m_ObjectiveIconSprites", 15 }, { "m_Panels", 5 }, { "m_Positions", 4 }, { "m_Animations", (int)Enums.eCharacter.COUNT },
 		{ "m_HouseElementsImages", 5 }, { "m_HouselementsCheckmarks", 5 }, { "m_PropsImages", 5 }, { "m_PropsCheckmarks", 5 },
 		{ "m_ChestSlots", 3 }, { "m_MainColorHolder", 4 }, { "m_SaddleColorHolder", 4 }, { "m_WakeTrailHolder", 4 },
-		{ "m_GemPacks", 6 }, { "m_Packs", 2 }, { "m_FlagHolders", 3 },
+		{ "m_GemPacks", 6 }, { "m_Packs", 2 }, { "m_AgeHolders", 1 }, { "m_GenderHolders", 1 }, { "m_IBAHolders", 1 }, { "m_FlagHolders", 3 },
 	};
 
 	const string BlankClip = "Audio/Blank";
@@ -244,9 +244,11 @@ public static class Boot
 			screen.m_ScrollRect.content = screen.m_Content;
 			screen.m_ScrollRect.movementType = ScrollRect.MovementType.Unrestricted;
 			screen.m_ScrollRect.onValueChanged.AddPersistentListener(screen.OnScrollChanged);
-			// The year list's nine rows, each a text.
+			// The year list's nine rows, each a text, and the arrows beside it that move it a year a tap.
 			for (int i = 0; i < 9; i++)
 				screen.m_ScrollListElements.Add(Child("Year" + i, screen.m_Content.gameObject).gameObject.AddComponent<TMPro.TextMeshProUGUI>().rectTransform);
+			Arrow(Child("UpButton", c.gameObject).gameObject.AddComponent<Button>(), cButton.eButton.NOT_SET, screen.OnUpButtonReleased, screen.OnUpButtonPressed);
+			Arrow(Child("DownButton", c.gameObject).gameObject.AddComponent<Button>(), cButton.eButton.NOT_SET, screen.OnDownButtonReleased, screen.OnDownButtonPressed);
 		}
 		else if (c is cCharacterManager)
 		{
@@ -446,13 +448,25 @@ public static class Boot
 	/// <summary>A curve from 0 to 1 over one second, evenly.</summary>
 	static AnimationCurve Even() { return new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f)); }
 
-	/// <summary>An arrow: its cButton presses on the tap, and the finger's lift (pointer-up) calls release.</summary>
-	static void Arrow(Button arrow, cButton.eButton button, UnityEngine.Events.UnityAction release)
+	/// <summary>An arrow: its cButton (or its press) runs on the tap, and the finger's lift (pointer-up) calls release.</summary>
+	static void Arrow(Button arrow, cButton.eButton button, UnityEngine.Events.UnityAction release, UnityEngine.Events.UnityAction press = null)
 	{
-		arrow.gameObject.AddComponent<cButton>().m_Button = button;
+		if (press != null)
+			arrow.onClick.AddPersistentListener(press);
+		else
+			arrow.gameObject.AddComponent<cButton>().m_Button = button;
 		EventTrigger.Entry lift = new EventTrigger.Entry { eventID = EventTriggerType.PointerUp };
 		lift.callback.AddPersistentListener(release);
 		arrow.gameObject.AddComponent<EventTrigger>().triggers.Add(lift);
+	}
+
+	/// <summary>A tap: the button's click, then the finger lifts (the pointer-up of its EventTrigger, where it has one).</summary>
+	static void Tap(Button button)
+	{
+		button.onClick.Invoke();
+		EventTrigger lift = button.GetComponent<EventTrigger>();
+		if (lift != null)
+			lift.OnPointerUp(new PointerEventData(EventSystem.current));
 	}
 
 	/// <summary>A list row: a button answering as this eButton, with its tick ("Button_Sprite") and its text.</summary>
@@ -655,10 +669,7 @@ public static class Boot
 			}
 			s_Taps[button] = target;
 		}
-		target.GetComponent<Button>().onClick.Invoke();
-		EventTrigger lift = target.GetComponent<EventTrigger>();   // then the finger lifts
-		if (lift != null)
-			lift.OnPointerUp(new PointerEventData(EventSystem.current));
+		Tap(target.GetComponent<Button>());
 	}
 
 	/// <summary>A racer (the player by default) enters the finish line's trigger, as the physics would when it gets there (the stand-in moves no rigidbody).</summary>
@@ -710,7 +721,7 @@ public static class Boot
 				path = t.name + "/" + path;
 			if (b.isActiveAndEnabled && b.interactable && ("/" + path).EndsWith("/" + name) && --nth == 0)
 			{
-				b.onClick.Invoke();
+				Tap(b);
 				return true;
 			}
 		}

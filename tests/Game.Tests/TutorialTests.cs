@@ -30,10 +30,12 @@ public class TutorialTests
 			 "getGdprConsentProviders": [{"id": "ads", "displayName": "Ads", "consentProvided": false}]}
 			""");
 		Assert.True(Play.Shown(cPage.ePage.AGE_GATE_SCREEN));
-		// The year list starts on its blank row: the player scrolls it a row, as its ScrollRect reports a drag.
-		Main.AgeGateScreen.m_Content.anchoredPosition = new UnityEngine.Vector2(0f, -Main.AgeGateScreen.m_fElementSize);
-		Main.AgeGateScreen.OnScrollChanged(UnityEngine.Vector2.zero);
 		Play.Tap(cButton.eButton.AGEGATE_SELECT);
+		Assert.False(Main.AgeGateScreen.m_GenderHolders[0].activeSelf);   // the year list starts on its blank row
+		Assert.True(Boot.TapNamed("UpButton", 1));
+		Play.Wait(30);
+		Play.Tap(cButton.eButton.AGEGATE_SELECT);
+		Assert.True(Main.AgeGateScreen.m_GenderHolders[0].activeSelf);
 		Play.Tap(cButton.eButton.GENDER_SELECT_FEMALE);
 		Assert.True(Play.Shown(cPage.ePage.AGE_GATE_SCREEN));
 		Play.Tap(cButton.eButton.GDPR_CONSENT_YES);
