@@ -583,7 +583,7 @@ public static class Boot
 			GameObject go = Child(name, owner).gameObject;
 			if (name.EndsWith("Button"))
 			{
-				go.AddComponent<Button>();   // a button object animates its presses, on a canvas of its own
+				go.AddComponent<Button>();   // a button object: a button that animates its presses, on a canvas of its own
 				go.AddComponent<Animator>();
 				go.AddComponent<Canvas>();
 			}
