@@ -33,8 +33,6 @@ public class BannerAndWhatsNewTests
 		Play.AtTitle("{\"Util_isOnline\": true, \"getUpdateBanner\": [{\"adId\": \"u1\", \"previewUrl\": \"" + new System.Uri(preview)
 			+ "\", \"actionUrl\": \"https://store.example/update\", \"impCount\": 3, \"expirationTime\": 604800, \"aHT\": 10}]}");
 		Play.Tap(cButton.eButton.WHATS_NEW_CLOSE);
-		string opened = null;
-		Application.logMessageReceived += (condition, stack, type) => opened = condition.StartsWith("Application.OpenURL: ") ? condition.Substring(21) : opened;
 		EngineStandIn.SendMessage("SDKManager", "BackendConfiguration", "0");
 		for (int i = 0; i < 100 && !Play.Shown(cPage.ePage.UPDATE_BANNER_SCREEN); i++)
 		{
@@ -42,8 +40,7 @@ public class BannerAndWhatsNewTests
 			Play.Wait(1);
 		}
 		Assert.True(Play.Shown(cPage.ePage.UPDATE_BANNER_SCREEN));
-		Play.Tap(cButton.eButton.UPDATE_BANNER_ACTION);
-		Assert.Equal("https://store.example/update", opened);
+		Assert.Equal(new[] { "https://store.example/update" }, Play.URLsOpenedBy(() => Play.Tap(cButton.eButton.UPDATE_BANNER_ACTION)));
 		Assert.Empty(Play.Exceptions);
 	}
 }

@@ -57,6 +57,18 @@ public static class Play
 
 	public static void Wait(int frames) { EngineStandIn.Run(frames); }
 
+	/// <summary>The addresses the game opens (the stand-in's Application.OpenURL logs them) while this runs.</summary>
+	public static List<string> URLsOpenedBy(Action act)
+	{
+		const string prefix = "Application.OpenURL: ";
+		List<string> opened = new List<string>();
+		Application.LogCallback log = (condition, stackTrace, type) => { if (condition.StartsWith(prefix)) opened.Add(condition.Substring(prefix.Length)); };
+		Application.logMessageReceived += log;
+		try { act(); }
+		finally { Application.logMessageReceived -= log; }
+		return opened;
+	}
+
 	/// <summary>A racer (the player by default) enters the finish line's trigger.</summary>
 	public static void CrossFinishLine(Enums.eAIPlayers racer = Enums.eAIPlayers.NOT_SET) { Boot.CrossFinishLine(racer); }
 

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -25,19 +24,17 @@ public class SettingsPagesTests
 	[Fact]
 	public void OfflineTheEulaAndThePrivacyPolicyShowTheConnectionPageInsteadOfABrowser()
 	{
-		List<string> opened = new List<string>();
-		Application.LogCallback log = (condition, stackTrace, type) => { if (condition.StartsWith("Application.OpenURL")) opened.Add(condition); };
 		AtSettings();
-		Application.logMessageReceived += log;
-		foreach (cButton.eButton button in new[] { cButton.eButton.SETTINGS_EULA, cButton.eButton.SETTINGS_POLICY })
+		Assert.Empty(Play.URLsOpenedBy(() =>
 		{
-			Play.Tap(button, 30);
-			Assert.True(Play.Shown(cPage.ePage.INTERNET_CONNECTION_SCREEN));
-			Play.Tap(cButton.eButton.INTERNET_CONNECTION_CLOSE, 30);
-			Assert.False(Play.Shown(cPage.ePage.INTERNET_CONNECTION_SCREEN));
-		}
-		Application.logMessageReceived -= log;
-		Assert.Empty(opened);
+			foreach (cButton.eButton button in new[] { cButton.eButton.SETTINGS_EULA, cButton.eButton.SETTINGS_POLICY })
+			{
+				Play.Tap(button, 30);
+				Assert.True(Play.Shown(cPage.ePage.INTERNET_CONNECTION_SCREEN));
+				Play.Tap(cButton.eButton.INTERNET_CONNECTION_CLOSE, 30);
+				Assert.False(Play.Shown(cPage.ePage.INTERNET_CONNECTION_SCREEN));
+			}
+		}));
 	}
 
 	[Fact]
