@@ -6,8 +6,7 @@ public class BannerAndWhatsNewTests
 	[Fact]
 	public void WithNoBannerFromTheNativeSideNoneIsShown()
 	{
-		Play.AtTitle();
-		EngineStandIn.SendMessage("SDKManager", "BackendConfiguration", "0");
+		Play.AtTitle("{\"BackendConfiguration\": \"0\"}");
 		Play.Wait(30);
 		Assert.True(Play.Shown(cPage.ePage.TITLE_SCREEN));
 		Assert.False(Play.Shown(cPage.ePage.UPDATE_BANNER_SCREEN));
@@ -30,10 +29,9 @@ public class BannerAndWhatsNewTests
 	{
 		string preview = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "banner-preview.png");
 		System.IO.File.WriteAllBytes(preview, new byte[] { 137, 80, 78, 71 });
-		Play.AtTitle("{\"Util_isOnline\": true, \"getUpdateBanner\": [{\"adId\": \"u1\", \"previewUrl\": \"" + new System.Uri(preview)
+		Play.AtTitle("{\"Util_isOnline\": true, \"BackendConfiguration\": \"0\", \"getUpdateBanner\": [{\"adId\": \"u1\", \"previewUrl\": \"" + new System.Uri(preview)
 			+ "\", \"actionUrl\": \"https://store.example/update\", \"impCount\": 3, \"expirationTime\": 604800, \"aHT\": 10}]}");
 		Play.Tap(cButton.eButton.WHATS_NEW_CLOSE);
-		EngineStandIn.SendMessage("SDKManager", "BackendConfiguration", "0");
 		for (int i = 0; i < 100 && !Play.Shown(cPage.ePage.UPDATE_BANNER_SCREEN); i++)
 		{
 			System.Threading.Thread.Sleep(10);

@@ -1,26 +1,26 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The downloaded app configuration comes only from VALVATOR.getAppConfiguration() (null on the stand-in); a
-// configuration stored by an earlier download is set up directly in the remote data save.
+// The app configuration comes from the native side (VALVATOR.getAppConfiguration asks getExtConfig) once its backend
+// configuration is ready; the device's native.json names both.
 public class RemoteConfigTests
 {
-	const string Stored = "{\"dP\":{\"nORBDP\":9},\"rTs\":{\"nRBRT\":6}}";
+	const string Downloaded = "{\"dP\":{\"nORBDP\":9},\"rTs\":{\"nRBRT\":6}}";
 
 	[Fact]
-	public void AStoredConfigurationSetsTheTweakablesAtStartAndABackendUpdateWithoutOneKeepsIt()
+	public void TheDownloadedConfigurationSetsTheTweakablesAndIsStoredForStartsWithoutOne()
 	{
-		Play.AtTitle();
-		Main.SaveDataComponentRemoteData.GetSaveData().SetAppConfiguration(Stored);
-		Main.SaveDataManager.SaveGame();
-		Play.Restart();
-		Assert.Equal(9, Main.TweakablesManager.m_NumberOfRacesBeforeDailyPlay);
-		Assert.Equal(6, Main.TweakablesManager.m_NormalRacesBeforeRaceType);
-
-		EngineStandIn.SendMessage("SDKManager", "BackendConfiguration", "0");
-		Play.Wait(5);
+		Play.AtTitle("{\"BackendConfiguration\": \"0\", \"getExtConfig\": " + Downloaded + "}");
 		Assert.True(Main.SDKManager.BackendConfigurationReady);
 		Assert.Equal(9, Main.TweakablesManager.m_NumberOfRacesBeforeDailyPlay);
-		Assert.Equal(Stored, Main.SaveDataComponentRemoteData.GetSaveData().GetAppConfiguration());
+		Assert.Equal(6, Main.TweakablesManager.m_NormalRacesBeforeRaceType);
+		Assert.Equal(Downloaded, Main.SaveDataComponentRemoteData.GetSaveData().GetAppConfiguration());
+
+		File.WriteAllText(Path.Combine(Application.persistentDataPath, "native.json"), "{\"BackendConfiguration\": \"0\"}");
+		Play.Restart();
+		Assert.True(Main.SDKManager.BackendConfigurationReady);
+		Assert.Equal(9, Main.TweakablesManager.m_NumberOfRacesBeforeDailyPlay);
+		Assert.Equal(Downloaded, Main.SaveDataComponentRemoteData.GetSaveData().GetAppConfiguration());
 	}
 }

@@ -24,6 +24,7 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		internal static readonly List<PendingInvoke> s_Invokes = new List<PendingInvoke>();
 		internal static readonly List<KeyValuePair<Object, float>> s_PendingDestroys = new List<KeyValuePair<Object, float>>();
+		internal static readonly List<Action> s_NativeMessages = new List<Action>();
 		internal static bool s_InEndOfFrame;
 		static string s_PendingScene;
 		static float s_FixedTime;
@@ -52,6 +53,7 @@ namespace UnityEngine
 			s_Invokes.Clear();
 			s_PendingDestroys.Clear();
 			s_PendingScene = null;
+			s_NativeMessages.Clear();
 			foreach (GameObject root in s_Roots.ToArray())
 				Object.DestroyImmediate(root);
 			s_Roots.Clear();
@@ -103,6 +105,12 @@ namespace UnityEngine
 				SendToStarted(behaviours, Messages.FixedUpdate);
 			}
 			Time.deltaTime = frameDelta;
+			// Messages the native side sent since the last frame reach the game on the main thread, before Update.
+			foreach (Action message in s_NativeMessages.ToArray())
+			{
+				s_NativeMessages.Remove(message);
+				message();
+			}
 			SendToStarted(behaviours, Messages.Update);
 
 			foreach (PendingInvoke i in s_Invokes.ToArray())

@@ -4,9 +4,12 @@
 // read at each start. A call (or field read) answers its name's entry as the type it asks for; a string call takes a
 // list or object as its JSON text, as the native side hands such data over. A name the file doesn't hold answers the
 // type's default (0, false, null strings and arrays); a call that returns a Java object hands back a handle that answers
-// the same way, but for the app's cache and files folders, whose paths are the engine's data folders. Nothing is ever
-// called back (no purchase is ever reported). What the game tells the native side and asks back later (the consent
-// choices, the country override) is kept, as the device keeps it, in the data folder's native.json.
+// the same way, but for the app's cache and files folders, whose paths are the engine's data folders. The one call back
+// is the backend configuration's: when the game sets its configuration monitor and native.json holds an entry
+// BackendConfiguration, that text reaches the monitor as the message BackendConfiguration on the next frame, as once the
+// device has the configuration ("0" ready). Nothing else is called back (no purchase is ever reported). What the game
+// tells the native side and asks back later (the consent choices, the country override) is kept, as the device keeps
+// it, in the data folder's native.json.
 using System;
 using System.IO;
 using System.Text.Json;
@@ -54,7 +57,12 @@ namespace UnityEngine
 				Keep(("getGdprConsentProviders", JsonNode.Parse((string)args[0])), ("mustShowGdprConsent", 0));
 			else if (methodName == "VALVATOR_saveCountryAndSendEvent")
 				Keep(("getCountryCode", (string)args[0]));
+			// The configuration monitor hears once the backend's configuration is in, if the device has one.
+			else if (methodName == "setMonitor" && m_ClassName == ConfigurationClass && args != null && Answer<string>("BackendConfiguration") is string status)
+				EngineStandIn.s_NativeMessages.Add(() => EngineStandIn.SendMessage((string)args[0], "BackendConfiguration", status));
 		}
+
+		const string ConfigurationClass = "com.elnerex.o7bridge.CFC";   // the class of VALVATOR.gConfigurationClass
 
 		static string DataFile => Path.Combine(Application.persistentDataPath, "native.json");
 
