@@ -681,6 +681,25 @@ public static class Boot
 		EngineStandIn.TriggerEnter(controller.gameObject, line.GetComponent<Collider>());
 	}
 
+	/// <summary>
+	/// The player's jetski goes along the track to the nearest pickup the track spawned ahead of it (a coin or a power-up)
+	/// and enters its trigger, as the physics would when it gets there (the stand-in moves no rigidbody); false when none is left.
+	/// </summary>
+	public static bool ReachNextPickup()
+	{
+		Transform player = Main.RaceManager.m_PlayerController.transform;
+		cSpawnableObject next = null;
+		foreach (cSpawnableObject o in Main.TrackManager.m_ActiveFurnitureObjects)
+			if ((o.gameObject.layer == cGlobalData.Layer_Reward || o.m_Coin != null) && o.transform.position.z > player.position.z
+				&& (next == null || o.transform.position.z < next.transform.position.z))
+				next = o;
+		if (next == null)
+			return false;
+		player.position = new Vector3(player.position.x, player.position.y, next.transform.position.z);
+		EngineStandIn.TriggerEnter(player.gameObject, next.GetComponent<Collider>());
+		return true;
+	}
+
 	/// <summary>One touch of the screen's middle: down for a frame, then up for a frame.</summary>
 	public static void TouchScreen()
 	{

@@ -1,6 +1,7 @@
 // The start: boots the game on the stand-in engine and reads the player's input from standard input, one line each:
 // a cButton.eButton value taps that button; "wait N" runs N frames; "touch" touches the screen; "finish [AI_1|AI_2]"
-// brings that jetski (the player's by default) to the finish line; "back" presses the device's back key; "type TEXT"
+// brings that jetski (the player's by default) to the finish line; "pickup" brings the player's to the next coin or
+// power-up on the track ahead (Boot.ReachNextPickup); "back" presses the device's back key; "type TEXT"
 // types into the open on-screen keyboard; "tap NAME [N]" taps a UI button by its object's name (Boot.TapNamed).
 // After each line it prints the game's state, the pages shown, and the player's coins and gems. End of input is the
 // player leaving the app: the scene is paused, as the engine does. The data folder is GAME_DATA_DIR (default ./GameData).
@@ -28,7 +29,7 @@ public static class Program
 			try
 			{
 				if (!Enter(words, line))
-					Console.WriteLine("? " + line + " (a cButton.eButton value, wait N, touch, finish [AI_1|AI_2], back, type TEXT or tap NAME [N])");
+					Console.WriteLine("? " + line + " (a cButton.eButton value, wait N, touch, finish [AI_1|AI_2], pickup, back, type TEXT or tap NAME [N])");
 			}
 			catch (Exception e)
 			{
@@ -59,6 +60,11 @@ public static class Program
 			Boot.TouchScreen();
 		else if (words[0] == "finish" && (words.Length == 1 || words.Length == 2 && (words[1] == "AI_1" || words[1] == "AI_2") && Enum.TryParse(words[1], out racer)))
 			Boot.CrossFinishLine(racer);
+		else if (words[0] == "pickup" && words.Length == 1)
+		{
+			if (!Boot.ReachNextPickup())
+				Console.WriteLine("no pickup left on the track ahead");
+		}
 		else if (words[0] == "back" && words.Length == 1)
 			Input.PressKey(KeyCode.Escape);
 		else if (words[0] == "type" && words.Length > 1)

@@ -80,21 +80,23 @@ public class RacingRulesTests
 		Assert.True(Countdown().m_FailedButton.activeSelf);
 	}
 
+	/// <summary>The first set of the track holds four coins and then a random power-up.</summary>
 	[Fact]
-	public void APowerupPickupActivatesItsPowerAndIsCountedInTheStatsAtTheResults()
+	public void TheTracksPickupsPayTheirCoinsAtTheResultsAndAPowerupActivatesItsPowerCountedInTheStats()
 	{
 		Play.AtTitle();
 		Play.Tap(cButton.eButton.TITLE_SCREEN_PLAY, 300);
-		EngineStandIn.TriggerEnter(Player.gameObject, Pickup(eObjectTypes.POWERUP_DOUBLE_COINS_01));
-		Assert.True(Player.IsPowerupActive(Enums.ePowerups.DOUBLE_COINS));
-		int coins = Main.RaceManager.Coins;
-		EngineStandIn.TriggerEnter(Player.gameObject, Pickup(eObjectTypes.PICKUP_GOLD_COIN_01));
-		Assert.Equal(coins + 2, Main.RaceManager.Coins);
+		Random.InitState(2);   // the random power-up draws no submarine, which would wait for the water the stand-in never reports
+		for (int i = 0; i < 5; i++)
+			Assert.True(Boot.ReachNextPickup());
+		Assert.Contains(new[] { Enums.ePowerups.SUBMARINE, Enums.ePowerups.GLIDER, Enums.ePowerups.MAGNET, Enums.ePowerups.DOUBLE_COINS }, Player.IsPowerupActive);
+		Assert.Equal(4, Main.RaceManager.Coins);
 		Play.CrossFinishLine();
 		Play.Wait(200);
 		Play.Tap(cButton.eButton.CHEST_REWARD_CLOSE, 60);
 		Assert.True(Play.Shown(cPage.ePage.RESULTS_SCREEN));
-		Assert.Equal(1, Main.SaveDataStats.GetStatAsInt(cSaveDataComponent_Stats.eStats.COIN_DOUBLER_COLLECTED, cSaveDataComponent_Stats.eStatType.SAVE_STAT));
+		Assert.Equal(4, Main.SaveDataPlayer.Coins);
+		Assert.Equal(1, Main.SaveDataStats.GetStatAsInt(cSaveDataComponent_Stats.eStats.RANDOM_COLLECTED, cSaveDataComponent_Stats.eStatType.SAVE_STAT));
 	}
 
 	[Fact]
