@@ -1,7 +1,7 @@
 // The start: boots the game on the stand-in engine and reads the player's input from standard input, one line each:
 // a cButton.eButton value taps that button; "wait N" runs N frames; "touch" touches the screen; "finish [AI_1|AI_2]"
 // brings that jetski (the player's by default) to the finish line; "pickup" brings the player's to the next coin or
-// power-up on the track ahead (Boot.ReachNextPickup); "back" presses the device's back key; "type TEXT"
+// power-up on the track ahead (Boot.ReachNextPickup) and prints the race's coins and active power-ups; "back" presses the device's back key; "type TEXT"
 // types into the open on-screen keyboard; "tap NAME [N]" taps a UI button by its object's name (Boot.TapNamed).
 // After each line it prints the game's state, the pages shown, and the player's coins and gems. End of input is the
 // player leaving the app: the scene is paused, as the engine does. The data folder is GAME_DATA_DIR (default ./GameData).
@@ -62,8 +62,9 @@ public static class Program
 			Boot.CrossFinishLine(racer);
 		else if (words[0] == "pickup" && words.Length == 1)
 		{
-			if (!Boot.ReachNextPickup())
-				Console.WriteLine("no pickup left on the track ahead");
+			cPlayerController player = global::Main.RaceManager.m_PlayerController;
+			Console.WriteLine(!Boot.ReachNextPickup() ? "no pickup left on the track ahead" : "race coins " + global::Main.RaceManager.Coins
+				+ " | power-ups " + string.Join(" ", Enum.GetValues<Enums.ePowerups>().Where(player.IsPowerupActive)));
 		}
 		else if (words[0] == "back" && words.Length == 1)
 			Input.PressKey(KeyCode.Escape);
