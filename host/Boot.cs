@@ -354,6 +354,8 @@ public static class Boot
 			((cRaceFinishFlags)c).m_Animator = c.gameObject.AddComponent<Animator>();
 			((cRaceFinishFlags)c).m_Animator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("UI/RaceFinishFlags");
 		}
+		else if (c is cRaceTypeCountdown)
+			Fill(c, c.gameObject, 1);   // its icon, a level deeper than the title and results pages fill it
 		else if (c is cRaceManager)
 			((cRaceManager)c).m_ResumeTransitionCurve = Even();   // time comes back evenly after a pause
 		else if (c is cCharacterSelectScreen)

@@ -27,5 +27,12 @@ public class RaceTypeTests
 		Main.SaveDataPlayer.GetUnusedRaceTypes(ref unused);
 		Assert.DoesNotContain(Enums.eRaceTypes.GIANT, unused);
 		Assert.Contains(Enums.eRaceTypes.SMALL, unused);
+		// Back on the title, the countdown to the next race type shows its lights and icon.
+		Play.CrossFinishLine(Enums.eAIPlayers.AI_1);
+		Play.CrossFinishLine(Enums.eAIPlayers.AI_2);
+		Play.CrossFinishLine();
+		Play.Wait(200);
+		Play.Tap(cButton.eButton.RESULTS_CONTINUE, 60);
+		Assert.True(Play.Shown(cPage.ePage.TITLE_SCREEN));
 	}
 }
