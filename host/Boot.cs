@@ -426,6 +426,8 @@ public static class Boot
 		}
 		else if (c is cGameplayScreen)
 			((cGameplayScreen)c).m_PowerupFlashAnimation.clip = new AnimationClip { name = "PowerupFlash" };   // the flash a collected power-up's icon plays
+		else if (c is cDailyPlayScreen)
+			((cDailyPlayScreen)c).m_CollectAnimation.clip = Resources.Load<AnimationClip>("UI/DailyPlayCollect");   // the reward's collect animation
 		else if (c is cTitleFTUEScreen)
 			foreach (Button b in new[] { ((cTitleFTUEScreen)c).m_BuildButton, ((cTitleFTUEScreen)c).m_ChestButton, ((cTitleFTUEScreen)c).m_JetskiButton })
 				b.gameObject.AddComponent<Canvas>();   // the FTUE raises these buttons above its foreground on canvases of their own

@@ -12,6 +12,7 @@ public class DailyPlayTests
 		Main.SaveDataManager.SaveGame();
 		Play.Restart();
 		Assert.True(Play.Shown(cPage.ePage.DAILY_BONUS_SCREEN));
+		Assert.Empty(Play.Exceptions);   // the collect animation plays
 		int coins = 10 + Main.DailyPlayManager.GetDailyPlayReward(0).amount;
 		Assert.Equal(coins, Main.SaveDataPlayer.Coins);
 		Assert.Equal(1, Main.SaveDataPlayer.GetDailyPlayDay());
