@@ -223,7 +223,10 @@ public static class Boot
 			for (Enums.eJetski jetski = Enums.eJetski.JETSKI_1; jetski < Enums.eJetski.COUNT; jetski++)
 				screen.m_ScrollOrder.Add(jetski);
 			screen.m_ScrollJetskiHolderPrefab = Prefab("ScrollJetskiHolder", holder => Child("MeshHolder", Child("AnimationHolder", holder).gameObject), typeof(Animation));
-			c.gameObject.AddComponent<Animation>();   // the screen's upgrade animation
+			Animation upgrade = c.gameObject.AddComponent<Animation>();   // the screen's upgrade animation, whose end gives the buttons back
+			upgrade.clip = Resources.Load<AnimationClip>("UI/JetskiUpgrade");
+			upgrade.playAutomatically = false;
+			screen.m_SelectedButton.AddComponent<cButton>().m_Button = cButton.eButton.JETSKI_SELECT_SELECT;   // the upgrade tutorial leads on through it
 			screen.m_NewCTAIcon.AddComponent<Animation>();
 			screen.m_ProgressBarBackground.transform.SetParent(Child("ProgressBarHolder", c.gameObject), false);   // the holder the prompt slot hides
 			// The slots stand 400 apart from the content's start; the view is the line a slot centres on, so the content

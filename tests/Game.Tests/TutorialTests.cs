@@ -23,6 +23,21 @@ public class TutorialTests
 	}
 
 	[Fact]
+	public void TheUpgradeTutorialLeadsFromTheUpgradeThroughTheSelectedButton()
+	{
+		Play.AtTitle();
+		Main.SaveDataPlayer.SetFTUETypeComplete(Enums.eFTUETypes.UPGRADE_JETSKI, false);
+		Main.SaveDataPlayer.AddJetskiCard(Enums.eJetski.JETSKI_1, Main.MetagameManager.GetJetskiData().GetJetskiCardsToNextLevel(0));
+		Main.SaveDataPlayer.Coins = Main.MetagameManager.GetJetskiData().GetUpgradeCostToNextLevel(0);
+		Play.Tap(cButton.eButton.TITLE_TO_JETSKI_UPGRADES_ENTER, 30);
+		Play.Tap(cButton.eButton.JETSKI_SELECT_UPGRADE, 90);
+		Assert.True(Boot.TapNamed("m_SelectedButton", 1));
+		Play.Wait(60);
+		Assert.True(Main.SaveDataPlayer.IsFTUETypeComplete(Enums.eFTUETypes.UPGRADE_JETSKI));
+		Assert.Equal(cGameManager.eState.TITLE_SCREEN, Play.State);
+	}
+
+	[Fact]
 	public void ADeviceThatAsksForAgeAndConsentHasThemAnsweredBeforeTheIntroOnce()
 	{
 		Play.Fresh("""
