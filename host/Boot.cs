@@ -400,6 +400,9 @@ public static class Boot
 			}
 			for (int i = 0; i < 3; i++)
 				Child("Text" + i, ((cIBAConsentContent)c).m_DescriptionHolder);
+			// Select all, Deselect all and Submit each run the action the page hangs on them, as a provider row does.
+			foreach (Button b in new[] { ((cIBAConsentContent)c).m_SelectAllButton, ((cIBAConsentContent)c).m_DeselectAllButton, ((cIBAConsentContent)c).m_SubmitButton })
+				b.gameObject.AddComponent<cButton>().m_Button = cButton.eButton.GDPR_CONSENT_PROVIDER;
 		}
 		else if (c is cShopScreen)
 		{

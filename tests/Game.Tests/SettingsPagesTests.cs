@@ -3,9 +3,9 @@ using Xunit;
 
 public class SettingsPagesTests
 {
-	static void AtSettings()
+	static void AtSettings(string native = null)
 	{
-		Play.AtTitle();
+		Play.AtTitle(native);
 		Play.Tap(cButton.eButton.SETTINGS_SCREEN_ENTER, 30);
 		Assert.True(Play.Shown(cPage.ePage.SETTINGS_SCREEN));
 	}
@@ -60,5 +60,17 @@ public class SettingsPagesTests
 		Play.Tap(cButton.eButton.COUNTRY_SETTINGS_LEAVE, 30);
 		Assert.False(Play.Shown(cPage.ePage.COUNTRY_SETTINGS_SCREEN));
 		Assert.Equal("France", Main.PlayerSettings.CountryName);
+	}
+
+	[Fact]
+	public void TheConsentPagesSubmitHandsTheChoicesToTheNativeSide()
+	{
+		AtSettings("""{"isAgeGatePassed": true, "isGdprConsentRequired": true, "getGdprConsentProviders": [{"id": "ads", "displayName": "Ads", "consentProvided": false}]}""");
+		Play.Tap(cButton.eButton.SETTINGS_GDPR_CONSENT, 30);
+		Assert.True(Boot.TapNamed("m_SelectAllButton", 1));
+		Assert.True(Boot.TapNamed("m_SubmitButton", 1));
+		Play.Wait(30);
+		Assert.False(Play.Shown(cPage.ePage.G_D_P_R_SETTINGS_SCREEN));
+		Assert.Contains("\"consentProvided\":true", VALVATOR.getGdprConsentProviders(2));
 	}
 }
