@@ -387,7 +387,9 @@ public static class Boot
 		{
 			// A row prefab a country, and the page's close button.
 			((cCountrySelectContent)c).m_Template = Prefab("CountryRow", row => Row(row, cButton.eButton.SELECT_COUNTRY));
-			((cCountrySelectContent)c).m_CloseButton.gameObject.AddComponent<cButton>().m_Button = cButton.eButton.COUNTRY_SETTINGS_LEAVE;
+			cButton close = ((cCountrySelectContent)c).m_CloseButton.gameObject.AddComponent<cButton>();
+			close.m_Button = cButton.eButton.COUNTRY_SETTINGS_LEAVE;
+			close.m_RespondToBackButton = true;
 		}
 		else if (c is cIBAConsentContent)
 		{
@@ -403,6 +405,9 @@ public static class Boot
 			// Select all, Deselect all and Submit each run the action the page hangs on them, as a provider row does.
 			foreach (Button b in new[] { ((cIBAConsentContent)c).m_SelectAllButton, ((cIBAConsentContent)c).m_DeselectAllButton, ((cIBAConsentContent)c).m_SubmitButton })
 				b.gameObject.AddComponent<cButton>().m_Button = cButton.eButton.GDPR_CONSENT_PROVIDER;
+			cButton close = ((cIBAConsentContent)c).m_CloseButton.gameObject.AddComponent<cButton>();   // the close button, shown from the settings
+			close.m_Button = cButton.eButton.SETTINGS_GDPR_CONSENT_CLOSE;
+			close.m_RespondToBackButton = true;
 		}
 		else if (c is cShopScreen)
 		{
