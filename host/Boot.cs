@@ -223,7 +223,10 @@ public static class Boot
 			for (Enums.eJetski jetski = Enums.eJetski.JETSKI_1; jetski < Enums.eJetski.COUNT; jetski++)
 				screen.m_ScrollOrder.Add(jetski);
 			screen.m_ScrollJetskiHolderPrefab = Prefab("ScrollJetskiHolder", holder => Child("MeshHolder", Child("AnimationHolder", holder).gameObject), typeof(Animation));
-			c.gameObject.AddComponent<Animation>();   // the screen's upgrade animation
+			Animation upgrade = c.gameObject.AddComponent<Animation>();   // the screen's upgrade animation, whose end gives the buttons back
+			upgrade.clip = Resources.Load<AnimationClip>("UI/JetskiUpgrade");
+			upgrade.playAutomatically = false;
+			screen.m_SelectedButton.AddComponent<cButton>().m_Button = cButton.eButton.JETSKI_SELECT_SELECT;   // the upgrade tutorial leads on through it
 			screen.m_NewCTAIcon.AddComponent<Animation>();
 			screen.m_ProgressBarBackground.transform.SetParent(Child("ProgressBarHolder", c.gameObject), false);   // the holder the prompt slot hides
 			// The slots stand 400 apart from the content's start; the view is the line a slot centres on, so the content
@@ -354,6 +357,8 @@ public static class Boot
 			((cRaceFinishFlags)c).m_Animator = c.gameObject.AddComponent<Animator>();
 			((cRaceFinishFlags)c).m_Animator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("UI/RaceFinishFlags");
 		}
+		else if (c is cRaceTypeCountdown)
+			Fill(c, c.gameObject, 1);   // its icon, a level deeper than the title and results pages fill it
 		else if (c is cRaceManager)
 			((cRaceManager)c).m_ResumeTransitionCurve = Even();   // time comes back evenly after a pause
 		else if (c is cCharacterSelectScreen)
@@ -382,7 +387,9 @@ public static class Boot
 		{
 			// A row prefab a country, and the page's close button.
 			((cCountrySelectContent)c).m_Template = Prefab("CountryRow", row => Row(row, cButton.eButton.SELECT_COUNTRY));
-			((cCountrySelectContent)c).m_CloseButton.gameObject.AddComponent<cButton>().m_Button = cButton.eButton.COUNTRY_SETTINGS_LEAVE;
+			cButton close = ((cCountrySelectContent)c).m_CloseButton.gameObject.AddComponent<cButton>();
+			close.m_Button = cButton.eButton.COUNTRY_SETTINGS_LEAVE;
+			close.m_RespondToBackButton = true;
 		}
 		else if (c is cIBAConsentContent)
 		{
@@ -395,6 +402,12 @@ public static class Boot
 			}
 			for (int i = 0; i < 3; i++)
 				Child("Text" + i, ((cIBAConsentContent)c).m_DescriptionHolder);
+			// Select all, Deselect all and Submit each run the action the page hangs on them, as a provider row does.
+			foreach (Button b in new[] { ((cIBAConsentContent)c).m_SelectAllButton, ((cIBAConsentContent)c).m_DeselectAllButton, ((cIBAConsentContent)c).m_SubmitButton })
+				b.gameObject.AddComponent<cButton>().m_Button = cButton.eButton.GDPR_CONSENT_PROVIDER;
+			cButton close = ((cIBAConsentContent)c).m_CloseButton.gameObject.AddComponent<cButton>();   // the close button, shown from the settings
+			close.m_Button = cButton.eButton.SETTINGS_GDPR_CONSENT_CLOSE;
+			close.m_RespondToBackButton = true;
 		}
 		else if (c is cShopScreen)
 		{
@@ -424,6 +437,8 @@ public static class Boot
 		}
 		else if (c is cGameplayScreen)
 			((cGameplayScreen)c).m_PowerupFlashAnimation.clip = new AnimationClip { name = "PowerupFlash" };   // the flash a collected power-up's icon plays
+		else if (c is cDailyPlayScreen)
+			((cDailyPlayScreen)c).m_CollectAnimation.clip = Resources.Load<AnimationClip>("UI/DailyPlayCollect");   // the reward's collect animation
 		else if (c is cTitleFTUEScreen)
 			foreach (Button b in new[] { ((cTitleFTUEScreen)c).m_BuildButton, ((cTitleFTUEScreen)c).m_ChestButton, ((cTitleFTUEScreen)c).m_JetskiButton })
 				b.gameObject.AddComponent<Canvas>();   // the FTUE raises these buttons above its foreground on canvases of their own
