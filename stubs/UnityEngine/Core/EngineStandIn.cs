@@ -63,6 +63,7 @@ namespace UnityEngine
 			s_Generation++;
 			Resources.ClearCache();
 			Time.Reset();
+			Input.ResetKeys();
 			StandInStatics.Reset();   // audio, render and physics statics (stubs/UnityEngine/Render)
 			s_FixedTime = 0f;
 			FrameDeltaTime = 1f / 30f;

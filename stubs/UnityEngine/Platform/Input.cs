@@ -66,6 +66,8 @@ namespace UnityEngine
 			s_MouseHeld = leftButtonHeld;
 		}
 
+		internal static void ResetKeys() => s_KeyFrames.Clear();
+
 		public static void PressKey(KeyCode key)
 		{
 			s_KeyFrames[key] = Time.frameCount;
