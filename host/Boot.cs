@@ -379,17 +379,13 @@ public static class Boot
 			GameObject leave = new GameObject("LeaveButton", typeof(RectTransform), typeof(Button));
 			leave.transform.SetParent(c.transform, false);
 			Child("Label", leave).gameObject.AddComponent<TMPro.TextMeshProUGUI>();
-			cButton button = leave.AddComponent<cButton>();
-			button.m_Button = cButton.eButton.SETTINGS_SCREEN_LEAVE;
-			button.m_RespondToBackButton = true;
+			BackButton(leave, cButton.eButton.SETTINGS_SCREEN_LEAVE);
 		}
 		else if (c is cCountrySelectContent)
 		{
 			// A row prefab a country, and the page's close button.
 			((cCountrySelectContent)c).m_Template = Prefab("CountryRow", row => Row(row, cButton.eButton.SELECT_COUNTRY));
-			cButton close = ((cCountrySelectContent)c).m_CloseButton.gameObject.AddComponent<cButton>();
-			close.m_Button = cButton.eButton.COUNTRY_SETTINGS_LEAVE;
-			close.m_RespondToBackButton = true;
+			BackButton(((cCountrySelectContent)c).m_CloseButton.gameObject, cButton.eButton.COUNTRY_SETTINGS_LEAVE);
 		}
 		else if (c is cIBAConsentContent)
 		{
@@ -405,9 +401,7 @@ public static class Boot
 			// Select all, Deselect all and Submit each run the action the page hangs on them, as a provider row does.
 			foreach (Button b in new[] { ((cIBAConsentContent)c).m_SelectAllButton, ((cIBAConsentContent)c).m_DeselectAllButton, ((cIBAConsentContent)c).m_SubmitButton })
 				b.gameObject.AddComponent<cButton>().m_Button = cButton.eButton.GDPR_CONSENT_PROVIDER;
-			cButton close = ((cIBAConsentContent)c).m_CloseButton.gameObject.AddComponent<cButton>();   // the close button, shown from the settings
-			close.m_Button = cButton.eButton.SETTINGS_GDPR_CONSENT_CLOSE;
-			close.m_RespondToBackButton = true;
+			BackButton(((cIBAConsentContent)c).m_CloseButton.gameObject, cButton.eButton.SETTINGS_GDPR_CONSENT_CLOSE);   // the close button, shown from the settings
 		}
 		else if (c is cShopScreen)
 		{
@@ -482,6 +476,14 @@ public static class Boot
 		EventTrigger lift = button.GetComponent<EventTrigger>();
 		if (lift != null)
 			lift.OnPointerUp(new PointerEventData(EventSystem.current));
+	}
+
+	/// <summary>A page's leave or close button: it answers as this eButton, and to the device's back key.</summary>
+	static void BackButton(GameObject go, cButton.eButton button)
+	{
+		cButton target = go.AddComponent<cButton>();
+		target.m_Button = button;
+		target.m_RespondToBackButton = true;
 	}
 
 	/// <summary>A list row: a button answering as this eButton, with its tick ("Button_Sprite") and its text.</summary>

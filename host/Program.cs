@@ -1,8 +1,9 @@
 // The start: boots the game on the stand-in engine and reads the player's input from standard input, one line each:
 // a cButton.eButton value taps that button; "wait N" runs N frames; "touch" touches the screen; "finish [AI_1|AI_2]"
 // brings that jetski (the player's by default) to the finish line; "pickup" brings the player's to the next coin or
-// power-up on the track ahead (Boot.ReachNextPickup) and prints the race's coins and active power-ups; "back" presses the device's back key; "type TEXT"
-// types into the open on-screen keyboard; "tap NAME [N]" taps a UI button by its object's name (Boot.TapNamed).
+// power-up on the track ahead (Boot.ReachNextPickup) and prints the race's coins and active power-ups; "back" presses
+// the device's back key; "type TEXT" types into the open on-screen keyboard; "tap NAME [N]" taps a UI button by its
+// object's name (Boot.TapNamed).
 // After each line it prints the game's state, the pages shown, and the player's coins and gems. End of input is the
 // player leaving the app: the scene is paused, as the engine does. The data folder is GAME_DATA_DIR (default ./GameData).
 using System;

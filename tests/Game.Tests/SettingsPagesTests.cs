@@ -25,29 +25,25 @@ public class SettingsPagesTests
 	public void OfflineTheEulaAndThePrivacyPolicyShowTheConnectionPageInsteadOfABrowser()
 	{
 		AtSettings();
-		Assert.Empty(Play.URLsOpenedBy(() =>
-		{
-			foreach (cButton.eButton button in new[] { cButton.eButton.SETTINGS_EULA, cButton.eButton.SETTINGS_POLICY })
-			{
-				Play.Tap(button, 30);
-				Assert.True(Play.Shown(cPage.ePage.INTERNET_CONNECTION_SCREEN));
-				Play.Tap(cButton.eButton.INTERNET_CONNECTION_CLOSE, 30);
-				Assert.False(Play.Shown(cPage.ePage.INTERNET_CONNECTION_SCREEN));
-			}
-		}));
+		Assert.Empty(Play.URLsOpenedBy(() => EachShowsTheConnectionPageWhichCloses(cButton.eButton.SETTINGS_EULA, cButton.eButton.SETTINGS_POLICY)));
 	}
 
-	[Fact]
-	public void OfflineTheNewsAndTheVideoGalleryShowTheConnectionPageWhichCloses()
+	static void EachShowsTheConnectionPageWhichCloses(params cButton.eButton[] buttons)
 	{
-		Play.AtTitle();
-		foreach (cButton.eButton button in new[] { cButton.eButton.NEWS_SHOW, cButton.eButton.VIDEO_GALLERY_SHOW })
+		foreach (cButton.eButton button in buttons)
 		{
 			Play.Tap(button, 30);
 			Assert.True(Play.Shown(cPage.ePage.INTERNET_CONNECTION_SCREEN));
 			Play.Tap(cButton.eButton.INTERNET_CONNECTION_CLOSE, 30);
 			Assert.False(Play.Shown(cPage.ePage.INTERNET_CONNECTION_SCREEN));
 		}
+	}
+
+	[Fact]
+	public void OfflineTheNewsAndTheVideoGalleryShowTheConnectionPageWhichCloses()
+	{
+		Play.AtTitle();
+		EachShowsTheConnectionPageWhichCloses(cButton.eButton.NEWS_SHOW, cButton.eButton.VIDEO_GALLERY_SHOW);
 	}
 
 	[Fact]
