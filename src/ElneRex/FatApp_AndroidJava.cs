@@ -379,6 +379,9 @@ namespace ElneRex {
 			if (shareText != null) {
 				string extraText = intentClass.GetStatic <string> ("EXTRA_TEXT");
 				shareIntent.Call<AndroidJavaObject>("putExtra", extraText, shareText);
+				if (fileProviderAuthority == null) {
+					shareIntent.Call<AndroidJavaObject>("setType", "text/plain");
+				}
 				
 				// Set the chooser title: TEXT
 				if (chooserTitle == chooserTitles[0]) {
