@@ -195,9 +195,9 @@ namespace ElneRex {
         }
 
         private static long convertFireDate(DateTime fireDate) {
-            // The delay is measured against local now, so a Utc fireDate is subtracted without
-            // conversion; e.g. fireDate ten minutes ahead gives a delta of 600000 ms.
-            TimeSpan relativeTime = fireDate - DateTime.Now.ToLocalTime();
+            // The delay is measured against now in the fireDate's own kind, so a Utc fireDate is
+            // compared with Utc now; e.g. fireDate ten minutes ahead gives a delta of 600000 ms.
+            TimeSpan relativeTime = fireDate.Kind == DateTimeKind.Utc ? fireDate - DateTime.UtcNow : fireDate - DateTime.Now;
 
             // The delay is added to Java's wall clock, since RTC_WAKEUP expects epoch
             // milliseconds.
