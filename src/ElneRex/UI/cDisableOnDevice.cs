@@ -13,7 +13,13 @@ namespace ElneRex.UI
 
 		private void Awake()
 		{
-			if (m_DisableOnAndroid == true)
+			if (m_DisableOniOS == true && Application.platform == RuntimePlatform.IPhonePlayer)
+			{
+				gameObject.SetActive(false);
+				return;
+			}
+
+			if (m_DisableOnAndroid == true && Application.platform == RuntimePlatform.Android)
 			{
 				gameObject.SetActive(false);
 				return;

@@ -8,6 +8,7 @@ namespace UnityEngine
 	{
 		OSXPlayer,
 		WindowsPlayer,
+		IPhonePlayer,
 		Android,
 	}
 
