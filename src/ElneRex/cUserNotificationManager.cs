@@ -599,7 +599,7 @@ namespace ElneRex
 				string sTime = "";
 				System.DateTime dtN = System.DateTime.Now;				
 				System.DateTime dtM = System.DateTime.Now;
-				int nNoOdSecondsTillDeath = 0;
+				int nNoOdSecondsTillDeath = scheduledTimeInSeconds;
 				dtM = dtM.AddSeconds(nNoOdSecondsTillDeath);				
 				TimeSpan difference = dtM - dtN;
 				int days 	= difference.Days;
@@ -779,6 +779,16 @@ namespace ElneRex
 										}else{
 											textContents = sContents;
 										}
+										if(!string.IsNullOrEmpty(playerName))
+										{
+											textContents = textContents.Replace("[Player]", playerName);
+										}
+										if(!string.IsNullOrEmpty(friendName))
+										{
+											textContents = textContents.Replace("[Friend]", friendName);
+										}
+									}else{
+										m_LocalNotifications[x].GetNotificationText(out textTitle, out textContents, playerName,friendName, scheduleTime);
 									}
 									
 									notification.alertAction 	= textTitle;
