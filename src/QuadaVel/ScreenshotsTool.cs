@@ -172,8 +172,12 @@ namespace QuadaVel
 
         public void Capture(Action callback = null)
         {
-            // mainCoroutine is overwritten without a check, so a direct call during a capture
-            // starts a second run.
+            // A direct call during a capture is ignored, so only one run holds the saved state.
+            if (mainCoroutine != null)
+            {
+                LogMessage("A capture is already running, this request is ignored.", LogMode.Warning);
+                return;
+            }
             mainCoroutine = StartCoroutine(MainCoroutine(callback));
         }
 
