@@ -41,11 +41,11 @@ namespace SelmeVex
 		/// </summary>
 		public void pulse()
 		{
-			// Monitor.Pulse throws SynchronizationLockException unless the caller holds the lock,
+			// Monitor.PulseAll throws SynchronizationLockException unless the caller holds the lock,
 			// hence the precondition.
 			m_IsDone = true;
-			// Pulse wakes only one waiter. Any other waiters stay blocked until pulsed.
-			Monitor.Pulse(this);
+			// PulseAll wakes every waiter.
+			Monitor.PulseAll(this);
 		}
 
 		public static void runOnUiThread(AndroidJavaRunnable runnable)
@@ -94,11 +94,17 @@ namespace SelmeVex
 		{
 			// The action runs outside the lock, so IsDone polls from other threads do not block
 			// while it executes.
-			m_Action();
-			// The lock is required by pulse, which calls Monitor.Pulse.
-			lock (m_Monitor)
+			try
 			{
-				m_Monitor.pulse();
+				m_Action();
+			}
+			finally
+			{
+				// The lock is required by pulse, which calls Monitor.PulseAll.
+				lock (m_Monitor)
+				{
+					m_Monitor.pulse();
+				}
 			}
 		}
 	}
@@ -147,13 +153,20 @@ namespace SelmeVex
 		{
 			// The function runs outside the lock. Only storing the result and signalling are done
 			// under it.
-			T result = m_Function();
-			lock (m_Monitor)
+			T result = default(T);
+			try
 			{
-				// The result is stored before the done flag is set, so no waiter can see done with
-				// the result unset.
-				m_Result = result;
-				m_Monitor.pulse();
+				result = m_Function();
+			}
+			finally
+			{
+				lock (m_Monitor)
+				{
+					// The result is stored before the done flag is set, so no waiter can see done with
+					// the result unset.
+					m_Result = result;
+					m_Monitor.pulse();
+				}
 			}
 		}
 	}
