@@ -805,6 +805,7 @@ public class cAudioManager : MonoBehaviour {
             }
 			// swap
 	        m_CurrentMusicSource = 1-m_CurrentMusicSource;
+	        activeMusic = m_MusicSource[ m_CurrentMusicSource ];
             m_CurrentMusic = music;
 
 	        activeMusic.clip = m_Musiclips[ (int)music ];
@@ -876,6 +877,7 @@ public class cAudioManager : MonoBehaviour {
             }
 
             m_CurrentMusicSource = 1 - m_CurrentMusicSource;
+            activeMusic = m_MusicSource[m_CurrentMusicSource];
 
             m_CurrentMusic = music;
 
@@ -931,8 +933,8 @@ public class cAudioManager : MonoBehaviour {
 	
 	public void StopMusic( float fFadeOutTime = 0, bool clearQueue = false )
 	{
-        // With a fade time of zero the source stops at once. A pending switch state is left
-        // untouched.
+        // With a fade time of zero the source stops at once. A pending switch state is
+        // cancelled.
         m_fCurrentMusicFadeTime = fFadeOutTime;
 
         if (fFadeOutTime > 0f)
@@ -945,6 +947,7 @@ public class cAudioManager : MonoBehaviour {
         else if (m_MusicSource[m_CurrentMusicSource] != null)
         {
             m_MusicSource[m_CurrentMusicSource].Stop();
+            m_MusicSwitchState = eMusicSwitchState.DONE;
         }
 
         if (clearQueue)
@@ -1499,9 +1502,9 @@ public class cAudioManager : MonoBehaviour {
 		{
 			for( int i = 0; i < m_AudioChannels ; ++i )
 			{
-				// Only the first channel that owns the sound is checked. Another channel playing
-				// it later is not seen.
-				if( m_SoundsPlayedOnChannel[i] == sound )
+				// Only a channel that owns the sound and is playing counts. A finished channel
+				// that still holds the owner mark is skipped.
+				if( m_SoundsPlayedOnChannel[i] == sound && m_Channels[i].isPlaying )
 				{
 					if( m_Channels[i].isPlaying )
 					{					
