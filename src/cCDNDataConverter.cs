@@ -182,9 +182,8 @@ public class cCDNDataConverter
             }
         }
         /// <summary>
-        /// The result always has values.Count elements, but only the first min(values.Count,
-        /// refValues.Length) are copied. With 5 values and a 3-long refValues, the result is 5 long
-        /// with its last two left at 0.
+        /// The result always has values.Count elements, all copied from the stored list. With 5
+        /// values and a 3-long refValues, the result is 5 long and holds all 5 values.
         /// </summary>
         public void GetValues(ref int[] refValues)
         {
@@ -192,9 +191,9 @@ public class cCDNDataConverter
                 (values != null) &&
                 !Main.CDNManager.m_OnlyUseLocalConfigurations)
             {
-                // refValues must be non-null here, because its Length is read in the loop.
+                // refValues is replaced by a new array holding every stored value.
                 int[] currValues = new int[values.Count];
-                for (int i = 0; (i < values.Count) && (i < refValues.Length); ++i)
+                for (int i = 0; i < values.Count; ++i)
                 {
                     currValues[i] = values[i];
                 }
@@ -231,7 +230,7 @@ public class cCDNDataConverter
                 !Main.CDNManager.m_OnlyUseLocalConfigurations)
             {
                 float[] currValues = new float[values.Count];
-                for (int i = 0; (i < values.Count) && (i < refValues.Length); ++i)
+                for (int i = 0; i < values.Count; ++i)
                 {
                     currValues[i] = values[i];
                 }
