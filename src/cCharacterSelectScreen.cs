@@ -200,6 +200,10 @@ public class cCharacterSelectScreen : MonoBehaviour
 			// pooled characters are reused outside this screen.
 			for( int nCharIndex = 0; nCharIndex < m_nCharacterCount; ++nCharIndex )
 			{
+				if( m_CharacterInstances[nCharIndex] == null )
+				{
+					continue;
+				}
 				cGlobalData.SetLayerRecursively(m_CharacterInstances[nCharIndex].m_Transform, m_nDefaultLayer);
 				m_CharacterInstances[nCharIndex].ToggleShadow( false );
 				Main.CharacterManager.ReturnCharacterToPool(m_CharacterInstances[nCharIndex]);
