@@ -115,11 +115,11 @@ public class cCloudSaveDataManager : MonoBehaviour
                     m_BackEndRestoreData = Json.Serialize( JSONResponse[ "u" ] );
                 }
 
-                // Unknown codes are mapped to 200 so that no conflict popup waits on them.
+                // Unknown codes are ignored, so any conflict that is already pending stays pending.
                 if( responseCode != RESPONSE_CODE_406 && responseCode != RESPONSE_CODE_409 )
                 {
                     Debug.LogError( "[Cloud save data] Unsupported response code: " + responseCode + ", response ignored" );
-                    responseCode = RESPONSE_CODE_200;
+                    return;
                 }
 
                 m_nResponseCode = responseCode;
