@@ -63,10 +63,10 @@ public class cCouponEntryScreen : MonoBehaviour, IAwake
                 String lastCharacter = m_Keyboard.text;
 
                 // on android this contains all characters
-                // on iOS just the single character is emmitted, but just in case, get the last character
+                // on iOS just the single character is emmitted, but just in case, drop the initial space and keep the rest
                 if (lastCharacter.Length > 1)
                 {
-                    lastCharacter = lastCharacter[1].ToString();
+                    lastCharacter = lastCharacter.Trim();
                 }
 
                 if (WithinCodeCharacterSet(lastCharacter))
