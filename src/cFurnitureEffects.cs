@@ -250,6 +250,7 @@ public class cFurnitureEffects : MonoBehaviour
                 cEffect tempEffect = Main.EffectsManager.Pop(m_CollisionEffectType);
 
                 ResetCollisionEffects();    // Push back to the Manager
+                m_bPlayingEffects = true;
 
                 m_CollisionEffect = tempEffect;
             }
