@@ -528,16 +528,14 @@ public class cGameplayScreen : MonoBehaviour, IAwake
 	 {
 		  for (int i = 0; i < m_nPowerupUIIconCount ; i++)
 		  {
-				// Only the first slot with this type is handled, even if it is inactive. A slot
-				// keeps its last type after hiding, so an idle slot earlier in the array can take
-				// the match.
-				if (m_PowerupUIIcons[i].m_PowerupType == powerupType)
+				// Every active slot with this type is handled. A slot keeps its last type after
+				// hiding, so idle slots are skipped.
+				if (m_PowerupUIIcons[i].m_bActive && m_PowerupUIIcons[i].m_PowerupType == powerupType)
 				{
 					 if (instant)
 							m_PowerupUIIcons[i].DeactivateIcon();
 					 else if (m_PowerupUIIcons[i].m_bActive)
 							m_PowerupUIIcons[i].TransitionOut();
-					 break;
 				}
 		  }
 	 }
