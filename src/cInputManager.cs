@@ -109,7 +109,7 @@ public class cInputManager : MonoBehaviour
 
         // Compared against squared lengths, so at 212 DPI the threshold of 25000 is a movement of
         // about 158 pixels, scaling linearly with DPI.
-        m_fMinimumSwipeLength = m_fSwipeDPIMuliplier * 25000;
+        m_fMinimumSwipeLength = m_fSwipeDPIMuliplier * m_fSwipeDPIMuliplier * 25000;
 
         m_InverseScreenHeight = 1.0f / Screen.height;
 
