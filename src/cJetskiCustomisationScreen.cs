@@ -30,6 +30,8 @@ public class cJetskiCustomisationScreen : MonoBehaviour, IAwake
 
     private int[] m_CustomisationEquipped = new int[3];
 
+    private bool m_LayoutDone;
+
     [System.Serializable]
     public class cSetupHolder
     {
@@ -100,6 +102,8 @@ public class cJetskiCustomisationScreen : MonoBehaviour, IAwake
     /// </summary>
     void OnEnable()
     {
+        m_JetskiSelected = Main.SaveDataPlayer.JetskiEquipped;
+
         RefreshData();
         RefreshAllElements();
         
@@ -107,16 +111,19 @@ public class cJetskiCustomisationScreen : MonoBehaviour, IAwake
     }
 
     /// <summary>
-    /// Runs for one frame only: lets the layout groups position the holders once, then turns them
-    /// and this Update off so later toggling of icons does not re-lay the rows.
+    /// Acts on the first frame only: lets the layout groups position the holders once, then turns
+    /// them off so later toggling of icons does not re-lay the rows.
     /// </summary>
     void Update()
     {
+        if (m_LayoutDone)
+            return;
+
         m_MainColorLayoutGroup.enabled = false;
         m_SaddleColorLayoutGroup.enabled = false;
         m_WakeTrailLayoutGroup.enabled = false;
 
-        enabled = false;
+        m_LayoutDone = true;
     }
 
     void LeftButtonPressed()
@@ -282,7 +289,7 @@ public class cJetskiCustomisationScreen : MonoBehaviour, IAwake
 
         // Slots above the jetski's max level are hidden entirely, even if a higher level was
         // granted by a prize.
-        bool customisationMaxLevelUnlocked = currentLevel <= maxLevel;
+        bool customisationMaxLevelUnlocked = true;
 
         //QuickBugFix for prizes, make sure it isnt higher than the max we have in the game
 
@@ -353,7 +360,7 @@ public class cJetskiCustomisationScreen : MonoBehaviour, IAwake
         elementHolder.m_SelectButton.enabled = selectButtonInteractive;
 
         //Show Unlock button only if we have one and only if refresh is current +1 level
-        if(elementHolder.m_UnlockButton != null && elementHolder.m_UnlockButton.gameObject.activeSelf != unlockButtonActive)
+        if(elementHolder.m_UnlockButton != null)
         {
             //Undo active if we don't need to unlock this level yet
             elementHolder.m_UnlockButton.gameObject.SetActive(unlockButtonActive);

@@ -108,4 +108,15 @@ public class JetskiTests
 		Assert.Equal(3, Main.SaveDataPlayer.SprayCans);
 		Assert.Equal(1, Main.SaveDataPlayer.GetJestkiCustomisationLevel(Starter, Enums.eCustomisationType.MAIN_COLOR));
 	}
+
+	[Fact]
+	public void TheCustomisationScreenBrowsesOnFromTheEquippedJetski()
+	{
+		Play.AtTitle();
+		Main.SaveDataPlayer.JetskiEquipped = Enums.eJetski.JETSKI_3;
+		Play.Tap(cButton.eButton.TITLE_TO_JETSKI_UPGRADES_ENTER, 30);
+		Play.Tap(cButton.eButton.CUSTOMISATION_ENTER, 30);
+		Main.JetskiCustomisationScreen.m_RightJetskiButton.onClick.Invoke();
+		Assert.Equal(Enums.eJetski.JETSKI_4, Main.SaveDataPlayer.JetskiEquipped);
+	}
 }
