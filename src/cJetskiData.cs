@@ -475,7 +475,7 @@ public class cJetskiData : ScriptableObject
                 }
 
                 // Upgrade cost
-                if (i >= 1 && i < m_UpgradeCost.Length)
+                if (i >= 1 && i <= m_UpgradeCost.Length)
                 {
                     int remoteUpgradeCost = m_UpgradeCost[i - 1];
                     upgradeData.upgradeCost.GetValue(ref remoteUpgradeCost);
