@@ -106,6 +106,7 @@ public class cJetskiEngineSound:MonoBehaviour
 	private bool				m_bIdle;
 	private bool				m_bJumping;
 	private float				m_fTimer;
+	private bool				m_bResumeOnUnpause;
 
 	private float m_fRevVarianceTimer;		// Position when cycling through the rev variance curve.
 	private float m_fRevVarianceTime;		// Time interval of the rev variance curve.
@@ -136,11 +137,17 @@ public class cJetskiEngineSound:MonoBehaviour
 	{
 		if (paused)
 		{
+			m_bResumeOnUnpause = IsRunning();
 			StopEngine();
 		}
-		else
+		else if (m_bResumeOnUnpause)
 		{
-			StartEngine();
+			m_bResumeOnUnpause = false;
+			for(int i=0;i<m_Channels.Count;++i)
+			{
+				m_Channels[i].Start();
+			}
+			UpdateEngine();
 		}
 	}
 
