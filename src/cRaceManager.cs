@@ -472,6 +472,7 @@ public class cRaceManager : MonoBehaviour {
 			m_bResuming = false;
 			m_fTimeScale = 1f;
 			Time.timeScale = m_fTimeScale;
+			Time.fixedDeltaTime = 0.02f*m_fTimeScale;
 		}
 		Main.UIManager.HidePage(cPage.ePage.GAMEPLAY_SCREEN);
 		Main.TrackManager.StopGeneratingTrack();
@@ -678,6 +679,7 @@ public class cRaceManager : MonoBehaviour {
 			m_bResuming = false;
 			m_fTimeScale = 1f;
 			Time.timeScale = m_fTimeScale;
+			Time.fixedDeltaTime = 0.02f*m_fTimeScale;
 		}
 		m_bIsPaused = false;
 		m_RaceState = eRaceStates.FINISHED;
