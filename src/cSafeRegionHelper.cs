@@ -223,15 +223,15 @@ public class cSafeRegionHelper : MonoBehaviour
                         fPosDeltaY = -fSafeBottom;
                         break;
                     case eHelperType.LEFT: 
-                        fPosDeltaX = fSafeLeft;
+                        fPosDeltaX = -fSafeLeft;
                         break;
                     case eHelperType.RIGHT: 
-                        fPosDeltaX = -fSafeRight;
+                        fPosDeltaX = fSafeRight;
                         break;
                     case eHelperType.LEFT_AND_RIGHT: 
                         // Shift by half the imbalance of the adjusted borders. For example, left
-                        // 30 and right 50 give 10.
-                        fPosDeltaX = (m_fRightBorder - m_fLeftBorder) * 0.5f;
+                        // 30 and right 50 give -10.
+                        fPosDeltaX = (m_fLeftBorder - m_fRightBorder) * 0.5f;
                         break;
                     case eHelperType.TOP_AND_BOTTOM: 
                         fPosDeltaY = (m_fBottomBorder - m_fTopBorder) * 0.5f;
@@ -239,7 +239,7 @@ public class cSafeRegionHelper : MonoBehaviour
                     case eHelperType.ALL:
                     default:
                         fPosDeltaY = (m_fBottomBorder - m_fTopBorder) * 0.5f;
-                        fPosDeltaX = (m_fRightBorder - m_fLeftBorder) * 0.5f;
+                        fPosDeltaX = (m_fLeftBorder - m_fRightBorder) * 0.5f;
                         break;
                 }
                 
