@@ -29,9 +29,9 @@ public class cSlalomGate : MonoBehaviour
 
     public void ShowGlow()
     {
-        // Stops rather than returns the old glow; that glow is dropped without a Push, so only its
-        // Stop call runs.
+        // Stops the old glow and returns it to the pool before a new one is taken.
         HideGlow();
+        StopGlow();
 
         m_GlowEffect = Main.EffectsManager.Pop(eEffectsType.SLALOM_GATE_GLOW);
         m_GlowEffect.m_Transform.SetParent(transform);
