@@ -185,6 +185,7 @@ public class cTrackManager : MonoBehaviour
         // Leaving a boss race restores the normal environment bag before the new track is built.
         if (m_bUseBossPool == true)
         {
+            DespawnEverything();
             m_bUseBossPool = false;
 
             PopulateEnvironmentBag();
