@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using I2.Loc.SimpleJSON;
 
 /// <summary>
@@ -1174,12 +1175,12 @@ public class cTweakablesManager : MonoBehaviour
         JSONNode notificationNode = jNode[ "nC" ];
         if ( notificationNode != null )
         {
-            ReadValue( ref m_fHoursUntilNotification, notificationNode, "nT" );
+            float fMinutesUntilNotification = m_fHoursUntilNotification * 60f;
+            ReadValue( ref fMinutesUntilNotification, notificationNode, "nT" );
             // The "nT" value is divided by 60 after reading, so the remote value is treated as
-            // minutes and stored as hours; 360 becomes 6. The division runs whenever the "nC" node
-            // exists, even if "nT" is absent, so a payload without "nT" turns the default 6 into
-            // 0.1.
-            m_fHoursUntilNotification = m_fHoursUntilNotification / 60f;
+            // minutes and stored as hours; 360 becomes 6. When "nT" is absent or unreadable the
+            // current hours value is kept.
+            m_fHoursUntilNotification = fMinutesUntilNotification / 60f;
             ReadValue( ref m_nMinutesUntilMainChestEmptyReminder, notificationNode, "mCERT" );
         }
 
@@ -1285,9 +1286,9 @@ public class cTweakablesManager : MonoBehaviour
 
             try
             {
-                // float.Parse uses the current culture, so on a device whose locale uses a comma
-                // as the decimal separator, a value such as "0.4" may fail or read differently.
-                tryValue = float.Parse( value.Value );
+                // float.Parse uses the invariant culture, so a value such as "0.4" reads the same
+                // on every device locale.
+                tryValue = float.Parse( value.Value, CultureInfo.InvariantCulture );
 
                 saveData = tryValue;
             }

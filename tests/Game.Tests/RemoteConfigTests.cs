@@ -23,4 +23,12 @@ public class RemoteConfigTests
 		Assert.Equal(9, Main.TweakablesManager.m_NumberOfRacesBeforeDailyPlay);
 		Assert.Equal(Downloaded, Main.SaveDataComponentRemoteData.GetSaveData().GetAppConfiguration());
 	}
+
+	[Fact]
+	public void ANotificationGroupWithoutItsIntervalKeepsTheIntervalBetweenNotifications()
+	{
+		Play.AtTitle("{\"BackendConfiguration\": \"0\", \"getExtConfig\": {\"nC\":{\"mCERT\":5}}}");
+		Assert.Equal(5, Main.TweakablesManager.m_nMinutesUntilMainChestEmptyReminder);
+		Assert.Equal(6f, Main.TweakablesManager.m_fHoursUntilNotification);
+	}
 }
