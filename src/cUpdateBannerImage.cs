@@ -149,7 +149,7 @@ public class cUpdateBannerImage : MonoBehaviour, IAwake
             // The filler sprite is just the top pixel row, so stretching it across the gap
             // continues the banner's top edge without a seam.
             gapFiller.sprite = Sprite.Create(cornerlessTex, new Rect(0, cornerlessTex.height - 1, cornerlessTex.width, 1), new Vector2(0.5f,0.5f));
-            gapFiller.gameObject.SetActive(false);
+            gapFiller.gameObject.SetActive(true);
         }
 
         // This runs on both paths, because the default and downloaded sprites can differ in aspect
