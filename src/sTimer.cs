@@ -28,7 +28,7 @@ public struct sTimer
             // come back as they were.
             m_TargetDate = DateTime.FromBinary(date);
         }
-        catch (ArgumentOutOfRangeException e)
+        catch (ArgumentException e)
         {
             // A stored value that cannot be read makes a timer that has already run out, not an
             // exception.
