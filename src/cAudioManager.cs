@@ -1504,16 +1504,12 @@ public class cAudioManager : MonoBehaviour {
 			{
 				// Only a channel that owns the sound and is playing counts. A finished channel
 				// that still holds the owner mark is skipped.
-				if( m_SoundsPlayedOnChannel[i] == sound && m_Channels[i].isPlaying )
+				if( m_SoundsPlayedOnChannel[i] == sound )
 				{
 					if( m_Channels[i].isPlaying )
 					{					
 						
 						return true;
-					}
-					else
-					{						
-						return false;
 					}
 				}	
 			}	
