@@ -49,9 +49,9 @@ public class cChestData : ScriptableObject
 	{
 		if(m_GemsMinAmount == 0 && m_GemsMaxAmount == 0)
 		{
-			return true;
+			return false;
 		}
-		return false;
+		return true;
 	}
 	public int GetRandomCoinsReward()
 	{
