@@ -105,6 +105,11 @@ public static class Boot
 		GameObject cdn = Make("CDNManager", typeof(cCDNAiBehaviour), typeof(cCDNChestsLoot), typeof(cCDNDailyPlayRewards), typeof(cCDNDecksConfiguration),
 			typeof(cCDNIslandUpgrades), typeof(cCDNJetskiAbilities), typeof(cCDNJetskiAwards), typeof(cCDNJetskiStats),
 			typeof(cCDNTrackDifficultyPattern), typeof(cCDNUpgradeLevels), typeof(cCDNManager));
+		cCDNData[] cdnDatas = cdn.GetComponents<cCDNData>();   // each component's inspector type, in the order above
+		cCDNData.eType[] cdnTypes = { cCDNData.eType.JETSKI2_AI_BEHAVIOUR, cCDNData.eType.JETSKI2_CHESTS_LOOT, cCDNData.eType.JETSKI2_DAILY_PLAY_REWARDS,
+			cCDNData.eType.JETSKI2_DECKS_CONFIGURATION, cCDNData.eType.JETSKI2_ISLAND_UPGRADES, cCDNData.eType.JETSKI2_JETSKI_ABILITIES,
+			cCDNData.eType.JETSKI2_JETSKI_AWARDS, cCDNData.eType.JETSKI2_JETSKI_STATS, cCDNData.eType.JETSKI2_TRACK_DIFFICULTY_PATTERN, cCDNData.eType.JETSKI2_UPGRADE_LEVELS };
+		for (int i = 0; i < cdnDatas.Length; i++) cdnDatas[i].m_Type = cdnTypes[i];
 		GameObject tweakables = Make("TweakablesManager", typeof(cTweakablesManager));
 		GameObject sdk = Make("SDKManager", typeof(cSDKManager));
 		GameObject time = Make("TimeManager", typeof(cTimeManager));

@@ -112,15 +112,6 @@ public class cAIManager : MonoBehaviour
     {
         m_nActivePlayers = numberOfEnemies;
 
-        // change AI Data if player has not finished FTUE type
-        if( !Main.SaveDataPlayer.IsFTUETypeComplete( Enums.eFTUETypes.COMPETITIVE_RACING_02 ) && Main.SaveDataPlayer.IsFTUETypeComplete( Enums.eFTUETypes.RACING_INTRODUCTION ) )
-        {
-            // Applies only between the two tutorials (introduction done, competitive racing 02 not
-            // yet). ResetAI below would normally restore the cached data, but this is set after
-            // its last call, so it holds for this race.
-            m_AIPlayers[0].m_AIData = m_TutorialAIData;
-        }
-
         // Initialize and activate the active AI players
         for( var i = 0; i < 2; i++ )
         {
@@ -130,8 +121,17 @@ public class cAIManager : MonoBehaviour
         }
 
         // Must run after SetAIActive so the reset sees the active state. It also restores the
-        // cached AI data, and that overwrites the tutorial data set above.
+        // cached AI data, so the tutorial data is set after it.
         ResetAI();
+
+        // change AI Data if player has not finished FTUE type
+        if( !Main.SaveDataPlayer.IsFTUETypeComplete( Enums.eFTUETypes.COMPETITIVE_RACING_02 ) && Main.SaveDataPlayer.IsFTUETypeComplete( Enums.eFTUETypes.RACING_INTRODUCTION ) )
+        {
+            // Applies only between the two tutorials (introduction done, competitive racing 02 not
+            // yet). ResetAI above restores the cached data, but this is set after its last call,
+            // so it holds for this race.
+            m_AIPlayers[0].m_AIData = m_TutorialAIData;
+        }
     }
 
     public void ResetAI()
@@ -143,6 +143,10 @@ public class cAIManager : MonoBehaviour
         {
             if( m_AIPlayers[i] != null )
             {
+                // Restores the data cached in RegisterAIPlayer, which undoes any tutorial override
+                // from an earlier race; Reset then applies the downloaded tuning on top of it.
+                m_AIPlayers[i].m_AIData = m_AIData[i];
+
                 m_AIPlayers[i].Reset( m_StartingXPositions[i], 
                                         Main.AIDifficultyManager.m_fDestructibleHazardDifference, 
                                         Main.AIDifficultyManager.m_fIndestructibleHazardDifference, 
@@ -154,10 +158,6 @@ public class cAIManager : MonoBehaviour
                 // Starting X positions are cast to int, so fractional starting offsets get
                 // truncated for the controller.
                 m_PlayerControllers[i].ResetPlayer( (int)m_StartingXPositions[i] );
-
-                // Restores the data cached in RegisterAIPlayer, which undoes any tutorial override
-                // from an earlier race.
-                m_AIPlayers[i].m_AIData = m_AIData[i];
             }
         }
     }

@@ -176,6 +176,24 @@ public class RacingRulesTests
 	}
 
 	[Fact]
+	public void TheOpponentRacesOnTheTutorialDataBetweenTheTutorialsAndOnTheDownloadedTuningAfterThem()
+	{
+		Play.AtTitle();
+		Main.SaveDataComponentRemoteData.GetSaveData().SetCDNConfiguration((int)cCDNData.eType.JETSKI2_AI_BEHAVIOUR, "[{\"aI\":\"AI_1\",\"dIP\":0.5}]");
+		Main.SaveDataPlayer.SetFTUETypeComplete(Enums.eFTUETypes.COMPETITIVE_RACING_02, false);
+		Main.SaveDataManager.SaveGame();
+		Play.Restart();
+		Main.AIManager.m_TutorialAIData.m_fDestructibleHazardIgnoreProbability = 0.25f;
+		Play.Tap(cButton.eButton.TITLE_SCREEN_PLAY, 300);
+		Assert.Equal(0.25f, Main.AIManager.GetAIPlayer(Enums.eAIPlayers.AI_1).m_AIData.m_fDestructibleHazardIgnoreProbability);
+		Play.Tap(cButton.eButton.PAUSE_OPEN, 30);
+		Play.Tap(cButton.eButton.PAUSE_GIVE_UP, 200);
+		Main.SaveDataPlayer.SetFTUETypeComplete(Enums.eFTUETypes.COMPETITIVE_RACING_02, true);
+		Play.Tap(cButton.eButton.TITLE_SCREEN_PLAY, 300);
+		Assert.Equal(0.5f, Main.AIManager.GetAIPlayer(Enums.eAIPlayers.AI_1).m_AIData.m_fDestructibleHazardIgnoreProbability);
+	}
+
+	[Fact]
 	public void TheBossBarPopupTogglesButNotOnTheLastIsland()
 	{
 		Play.AtTitle();
