@@ -75,6 +75,16 @@ public static class Boot
 		{ "m_GemPacks", 6 }, { "m_Packs", 2 }, { "m_AgeHolders", 1 }, { "m_GenderHolders", 1 }, { "m_IBAHolders", 1 }, { "m_FlagHolders", 3 },
 	};
 
+	/// <summary>The configuration each downloaded-data component's inspector names.</summary>
+	static readonly Dictionary<Type, cCDNData.eType> s_CDNTypes = new Dictionary<Type, cCDNData.eType>
+	{
+		{ typeof(cCDNAiBehaviour), cCDNData.eType.JETSKI2_AI_BEHAVIOUR }, { typeof(cCDNChestsLoot), cCDNData.eType.JETSKI2_CHESTS_LOOT },
+		{ typeof(cCDNDailyPlayRewards), cCDNData.eType.JETSKI2_DAILY_PLAY_REWARDS }, { typeof(cCDNDecksConfiguration), cCDNData.eType.JETSKI2_DECKS_CONFIGURATION },
+		{ typeof(cCDNIslandUpgrades), cCDNData.eType.JETSKI2_ISLAND_UPGRADES }, { typeof(cCDNJetskiAbilities), cCDNData.eType.JETSKI2_JETSKI_ABILITIES },
+		{ typeof(cCDNJetskiAwards), cCDNData.eType.JETSKI2_JETSKI_AWARDS }, { typeof(cCDNJetskiStats), cCDNData.eType.JETSKI2_JETSKI_STATS },
+		{ typeof(cCDNTrackDifficultyPattern), cCDNData.eType.JETSKI2_TRACK_DIFFICULTY_PATTERN }, { typeof(cCDNUpgradeLevels), cCDNData.eType.JETSKI2_UPGRADE_LEVELS },
+	};
+
 	const string BlankClip = "Audio/Blank";
 
 	/// <summary>True while the scene's own objects (not page prefabs) are being filled.</summary>
@@ -105,11 +115,6 @@ public static class Boot
 		GameObject cdn = Make("CDNManager", typeof(cCDNAiBehaviour), typeof(cCDNChestsLoot), typeof(cCDNDailyPlayRewards), typeof(cCDNDecksConfiguration),
 			typeof(cCDNIslandUpgrades), typeof(cCDNJetskiAbilities), typeof(cCDNJetskiAwards), typeof(cCDNJetskiStats),
 			typeof(cCDNTrackDifficultyPattern), typeof(cCDNUpgradeLevels), typeof(cCDNManager));
-		cCDNData[] cdnDatas = cdn.GetComponents<cCDNData>();   // each component's inspector type, in the order above
-		cCDNData.eType[] cdnTypes = { cCDNData.eType.JETSKI2_AI_BEHAVIOUR, cCDNData.eType.JETSKI2_CHESTS_LOOT, cCDNData.eType.JETSKI2_DAILY_PLAY_REWARDS,
-			cCDNData.eType.JETSKI2_DECKS_CONFIGURATION, cCDNData.eType.JETSKI2_ISLAND_UPGRADES, cCDNData.eType.JETSKI2_JETSKI_ABILITIES,
-			cCDNData.eType.JETSKI2_JETSKI_AWARDS, cCDNData.eType.JETSKI2_JETSKI_STATS, cCDNData.eType.JETSKI2_TRACK_DIFFICULTY_PATTERN, cCDNData.eType.JETSKI2_UPGRADE_LEVELS };
-		for (int i = 0; i < cdnDatas.Length; i++) cdnDatas[i].m_Type = cdnTypes[i];
 		GameObject tweakables = Make("TweakablesManager", typeof(cTweakablesManager));
 		GameObject sdk = Make("SDKManager", typeof(cSDKManager));
 		GameObject time = Make("TimeManager", typeof(cTimeManager));
@@ -210,6 +215,8 @@ public static class Boot
 	{
 		if (c is cUpdateBannerImage)
 			Child("Filler", c.gameObject).gameObject.AddComponent<Image>();
+		else if (c is cCDNData)
+			((cCDNData)c).m_Type = s_CDNTypes[c.GetType()];
 		else if (c is cLeaderboardScreen)
 		{
 			cLeaderboardScreen.cPanel[] panels = ((cLeaderboardScreen)c).m_Panels;
